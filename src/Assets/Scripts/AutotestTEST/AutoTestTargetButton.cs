@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Game.AutotestTEST
+{
+	class AutoTestTargetButton : MonoBehaviour
+	{
+		
+	}
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Engine {
+    public interface IUiReplacer {
+        void ReplacePrefab();
+        GameObject GetGameObject();
+    }
+}

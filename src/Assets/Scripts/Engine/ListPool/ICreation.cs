@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Engine.ListPool {
+    public interface ICreation<T> {
+        T Create ();
+    }
+}

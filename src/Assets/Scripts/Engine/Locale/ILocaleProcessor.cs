@@ -1,0 +1,5 @@
+namespace Assets.Scripts.Engine.Locale {
+    interface ILocaleProcessor {
+        string Process(string[] commands, object[] objects);
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Assets.Scripts.Game.Configs
+{
+    public class LocalizationConfig
+    {
+        public List<string> languages;
+        public int      defaultLanguage;
+        public bool     useDeviceLanguage;
+    }
+}

@@ -1,0 +1,10 @@
+using Assets.Scripts.Game.Logic.Locations;
+using Assets.Scripts.Game.UserResources;
+using UnityEngine;
+
+public class LocationDiscount
+{
+    public int                                 level;
+    public int                          viewDiscount;
+    public float                        applyDiscount;
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Game.Logic
+{
+    public class VideoInterval
+    {
+        public int cooldown;
+        public int count;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Game.Sounds
+{
+    using UnityEngine;
+
+    public class BlockButtonSound : MonoBehaviour
+    {
+
+    }
+}

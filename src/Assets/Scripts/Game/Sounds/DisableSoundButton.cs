@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Game.Sounds
+{
+    using UnityEngine;
+
+    internal class DisableSoundButton : MonoBehaviour {}
+}

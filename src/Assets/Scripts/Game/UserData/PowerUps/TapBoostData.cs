@@ -1,0 +1,8 @@
+using Assets.Scripts.Game.UserData.Grades;
+
+namespace Assets.Scripts.Game.UserData.PowerUps
+{
+    public class TapBoostData : BasePowerUpData
+    {
+    }
+}

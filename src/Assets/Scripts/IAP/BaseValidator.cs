@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using Facebook.MiniJSON;
+using UnityEngine;
+
+namespace Assets.Scripts.IAP
+{
+	public class BaseValidator : IValidator
+	{
+		public event Action<ValidateItem, ErrorType, string> FailsValidate;
+		public event Action<ValidateItem> SuccessValidate;
+		private ValidateItem _validateData;
+
+		public virtual void Validate(string productId, string keyForValidate, string responseJson, AdditionalPaymentInfo info)
+		{
+			_validateData = new ValidateItem(productId, keyForValidate, responseJson, info);
+		}
+
+		protected void OnCompleteValidation(object responseData, string respnseText)
+		{
+			var castReponseData = responseData as Dictionary<string, object>;
+			Debug.Log(Json.Serialize(responseData));
+			if (castReponseData.ContainsKey("success"))
+			{
+				var success = Int32.Parse(castReponseData["success"].ToString());
+				if (success == 1 || success == 2)
+				{
+					SuccessValidate.SafeInvoke(_validateData);
+					_validateData = null;
+				}
+				else
+				{
+					FailsValidate.SafeInvoke(_validateData, ErrorType.ValidationError, string.Format("success code => {0}", castReponseData["success"].ToString()));
+					_validateData = null;
+				}
+			}
+			else if (castReponseData.ContainsKey("error"))
+			{
+				FailsValidate.SafeInvoke(_validateData, ErrorType.ValidationError, castReponseData["error"].ToString());
+				_validateData = null;
+			}
+		}
+
+		protected void OnErrorValidation(string message)
+		{
+			FailsValidate.SafeInvoke(_validateData, ErrorType.ServerError, message);
+			_validateData = null;
+		}
+
+		protected void OnSuccess()
+		{
+			SuccessValidate.SafeInvoke(_validateData);
+			_validateData = null;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+namespace Assets.Scripts
+{
+	class PlayerPrefsSerialize : Attribute
+	{
+		public string Name;
+	}
+}

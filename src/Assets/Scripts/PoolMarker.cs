@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Scripts
+{
+	internal class PoolMarker : MonoBehaviour
+	{
+		public int hash;
+	}
+}

@@ -1,0 +1,11 @@
+using Assets.Scripts.Game.Components;
+using Assets.Scripts.Models;
+using UnityEngine;
+
+namespace Assets.Scripts.Game.Configs
+{
+    public abstract class BaseConfig
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts
+{
+
+    public class GradeDependency
+    {
+        public int gradeLevel = 0;
+    }
+}

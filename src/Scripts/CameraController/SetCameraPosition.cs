@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Game.CameraController
+{
+    public class SetCameraPosition : MonoBehaviour
+    {
+        public Vector3 Position;
+    }
+}

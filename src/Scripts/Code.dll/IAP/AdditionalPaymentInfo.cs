@@ -1,0 +1,10 @@
+namespace Assets.Scripts.IAP {
+    using Plugin.RestKit;
+    using Ads;
+
+    public class AdditionalPaymentInfo {
+        public bool        isOffer = false;
+        public ForcePointTriggerType type = ForcePointTriggerType.None;
+        public int         offerId = -1;
+    }
+}

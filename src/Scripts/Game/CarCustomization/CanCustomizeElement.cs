@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Game.CarCustomization
+{
+    public class CanCustomizeElement
+    {
+        public CustomizeType type;
+        public int id;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Game.CarCustomization
+{
+    public class CustomColor : CustomizeElement
+    {
+        public Color Color;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Game.Cheats
+{
+    class Cheats
+    {
+    }
+}

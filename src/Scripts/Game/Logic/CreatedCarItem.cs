@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Game.Logic
+{
+    public class CreatedCarItem
+    {
+        public int slotId;
+    }
+}

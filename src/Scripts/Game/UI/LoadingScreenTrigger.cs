@@ -1,0 +1,18 @@
+using Assets.Scripts.Game.Logic;
+using Assets.Scripts.Utils;
+
+namespace Assets.Scripts.Game.UI {
+  using UnityEngine;
+
+  class LoadingScreenTrigger : MonoBehaviour {
+    [SerializeField] private LoadingScreen loadingScreen;
+
+    private void Start() {
+      GameController.instance.OnUISceneLoadedEvent += HideLoadingScreen;
+    }
+
+    void HideLoadingScreen() {
+      GameController.instance.OnUISceneLoadedEvent -= HideLoadingScreen;
+    }
+  }
+}

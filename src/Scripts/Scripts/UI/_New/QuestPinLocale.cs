@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Assets.Scripts.UI.Components
+{
+    class QuestPinLocale : MonoBehaviour
+    {
+        [SerializeField] 
+        public string CityLocale;
+    }
+}

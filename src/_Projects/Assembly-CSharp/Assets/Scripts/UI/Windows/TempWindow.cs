@@ -1,0 +1,9 @@
+using Assets.Scripts.UI.WindowManager;
+
+namespace Assets.Scripts.UI.Windows
+{
+	public class TempWindow : BaseWindow
+	{
+
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Assets.Scripts.UI.WindowManager;
+
+namespace Assets.Scripts.UI.Windows
+{
+	public class UnitCustomizeWindow : BaseWindow
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Push
+{
+	public class TmpCarPushData
+	{
+		public int count;
+		public int targetTime;
+	}
+}
