@@ -8,7 +8,6 @@ using Assets.Scripts.Game.Logic.Quests.Templates;
 using Assets.Scripts.Game.Logic.UserData;
 using Assets.Scripts.Game.UserData.Quest;
 using Assets.Scripts.Game.UserResources;
-using Game.UserData.Quest;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Configs

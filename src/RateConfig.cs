@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.Balance;
-using Game.configs;
 using System;
 
 namespace Game.Configs

@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.Logic.UpdateControllers;
 using Assets.Scripts.Game.Locale;
 using System;
 using System.Collections.Generic;

@@ -52,6 +52,8 @@ namespace Assets.Scripts.Game.Logic
 
             GameController.UserData.unitsData.UpgradeResoursProduces(ID);
             GameController.UserData.unitsData.UpgradeBillingTime(ID);
+            if (!free) GameController.ResourceController.UseResource(resource);
+            InitGradeParams();
         }
 
 

@@ -166,7 +166,7 @@ namespace Assets.Scripts.Game.Logic {
 				OnLoadLocation();
 				if (isChangeLocation) {
 					GameController.ViewPathController.UpdateCamera();
-					UI.BubbleManager.BubbleManager._instance.UpdateCameras();
+					Scripts.UI.BubbleManager.BubbleManager._instance.UpdateCameras();
 					GameController.ViewPathController.StartMovement(GameController.ViewPathController.GetCurrentViewPathType(), false);
 				}
 			}

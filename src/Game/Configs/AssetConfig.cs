@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Components;
-using Assets.Scripts.Models;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Configs

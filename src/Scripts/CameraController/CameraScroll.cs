@@ -1,7 +1,6 @@
 namespace Assets.Scripts.Game.CameraController
 {
     using Assets.Scripts.Game.Configs;
-    using Assets.Scripts.Game.Enums;
     using Assets.Scripts.Game.Logic;
     using Logic;
     using UnityEngine;

@@ -26,7 +26,7 @@ namespace Assets.Scripts.Game
                     return;
                 }
 
-                if (GameController.UserData.rateData.discardRateGarageLevel <= GameController.UserData.locationData.gradeLevel)
+                if (GameController.UserData.rateData.discardRateGarageLevel >= GameController.UserData.locationData.gradeLevel)
                 {
                     return;
                 }

@@ -9,15 +9,16 @@ namespace Assets.Scripts.IAP
 	{
 		public event Action<ValidateItem, ErrorType, string> FailsValidate;
 		public event Action<ValidateItem> SuccessValidate;
-		private ValidateItem _validateData;
+		private readonly Queue<ValidateItem> _validateItems = new Queue<ValidateItem>();
 
 		public virtual void Validate(string productId, string keyForValidate, string responseJson, AdditionalPaymentInfo info)
 		{
-			_validateData = new ValidateItem(productId, keyForValidate, responseJson, info);
+			_validateItems.Enqueue(new ValidateItem(productId, keyForValidate, responseJson, info));
 		}
 
 		protected void OnCompleteValidation(object responseData, string respnseText)
 		{
+			var _validateData = NextItem();
 			var castReponseData = responseData as Dictionary<string, object>;
 			Debug.Log(Json.Serialize(responseData));
 			if (castReponseData.ContainsKey("success"))
@@ -43,14 +44,21 @@ namespace Assets.Scripts.IAP
 
 		protected void OnErrorValidation(string message)
 		{
+			var _validateData = NextItem();
 			FailsValidate.SafeInvoke(_validateData, ErrorType.ServerError, message);
 			_validateData = null;
 		}
 
 		protected void OnSuccess()
 		{
+			var _validateData = NextItem();
 			SuccessValidate.SafeInvoke(_validateData);
 			_validateData = null;
+		}
+
+		private ValidateItem NextItem()
+		{
+			return _validateItems.Count > 0 ? _validateItems.Dequeue() : null;
 		}
 	}
 }

@@ -78,8 +78,8 @@ namespace Assets.Scripts.IAP
 		private void queryInventorySucceededEvent(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
 		{
 			GoogleIABManager.queryInventorySucceededEvent -= queryInventorySucceededEvent;
-			Utils.logObject(purchases);
-			Utils.logObject(skus);
+			Prime31.Utils.logObject(purchases);
+			Prime31.Utils.logObject(skus);
 			Debug.Log(purchases);
 			Debug.Log(skus);
 			CurrentProducts.AddRange(skus.FindAll(e => !CurrentProducts.Contains(e)));

@@ -14,8 +14,8 @@ namespace Assets.Scripts.Network
         private bool _isCheckProcess;
         private float currentTimeInterval;
 
-        public event Action OnDisconnected;
-        public event Action OnConnected;
+        public event System.Action OnDisconnected;
+        public event System.Action OnConnected;
 
         public bool IsConnected { get { return _isConnected; } }
 

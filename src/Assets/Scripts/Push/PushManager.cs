@@ -61,7 +61,7 @@ namespace Assets.Scripts.Push
 					break;
 				case NotificationType.CalendarRegular:
 				{
-					var openId = (int)WindowId.MsgBox;
+					var openId = (int)WindowId.MessageBox;
 					var data2 = new MessageBoxWindowData();
 					data2.headerKey = "MessageBox_Header_NotificationRewardRegular";
 					data2.bodyKey = REWARD_BODY_TOKEN;
@@ -79,7 +79,7 @@ namespace Assets.Scripts.Push
 					break;
 				case NotificationType.CalendarUnActive:
 				{
-					var openId = (int)WindowId.MsgBox;
+					var openId = (int)WindowId.MessageBox;
 					var data2 = new MessageBoxWindowData();
 					data2.headerKey = "MessageBox_Header_NotificationRewardUnactive";
 					data2.bodyKey = REWARD_BODY_TOKEN;

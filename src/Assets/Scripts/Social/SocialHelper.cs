@@ -420,7 +420,7 @@ namespace Assets.Scripts.Social
         public void PublishToAlbum(PhotoData data, Action<bool> callback)
         {
             string name = Locale.Instance.GetLocale(GameController.ConfigManager.GeneralSettings.albumName);
-            string caption = Locale.Instance.GetLocale(GameController.ConfigManager.GeneralSettings.albumName);
+            string caption = Locale.Instance.GetLocale(GameController.ConfigManager.GeneralSettings.albumCaption);
             if (!GameController.UserData.socialData.isPublishPermissions)
             {
                 LoginWithPublishPermission((result) =>

@@ -53,7 +53,7 @@ namespace Assets.Scripts.Game.Components
                         bool hasCar = (quest as SimpleRaceQuest).TryGetCar();
                         if (!hasCar)
                         {
-                            WindowManager.Open(WindowId.MessageBox, new MessageBoxWindowData() { bodyKey = "No available car" }, openExlusively: false);
+                            WindowManager.Open(WindowId.MessageBox, new MessageBoxWindowData() { bodyKey = "No available car" }, true, false);
                             return true;
                         }
                         return false;

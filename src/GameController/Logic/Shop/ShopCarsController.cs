@@ -265,7 +265,7 @@ namespace Assets.Scripts.Game.Logic.Shop
             if (video)
             {
                 price.count = (int)(price.count * GameController.ConfigManager.GeneralSettings.videoCarMultiplier);
-                GAHelper.Instance.DesignEvent("SellVideoCar", oldCar.ID.ToString(), price.ToString(), GameController.ManagerController.GetManagerModifier().ToString());
+                GAHelper.Instance.DesignEvent("SellVideoCar", oldCar.ID.ToString(), price.count.ToString(), GameController.ManagerController.GetManagerModifier().ToString());
             }
             else
             {
@@ -274,7 +274,7 @@ namespace Assets.Scripts.Game.Logic.Shop
                     this.OnSellCarImmediately();
                 }
 
-                GAHelper.Instance.DesignEvent("SellCar_id", oldCar.ID.ToString(), price.ToString(), GameController.ManagerController.GetManagerModifier().ToString());
+                GAHelper.Instance.DesignEvent("SellCar_id", oldCar.ID.ToString(), price.count.ToString(), GameController.ManagerController.GetManagerModifier().ToString());
             }
 
             GameController.ResourceController.AddResource(price);

@@ -1,5 +1,4 @@
 namespace Assets.Scripts.IAP {
-    using Plugin.RestKit;
     using Ads;
 
     public class AdditionalPaymentInfo {

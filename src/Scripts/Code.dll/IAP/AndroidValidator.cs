@@ -3,7 +3,6 @@ namespace Assets.Scripts.IAP {
     using Assets.Scripts.Network;
     using Assets.Scripts.Game.Logic;
     using GameAnalytics;
-    using Plugin.RestKit;
     using LitJson;
 
     public class AndroidValidator : BaseValidator {

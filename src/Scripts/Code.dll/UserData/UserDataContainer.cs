@@ -3,14 +3,10 @@ namespace Assets.Scripts.Game.UserData {
     using System.Collections.Generic;
     using System.Linq;
     using System.Reflection;
-    using Core.UserData;
-    using Core.UserData.MA;
     using Craft;
-    using Decor;
     using Grades;
     using LitJson;
     using Logic;
-    using MiniGames.Data;
     using PushData;
     using Quest;
     using UnityEngine;

@@ -162,7 +162,7 @@ namespace Assets.Scripts.Game.Logic
 
                         case OperationType.SumParams:
                         {
-                            result = applyModifiers[i].GetParam(value);
+                            result = applyModifiers[i].GetParam(result);
                         }
                         break;
                     }

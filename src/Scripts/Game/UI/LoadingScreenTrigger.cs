@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Utils;
 
 namespace Assets.Scripts.Game.UI {
   using UnityEngine;

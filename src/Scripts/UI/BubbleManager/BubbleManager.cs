@@ -1,15 +1,10 @@
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.Network.RestClient;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.UserData;
-using Assets.Scripts.Graphics;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Game.UserData.Buildings;
-using Assets.Scripts.Game.UserData.Club;
 using Assets.Scripts.Game.UserData.Craft;
-using Assets.Scripts.Game.UserData.Player;
 
 namespace Assets.Scripts.UI.BubbleManager
 {

@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.Network.RestClient;
 using Assets.Scripts.Game.UserData.Craft;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.WindowManager;

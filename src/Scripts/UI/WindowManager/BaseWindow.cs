@@ -19,25 +19,25 @@ namespace Assets.Scripts.UI.WindowManager
         public TypeWindow TypeWindow { get => typeWindow; }
         public WindowId WindowId => windowId;
         public OpenProcess OpenProcess => openProcess;
-        public BaseWindowData WindowData => data;
+        public BaseWindowData WindowData => pg;
         public Transition OpenTransition => openTransition;
         public Transition HideTransition => hideTransition;
         public CanvasGroup CanvasGroup => canvasGroup;
         public bool IsNoClosePrevious => isNoClosePrevious;
 
-        protected BaseWindowData data = default;
+        protected BaseWindowData pg = default;
         private CanvasGroup canvasGroup = default;
         private bool isNoClosePrevious = false;
 
         public void SetData(BaseWindowData windowData, bool isNoClosePrevious)
         {
-            data = windowData;
+            pg = windowData;
             this.isNoClosePrevious = isNoClosePrevious;
         }
 
         public virtual void UpdateData(BaseWindowData windowData)
         {
-            data = windowData;
+            pg = windowData;
         }
 
         public virtual void Open()

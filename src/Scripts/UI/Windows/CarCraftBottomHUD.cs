@@ -288,7 +288,7 @@ namespace Assets.Scripts.UI.Windows
             }
             else
             {
-                WindowManager.Instance.Close(windowId, removeAfterClose: false);
+                WindowManager.Instance.Close(windowId, resetPrevious: false);
             }
         }
 
@@ -296,7 +296,7 @@ namespace Assets.Scripts.UI.Windows
         {
             if (obj == ViewPathType.ToCrafting2)
             {
-                WindowManager.Instance.Close(windowId, removeAfterClose: false);
+                WindowManager.Instance.Close(windowId, resetPrevious: false);
             }
         }
 

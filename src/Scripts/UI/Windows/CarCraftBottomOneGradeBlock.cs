@@ -123,13 +123,13 @@ namespace Assets.Scripts.UI.Windows
         {
             if (gradeType == CarCraftBottomOneGradeType.capacity)
             {
-                GameController.CarCraftController.GradeCount();
+                GameController.CarCraftController.GradeCount(false);
                 GAHelper.Instance.DesignEvent(new[] { "CarCraftCapacityUpgrade_id", "CarCraftWindow", GameController.CarCraftController.Size.GetLevel().ToString() });
             }
 
             if (gradeType == CarCraftBottomOneGradeType.time)
             {
-                GameController.CarCraftController.GradeTimes();
+                GameController.CarCraftController.GradeTimes(false);
                 GAHelper.Instance.DesignEvent(new[] { "CarCraftTimeUpgrade_id", "CarCraftWindow", GameController.CarCraftController.CraftTime.GetLevel().ToString() });
             }
 

@@ -110,7 +110,7 @@ namespace Assets.Scripts.UI.Windows
             }
             else
             {
-                WindowManager.WindowManager.Instance.Close(windowId, removeAfterClose: false);
+                WindowManager.WindowManager.Instance.Close(windowId, resetPrevious: false);
             }
         }
 
@@ -118,7 +118,7 @@ namespace Assets.Scripts.UI.Windows
         {
             if (obj == ViewPathType.ToCrafting2)
             {
-                WindowManager.WindowManager.Instance.Close(windowId, removeAfterClose: false);
+                WindowManager.WindowManager.Instance.Close(windowId, resetPrevious: false);
             }
         }
 

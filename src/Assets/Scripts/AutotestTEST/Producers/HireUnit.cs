@@ -1,7 +1,6 @@
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.UserData;
-using Assets.Scripts.UI.Managers.Windows;
 using Assets.Scripts.UI.WindowManager;
 
 namespace Assets.Scripts.Game.AutotestTEST

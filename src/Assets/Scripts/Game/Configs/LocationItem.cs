@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.Logic.Locations;
 using Assets.Scripts.Game.UserResources;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Game.Logic.CustomResources;
 using Assets.Scripts.Game.UserResources;
 
 namespace Assets.Scripts.Game.Configs

@@ -5,7 +5,6 @@ using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Game.Configs.Grades;
-using Assets.Scripts.Game.Logic.Locations;
 
 namespace Assets.Scripts.Game.Configs
 {

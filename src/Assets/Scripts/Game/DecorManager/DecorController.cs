@@ -56,7 +56,7 @@ namespace Assets.Scripts.Game.Logic
         //Called from DecorPlace
         public void OpenDecorStore(DecorPlace place)
         {
-            WindowManager.WindowManager.Open(WindowId.DecorStore);
+            WindowManager.Open(WindowId.DecorStore);
             choosenDecorPlace = place;
         }
 
@@ -74,7 +74,7 @@ namespace Assets.Scripts.Game.Logic
             InitDecorOnPlace(id, place);
             GameController.UserData.decor.UpdateData(id, place.Id, true);
 
-            WindowManager.WindowManager.Instance.Close(WindowId.DecorStore, false);
+            WindowManager.Instance.Close(WindowId.DecorStore, false);
         }
 
         private void InitDecorOnPlace(int decorId, DecorPlace place)
@@ -111,7 +111,7 @@ namespace Assets.Scripts.Game.Logic
             
             DestroyDecor();
             
-            WindowManager.WindowManager.Instance.Close(WindowId.DecorStore, false);
+            WindowManager.Instance.Close(WindowId.DecorStore, false);
         }
 
         private OneDecoreSetting FindDecorSetting(int id)

@@ -1,8 +1,8 @@
 using System;
+using Action = System.Action;
 using System.Collections.Generic;
 using Assets.Scripts.Game.CameraController;
 using Assets.Scripts.Game.Craft;
-using Assets.Scripts.Game.Data.Constants;
 using Assets.Scripts.Game.Logic.Modify;
 using Assets.Scripts.Game.Logic.PowerUps;
 using Assets.Scripts.Game.Logic.Quests;
@@ -19,12 +19,9 @@ using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.ProfileSync;
 using Assets.Scripts.Game.Tutorial;
-using Assets.Scripts.Game.UI.Controllers;
 using Assets.Scripts.Game.UI.Emitter;
 using Assets.Scripts.Game.UserData;
 using Assets.Scripts.Game.UserResources;
-using Assets.Scripts.Game.Utils;
-using Assets.Scripts.Game.Utils.Managers;
 using Assets.Scripts.Network;
 using Assets.Scripts.Social;
 using Assets.Scripts.Game.Components;
@@ -34,7 +31,6 @@ using Assets.Scripts.UI.Components;
 using Assets.Scripts.Push;
 using Assets.Scripts.Game.CarCustomization;
 using Assets.Scripts.UI.WindowManager;
-using Assets.Scripts.Game.UI.Utils;
 using UnityEngine.SceneManagement;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Game.UI;
@@ -460,13 +456,13 @@ namespace Assets.Scripts.Game.Logic
 
         public void GradeUpPlayer()
         {
-            player.GradeUp();
+            player.GradeUp(false);
             GAHelper.Instance.DesignEvent(new string[] { "GradePlayerDetails_id", player.DetailGrade.GetLevel().ToString() });
         }
 
         public void GradeUpUnitCounts()
         {
-            player.GradeUpUnitCount();
+            player.GradeUpUnitCount(false);
             GAHelper.Instance.DesignEvent(new string[] { "GradeUnitsCapacity_id", Player.UnitsCounts.GetLevel().ToString() });
         }
         #endregion

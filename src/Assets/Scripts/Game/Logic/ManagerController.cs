@@ -172,7 +172,7 @@ namespace Assets.Scripts.Game
 
                 canHireManagerId = ID;
 
-                WindowManager.WindowManager.Open(WindowId.MessageBoxWindow, new MessageBoxWindowData
+                WindowManager.Open(WindowId.MessageBox, new MessageBoxWindowData
                 {
                     headerKey = "MessageBox_Header_HireFireManager",
                     bodyKey = "MESSAGE_BOX_HIREFIRE_MANAGER",
@@ -248,7 +248,7 @@ namespace Assets.Scripts.Game
             if (!GameController.TutorialController.isTutorStarted && !isWasHiredBefore)
             {
                 SoundsController.instance.PlaySound(SoundEvent.hireManager);
-                WindowManager.WindowManager.Open(WindowId.CongratulationWindow,
+                WindowManager.Open(WindowId.CongratulationWindow,
                                             new CongratulationWindowData
                                             {
                                                 Type = CongratulationWindowType.HiredManager,

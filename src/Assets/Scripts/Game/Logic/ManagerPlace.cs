@@ -127,7 +127,7 @@ namespace Assets.Scripts.Game.Logic
         {
             if (colliders.Contains(obj))
             {
-                WindowManager.WindowManager.Open(WindowId.Managers);
+                WindowManager.Open(WindowId.Managers);
             }
         }
     }

@@ -6,7 +6,6 @@ using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Network;
 using Facebook.MiniJSON;
 using UnityEngine;
-using UnityEngine.Networking;
 
 namespace Game.Logic
 {

@@ -49,6 +49,7 @@ namespace Assets.Scripts.Game.ProfileSync
         public void StartBeat()
         {
             isStartBeat = true;
+            isSendRequest = false;
         }
 
         private void OnPingNotValid()

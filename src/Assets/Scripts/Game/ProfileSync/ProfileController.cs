@@ -1,9 +1,9 @@
 namespace Assets.Scripts.Game.ProfileSync
 {
     using System;
-    using UI.WindowManager;
-    using UI.Windows;
-    using UI.Windows.WindowData;
+    using Scripts.UI.WindowManager;
+    using Scripts.UI.Windows;
+    using Scripts.UI.Windows.WindowData;
     using UnityEngine;
     using Assets.Scripts.Game.Logic;
     using Assets.Scripts.Game.UserData;

@@ -83,7 +83,7 @@ namespace Assets.Scripts.Game.UserData
 
         public bool IsFullNoAdsActive()
         {
-            return noAdsBundle != string.Empty;
+            return !string.IsNullOrEmpty(noAdsBundle);
         }
 
         #region IUserData

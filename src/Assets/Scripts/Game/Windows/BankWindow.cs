@@ -1,13 +1,9 @@
-using Assets.Scripts.Game.Clans;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.Sound;
-using Assets.Scripts.Game.Storage;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.IAP;
 using Assets.Scripts.UI.Components.Bank;
-using Assets.Scripts.UI.Components.ClanTournament;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows.WindowData;
 using System.Collections;
@@ -157,9 +153,9 @@ namespace Assets.Scripts.UI.Windows
         private void UpdateBankCollections()
         {
             GameController.BankController.GenerateBankIAPs();
-            GameController.BankController.GenerateResourcePacks(TypeResources.Details);
-            GameController.BankController.GenerateResourcePacks(TypeResources.Credits);
-            GameController.BankController.GenerateResourcePacks(TypeResources.Energy);
+            GameController.BankController.GenerateResourcePacks(TypeResources.Details, false);
+            GameController.BankController.GenerateResourcePacks(TypeResources.Credits, false);
+            GameController.BankController.GenerateResourcePacks(TypeResources.Energy, false);
             bankCollection = GameController.BankController.GetBankIAPs();
         }
 

@@ -1,11 +1,8 @@
-using Assets.Scripts.Game.Clans;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.Storage;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Components;
-using Assets.Scripts.Game.Rating;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

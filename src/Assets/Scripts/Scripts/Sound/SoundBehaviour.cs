@@ -108,7 +108,7 @@ namespace Assets.Scripts
 								}
 							}
 
-							SoundsController.instance.PlaySound(isInter == 1 ? SoundEvent.buttonClick : SoundEvent.buttonClickInactive);
+							SoundsController.instance.PlaySound(isInter == 1 ? SoundEvent.buttonClick : SoundEvent.unactiveClick);
 							return;
 						}
 					}

@@ -47,7 +47,7 @@ namespace Assets.Scripts.UI.Components.Bank
             currentPanelType = BankPromoBlockType.Offer;
             BasePromoBankPanel panel = GetPanel(BankPromoBlockType.Offer);
             panel.gameObject.SetActive(true);
-            ((OfferPanel) panel).Init(offer, endTime);
+            ((OfferPanel) panel).Init(offer, endTime, false);
         }
 
         void OfferBuy(int id)

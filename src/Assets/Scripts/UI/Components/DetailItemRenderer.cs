@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Game.Logic.ConnectionService;
 using Assets.Scripts.Game.Locale;
 
 namespace Assets.Scripts.UI.Components

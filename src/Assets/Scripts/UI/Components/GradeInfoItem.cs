@@ -1,7 +1,6 @@
 using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.UserData.EventData;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Components

@@ -1,5 +1,4 @@
 using Assets.Scripts.UI.WindowManager;
-using Assets.Scripts.UI.WindowManager.Windows;
 using System.Collections.Generic;
 using UnityEngine;
 

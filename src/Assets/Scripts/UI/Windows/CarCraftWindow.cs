@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Engine.ListPool.CarCraftWindowPull;
-using Assets.Scripts.Game.Logic.GameController;
+using static Assets.Scripts.Game.Logic.GameController;
 using Assets.Scripts.Game.UserData.Craft;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.Components;
@@ -273,7 +273,7 @@ namespace Assets.Scripts.UI.Windows
             }
             else
             {
-                GameController.instance.ShowNotification("NOTIFICATION_CARCRAFT_NOFREE", null);
+                instance.ShowNotification("NOTIFICATION_CARCRAFT_NOFREE", null);
             }
         }
 

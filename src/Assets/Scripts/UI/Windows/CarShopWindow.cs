@@ -1,5 +1,6 @@
 using Assets.Scripts.Game.Locale;
-using Assets.Scripts.Game.Logic.GameController;
+using static Assets.Scripts.Game.Logic.GameController;
+using Assets.Scripts.Game.Logic;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.WindowManager;
 using UnityEngine;
@@ -20,13 +21,13 @@ namespace Assets.Scripts.UI.Windows
 
 		public void OnTierGradeClick()
         {
-            ShopCarsController.TierGrade();
+            ShopCarsController.TierGrade(false);
             FillData();
         }
         
         public void OnSizeGradeClick()
         {
-            ShopCarsController.SizeGrade();
+            ShopCarsController.SizeGrade(false);
             GAHelper.Instance.DesignEvent("GradeSalonCapacity_id", ShopCarsController.GarageCapacity.GetLevel().ToString());
             FillData();
         }

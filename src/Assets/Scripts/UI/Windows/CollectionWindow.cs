@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Game.CameraController;
 using Assets.Scripts.Game.CarCustomization;
 using Assets.Scripts.Game.Configs.Craft;
-using Assets.Scripts.Game.Logic.GameController;
+using Assets.Scripts.Game.Logic;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Collection;

@@ -1,6 +1,6 @@
 using global::UI.Components.SyncProfile;
 using Assets.Scripts.Game.Locale;
-using Assets.Scripts.Game.Logic.GameController;
+using Assets.Scripts.Game.Logic;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows.WindowData;
 using UnityEngine;

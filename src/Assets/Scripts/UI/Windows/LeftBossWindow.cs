@@ -1,5 +1,5 @@
 using Assets.Scripts.Game.CameraController;
-using Assets.Scripts.Game.Logic.GameController;
+using static Assets.Scripts.Game.Logic.GameController;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.Components.BossWindow;
@@ -15,8 +15,8 @@ namespace Assets.Scripts.UI.Windows
 
 		private void Awake()
 		{
-			ViewPathController.OnTransitionStart += OnTransitionStart;
-			ViewPathController.OnTransitionEnd += OnTransitionEnd;
+			Game.Logic.GameController.ViewPathController.OnTransitionStart += OnTransitionStart;
+			Game.Logic.GameController.ViewPathController.OnTransitionEnd += OnTransitionEnd;
 
 			gradeItem.OnClick += OnClick;
 			videoItem.OnClick += OnClick;
@@ -24,8 +24,8 @@ namespace Assets.Scripts.UI.Windows
 
 		private void OnDestroy()
 		{
-			ViewPathController.OnTransitionStart -= OnTransitionStart;
-			ViewPathController.OnTransitionEnd -= OnTransitionEnd;
+			Game.Logic.GameController.ViewPathController.OnTransitionStart -= OnTransitionStart;
+			Game.Logic.GameController.ViewPathController.OnTransitionEnd -= OnTransitionEnd;
 		}
 
 		private void OnClick(BossItemType bossItemType)

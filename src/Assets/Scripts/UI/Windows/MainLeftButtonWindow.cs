@@ -1,5 +1,5 @@
 using Assets.Scripts.Game.CameraController;
-using Assets.Scripts.Game.Logic.GameController;
+using static Assets.Scripts.Game.Logic.GameController;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Windows.WindowData;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Game.Logic.GameController;
+using static Assets.Scripts.Game.Logic.GameController;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.WindowManager;
@@ -42,11 +42,11 @@ namespace Assets.Scripts.UI.Windows
 
         private void FillData()
         {
-            var config = GameController.ConfigManager.ManagersConfig;
+            var config = Game.Logic.GameController.ConfigManager.ManagersConfig;
 
             for (int i = 0; i < config.managers.Count; i++)
             {
-                var item = ObjectPool.Instantiate(oneManagerWindow.gameObject).GetComponent<OneManagerPrefab>();
+                var item = Instantiate(oneManagerWindow.gameObject).GetComponent<OneManagerPrefab>();
                 item.transform.SetParent(grid.transform);
                 item.Init(config.managers[i].ID, i);
                 managerPrefabs.Add(item);			

@@ -1,6 +1,6 @@
 using System;
 using Assets.Scripts.Game.Locale;
-using Assets.Scripts.Game.Logic.GameController;
+using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.WindowManager;
@@ -172,6 +172,7 @@ namespace Assets.Scripts.UI.Windows
 			if (messageBoxData.OnCloseClick != null)
 			{
 				messageBoxData.OnCloseClick();
+				messageBoxData.OnCloseClick = null;
 			}
 			Close();
 		}

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using Assets.Scripts.Game.Configs;
-using Assets.Scripts.Game.Logic.GameController;
+using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.IAP;
-using Assets.Scripts.Sounds;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Bank;
 using Assets.Scripts.UI.Windows.WindowData;
@@ -28,7 +27,7 @@ namespace Assets.Scripts.UI.Windows
 
         private void Awake() 
         {
-            ResourceController.OnResourceChanged += OnResourceChanged;
+            GameController.ResourceController.OnResourceChanged += OnResourceChanged;
         }
 
         public override void CreateWindow()
@@ -149,7 +148,7 @@ namespace Assets.Scripts.UI.Windows
 
         private void OnDestroy()
         {
-            ResourceController.OnResourceChanged -= OnResourceChanged;
+            GameController.ResourceController.OnResourceChanged -= OnResourceChanged;
         }
     }
 }

@@ -1,6 +1,6 @@
 using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Locale;
-using Assets.Scripts.Game.Logic.GameController;
+using Assets.Scripts.Game.Logic;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Windows.WindowData;

@@ -4,7 +4,6 @@ using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.Social;
 using Assets.Scripts.UI.Components.BossWindow;
 using Assets.Scripts.UI.WindowManager;
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Windows

@@ -7,7 +7,6 @@ using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows.WindowData;
-using Assets.Scripts.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -134,11 +134,13 @@ namespace Assets.Scripts.UI.Windows
 
         private void NoInternetCallback()
         {
+            isLogin = false;
             ClickFbButton = false;
         }
 
         private void AuthCallback(bool result)
         {
+            isLogin = result;
             if (result)
             {
                 GAHelper.Instance.DesignEvent

@@ -111,7 +111,7 @@ namespace Assets.Scripts.UI.Windows
         
         public void IDPressed(int placeId)
         {
-            GameController.ShopCarsController.VewCar(placeId);
+            GameController.ShopCarsController.VewCar(placeId, false);
         }
     }
 }

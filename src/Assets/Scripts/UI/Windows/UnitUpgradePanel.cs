@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Configs;
-using Assets.Scripts.Game.Internationalization;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.UI.Rotation;
 using Assets.Scripts.UI.TransitionManager;
 using System;
 using System.Collections.Generic;

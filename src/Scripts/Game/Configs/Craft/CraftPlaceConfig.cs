@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Game.Configs.Craft;
-using Assets.Scripts.Game.CraftTutorial;
-using Assets.Scripts.Game.Managers;
-using Assets.Scripts.Game.Tutorial.Actions;
-using Assets.Scripts.Game.Tutorial.Triggers;
 using Assets.Scripts.Game.UserResources;
 using Game.Utils;
 using LitJson;

@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.Scripts.Game.CarCustomization;
 using Assets.Scripts.Game.CarKit;
 using Assets.Scripts.Game.Configs;
-using Assets.Scripts.Game.CraftTutorial;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
 using Game.Utils;

@@ -58,7 +58,7 @@ namespace Game.Logic.Iaps
             {
                 _data.AddErrorMessage(item.ProductId, item.KeyFromValidate, item.ResponseJson, message);
                 MonetizationHelper.OnFailValidation(item.ProductId, item.KeyFromValidate, item.ResponseJson, item.Info);
-                if (error == ErrorType.ERROR)
+                if (error == ErrorType.ValidationError)
                 {
                     Assets.Scripts.GameAnalytics.GAHelper.Instance.DesignEvent(new string[] { "ValidateServerError", item.ProductId });
                 }

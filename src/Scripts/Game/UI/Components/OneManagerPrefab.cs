@@ -1,8 +1,6 @@
 using Assets.Scripts.Game;
-using Assets.Scripts.Game.Grade;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.Logic.Statistics;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;

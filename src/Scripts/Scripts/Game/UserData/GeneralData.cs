@@ -2,15 +2,11 @@ using Assets.Scripts.Game.CarCustomization;
 using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Configs.Craft;
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.Logic.CarCraft;
 using Assets.Scripts.Game.UserData;
-using Assets.Scripts.Game.Logic.MyLocation;
 using Assets.Scripts.Game.Logic.Quests;
-using Assets.Scripts.Game.UserData.Deffered;
 using Assets.Scripts.Game.UserData.Payment;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.IAP;
-using Assets.Scripts.Utils;
 using LitJson;
 using UnityEngine;
 

@@ -3,11 +3,8 @@ using System;
 using System.Linq;
 using Assets.Scripts.Game.CarCustomization;
 using Assets.Scripts.Game.Configs;
-using Assets.Scripts.Game.DefferedAction;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.Logic.Quests;
-using Assets.Scripts.Game.UserData.Deffered;
-using Assets.Scripts.Utils;
 using LitJson;
 using UnityEngine;
 
@@ -229,7 +226,7 @@ namespace Assets.Scripts.Game.UserData
         public int UseItem(int ID, CustomResourceType type, int count = 1)
         {
             OneCustomResourceData item =
-                items.FirstOrDefault(item => item.Id == ID && item.type == type);
+                items.FirstOrDefault(x => x.Id == ID && x.type == type);
             if (item == null)
                 return 0;
             int returnCount = count;

@@ -3,9 +3,7 @@ using System.Linq;
 using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.Logic.Quests;
-using Assets.Scripts.Game.UserData.Deffered;
 using Assets.Scripts.Game.UserResources;
-using Assets.Scripts.UI.Analytics;
 using LitJson;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Engine.Helpers;
 using Assets.Scripts.Engine.MacroCommands;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;

@@ -64,7 +64,7 @@ namespace Assets.Scripts.Game.UI {
       GameController.TutorialController.OnOfferStart(config.Id);
 
       if(config.Id == GameController.ConfigManager.IAPConfig.IdOfZeroOffer) {
-        WindowManager.WindowManager.Open(WindowId.OfferWindow, new OfferWindowData {
+        WindowManager.Open(WindowId.OfferWindow, new OfferWindowData {
           CurrentConfig = config
         });
         return;
@@ -73,7 +73,7 @@ namespace Assets.Scripts.Game.UI {
       endOfferTime = endTime;
       currentConfig = config;
       isOfferActive = true;
-      if(!WindowManager.WindowManager.Instance.IsOpenUnmodalWindow(WindowId.CustomizeWindow)) {
+      if(!WindowManager.Instance.IsOpenUnmodalWindow(WindowId.CustomizeWindow)) {
         timerObject.SetActive(true);
       }
 
@@ -173,7 +173,7 @@ namespace Assets.Scripts.Game.UI {
         GameController.OfferController.CurrentOffer.Id.ToString(),
         type.ToString("g"));
 
-      WindowManager.WindowManager.Open(WindowId.OfferWindow, new OfferWindowData {
+      WindowManager.Open(WindowId.OfferWindow, new OfferWindowData {
         CurrentConfig = currentConfig
       });
     }
@@ -210,7 +210,7 @@ namespace Assets.Scripts.Game.UI {
         GAHelper.Instance.DesignEvent("ShowOffer_id", currentConfig.Id.ToString(), type.ToString("g"));
       }
 
-      WindowManager.WindowManager.Open(WindowId.OfferWindow, new OfferWindowData {
+      WindowManager.Open(WindowId.OfferWindow, new OfferWindowData {
         CurrentConfig = currentConfig,
         OneTime = true
       });

@@ -156,13 +156,13 @@ namespace Assets.Scripts.Game.Craft
             switch (type)
             {
                 case CustomResourceType.Engine:
-                    typeOffset = (int)SoundEvent.Craft_Engine_Ready;
+                    typeOffset = (int)SoundEvent.engineCraftIdle;
                     break;
                 case CustomResourceType.Body:
-                    typeOffset = (int)SoundEvent.Craft_Body_Ready;
+                    typeOffset = (int)SoundEvent.bodyCraftIdle;
                     break;
                 case CustomResourceType.Chassis:
-                    typeOffset = (int)SoundEvent.Craft_Chassie_Ready;
+                    typeOffset = (int)SoundEvent.chassiCraftIdle;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();

@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Configs.PowerUps;
-using Assets.Scripts.Game.Logic.Resources;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Configs.Grades

@@ -1,4 +1,4 @@
-using Assets.Scripts.Game.Logic.Player;
+using static Assets.Scripts.Game.Logic.Player;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;

@@ -7,7 +7,6 @@ using Assets.Scripts.UI.Windows;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.GameAnalytics;
-using Assets.Scripts.Game.Configs.NotificationParams;
 using UnityEngine;
 using UnityEngine.UI;
 

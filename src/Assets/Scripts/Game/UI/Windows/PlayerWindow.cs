@@ -165,7 +165,7 @@ namespace Assets.Scripts.UI.Windows
 
                 if (GameController.ResourceController.CanUseResource(usageResource))
                 {
-                    _player.GradeUp(false);
+                    _player.GradeUp(isFree);
                     GAHelper.Instance.DesignEvent("GradePlayerDetails_id", _player.DetailGrade.GetLevel().ToString());
                     FillDetailsGradePanel();
                     GameController.PushManager.UpdateLastUserAction(LastUserAction.PlayerParamGrade);

@@ -5,7 +5,7 @@ using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.Logic.Quests;
 using Assets.Scripts.Game.Logic.Quests.Quests;
-using Assets.Scripts.Game.Sound;
+using Assets.Scripts.Game.Sounds;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows.WindowData;
 using Assets.Scripts.Game.UserData;
@@ -143,7 +143,7 @@ namespace Assets.Scripts.UI.Windows
         {
             switch (currentQuest.state)
             {
-                case QuestState.Ready:
+                case QuestState.Waiting:
                 {
                     if (currentQuest.endReadyTime >= 0)
                     {
@@ -179,7 +179,7 @@ namespace Assets.Scripts.UI.Windows
                             component.SetTime(hours, minutes, seconds);
                         }
                     }
-                    SwitchTimers(currentQuest.endReadyTime >= 0);
+                    SwitchTimers(currentQuest.endTime >= 0);
                 }
                     break;
                 case QuestState.Fail:

@@ -2,7 +2,6 @@ using Assets.Scripts.Game.CameraController;
 using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.Logic.Location;
 using Assets.Scripts.Game.Logic.Quests.Quests;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Windows.WindowData;

@@ -7,7 +7,7 @@ using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.Windows.WindowData;
-using Constants.GameAnalytics;
+using static Constants.GameAnalytics;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Locale;
-using Assets.Scripts.UI.Components.TimerElements.TimerField;
 using UnityEngine;
 
 

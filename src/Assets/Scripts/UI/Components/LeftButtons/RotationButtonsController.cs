@@ -1,6 +1,5 @@
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.UI.WindowManager;
-using Assets.Scripts.UI.WindowManager.Windows;
 using System.Collections.Generic;
 using UnityEngine;
 

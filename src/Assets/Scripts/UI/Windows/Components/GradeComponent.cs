@@ -1,7 +1,7 @@
 using System;
 using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Locale;
-using Assets.Scripts.Game.Logic.GameController;
+using static Assets.Scripts.Game.Logic.GameController;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.Game.Tutorial;
 using Assets.Scripts.UI.Components;
@@ -122,12 +122,12 @@ namespace Assets.Scripts.UI.Windows
 
         private void OnEnable()
         {
-            ResourceController.OnResourceChanged += CheckResourceChanged;
+            Game.Logic.GameController.ResourceController.OnResourceChanged += CheckResourceChanged;
         }
 
         private void OnDisable()
         {
-            ResourceController.OnResourceChanged -= CheckResourceChanged;
+            Game.Logic.GameController.ResourceController.OnResourceChanged -= CheckResourceChanged;
         }
 
         private void CheckResourceChanged(TypeResources typeResource)
@@ -184,7 +184,7 @@ namespace Assets.Scripts.UI.Windows
         
         public void MaxButtonClick()
         {
-            GameController.instance.ShowNotification("NOTIFICATION_MAX_GRADE");
+            Game.Logic.GameController.instance.ShowNotification("NOTIFICATION_MAX_GRADE");
         }
 
         public void InitTutorial(string id)

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Assets.Scripts.Game.Abstract;
 using Assets.Scripts.Game.Configs.Craft;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.Timers;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.WindowManager;

@@ -1,9 +1,8 @@
 using Assets.Scripts.Engine.ListPool.DetailCraftWindowPull;
-using Assets.Scripts.Game.Abstract;
 using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Craft;
+using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.Game.Timers;
 using Assets.Scripts.Game.UserData.Craft;
 using Assets.Scripts.GameAnalytics;
 using Assets.Scripts.UI.Components;
@@ -458,7 +457,7 @@ namespace Assets.Scripts.UI.Windows
 
         void OnGradePlace(CraftPlaceGradeType craftPlaceGradeType)
         {
-            if (craftPlaceGradeType == CraftPlaceGradeType.Grade)
+            if (craftPlaceGradeType == CraftPlaceGradeType.size)
             {
                 pool.MaxInstances = GetMaSize();
             }

@@ -1,7 +1,4 @@
 using Assets.Scripts.Game.Logic;
-using Assets.Scripts.UI.Components.CustomizePlayer;
-using Assets.Scripts.UI.Components.CustomizePlayerPull;
-using Assets.Scripts.Game.Configs.Customization;
 using UnityEngine;
 using Assets.Scripts.UI.WindowManager;
 

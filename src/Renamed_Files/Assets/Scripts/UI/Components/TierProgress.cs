@@ -114,7 +114,7 @@ namespace Assets.Scripts.UI.Components
                 interval = GameController.ConfigManager.CraftPlaceConfig.GetSkipItem((int)currentTime);
                 if (interval != null)
                 {
-                    skipPrice = interval.price;
+                    skipPrice = new UseResource(interval.price);
                     if (GameController.TutorialController.isTutorStarted)
                     {
                         skipPrice.count = 0;

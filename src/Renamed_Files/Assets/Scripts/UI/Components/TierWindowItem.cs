@@ -2,6 +2,7 @@ using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Craft;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
+using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows;
 using System;
@@ -131,7 +132,7 @@ namespace Assets.Scripts.UI.Components
         {
             if (isStub)
             {
-                BalloonManager.Open(lockInfoImage, "COMING_SOON");
+                BalloonManager.Open(lockInfoImage, "COMING_SOON", null, null, BallonDirection.Right);
                 return;
             }
             if (openParamWindow)
@@ -149,7 +150,7 @@ namespace Assets.Scripts.UI.Components
             {
                 if (!GameController.GradeController.IsUnlockAll(grade.locks))
                 {
-                    BalloonManager.Open(lockInfoImage, "YOU_NEED_TO_UPGRADE", GameController.GradeController.GetAllLocks(grade.locks), grade.locks);
+                    BalloonManager.Open(lockInfoImage, "YOU_NEED_TO_UPGRADE", GameController.GradeController.GetAllLocks(grade.locks), grade.locks, BallonDirection.Right);
                 }
                 else if (!GameController.ResourceController.CanUseResource(grade.gradePrice))
                 {

@@ -6,7 +6,6 @@ using Assets.Scripts.Game.Logic.Quests.Templates;
 using Assets.Scripts.Game.UserData.Quest;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.GameAnalytics;
-using Assets.Scripts.Utils.P31;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Logic.Quests {

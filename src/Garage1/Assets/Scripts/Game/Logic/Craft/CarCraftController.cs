@@ -11,7 +11,6 @@ using Assets.Scripts.Game.Logic.Quests.Templates;
 using Assets.Scripts.Game.UserData.Craft;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.GameAnalytics;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Push;
 using Assets.Scripts.UI.Components.ScrollWheel;
 using Assets.Scripts.UI.WindowManager;
@@ -560,7 +559,7 @@ namespace Assets.Scripts.Game.Logic
                 {
                     ApplyCompleteCarCraft(i);
                 }
-                else
+                else if (!IsCompleteCraftCar(i))
                 {
                     slotInProgress.Add(i);
                     continue;
@@ -626,7 +625,7 @@ namespace Assets.Scripts.Game.Logic
 
             foreach(var curGrIter in groupNotifications)
             {
-                GameController.PushManager.FireNotification<CarCraftPushData>(new CarCraftPushData
+                GameController.PushManager.FireNotification(new CarCraftPushData
                 {
                     addSeconds = curGrIter.Value.targetTime - GameController.CurrentUnixTime,
                     tier = curGrIter.Key,

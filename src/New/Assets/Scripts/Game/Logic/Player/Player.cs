@@ -296,7 +296,7 @@ namespace Assets.Scripts.Game.Logic
 
             if (!free)
             {
-                UseResource resource = settings.unitsCount.GetByGradeLevel(data.unitCountLevel).gradePrice;
+                var resource = settings.unitsCount.GetByGradeLevel(data.unitCountLevel).gradePrice;
                 if (GameController.ResourceController.CanUseResource(resource))
                 {
                     GameController.ResourceController.UseResource(resource);

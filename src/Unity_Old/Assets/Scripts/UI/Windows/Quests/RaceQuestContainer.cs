@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Game.Components;
-using Assets.Scripts.Game.Logic.GameController;
+using static Assets.Scripts.Game.Logic.GameController;
 using Assets.Scripts.Game.Logic.Quests;
 using Assets.Scripts.Game.Logic.Quests.Quests;
 using Assets.Scripts.Game.PusnNotification;
@@ -160,7 +160,7 @@ namespace Assets.Scripts.UI.Windows.Quests
 
         public void Accept()
         {
-            QuestController.StartQuest(currentQuest);
+            Game.Logic.GameController.QuestController.StartQuest(currentQuest);
             PushManager.UpdateLastUserAction(LastUserAction.AcceptContract);
         }
 

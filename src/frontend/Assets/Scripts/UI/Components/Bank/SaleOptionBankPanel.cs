@@ -100,7 +100,7 @@ namespace Assets.Scripts.UI.Components.Bank
 			PaymentHelper.Instance.BuyPackage(uniqueIapId, new AdditionalPaymentInfo
 			{
 				isOffer = false,
-				type = ForcePointTriggerType.None,
+				type = Ads.ForcePointTriggerType.None,
 				offerId = -1
 			});
 		}

@@ -175,7 +175,7 @@ namespace Assets.Scripts.Game.Logic.Quests.Quests {
             return template.isAwardModified;
         }
 
-        public QuestRewardModifyer RewardForVideo(int i)
+        public Configs.QuestRewardModifyer RewardForVideo(int i)
         {
             if (template.modifyers != null && template.modifyers.Count > i)
                 return template.modifyers[i];

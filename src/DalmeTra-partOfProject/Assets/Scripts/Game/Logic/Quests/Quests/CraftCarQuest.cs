@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Logic.Quests.Templates;
-using Assets.Scripts.Utils.P31;
 using LitJson;
 
 namespace Assets.Scripts.Game.Logic.Quests.Quests

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Game.Components;
 using Assets.Scripts.Game.Configs;
-using Assets.Scripts.Game.Logic.GameController;
+using static Assets.Scripts.Game.Logic.GameController;
 using Assets.Scripts.Game.Logic.Quests.Quests;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.UI.WindowManager;
@@ -31,7 +31,7 @@ namespace Assets.Scripts.UI.Windows.Quests.Races
 
             this.quest = quest;
 
-            List<OneBoostConfig> boosts = ConfigManager.QuestGeneratorConfig.raceGeneralParams.boosts;
+            List<OneBoostConfig> boosts = Game.Logic.GameController.ConfigManager.QuestGeneratorConfig.raceGeneralParams.boosts;
             foreach (OneBoostConfig boost in boosts)
             {
                 OneBoosterComponent boosterGO = Instantiate(boosterPrefab);
@@ -71,7 +71,7 @@ namespace Assets.Scripts.UI.Windows.Quests.Races
         public UseResource GetCurrentPrice()
         {
             UseResource resource = new UseResource();
-            List<OneBoostConfig> boosts = ConfigManager.QuestGeneratorConfig.raceGeneralParams.boosts;
+            List<OneBoostConfig> boosts = Game.Logic.GameController.ConfigManager.QuestGeneratorConfig.raceGeneralParams.boosts;
 
             foreach (OneBoostConfig boost in boosts)
             {
@@ -92,7 +92,7 @@ namespace Assets.Scripts.UI.Windows.Quests.Races
 
         public override void InitTargetButton(QuestButton targetButton, int num)
         {
-            targetButton.Init(buttonToken, GetCurrentPrice());
+            targetButton.Init(buttonToken, GetCurrentPrice(), 0, false);
         }
 
         public override bool OnProgress(WorkshopButton workshopButton, int num)

@@ -3,7 +3,7 @@ using Assets.Scripts.Game.Components;
 using Assets.Scripts.Game.Configs;
 using Assets.Scripts.Game.Configs.Craft;
 using Assets.Scripts.Game.Locale;
-using Assets.Scripts.Game.Logic.GameController;
+using static Assets.Scripts.Game.Logic.GameController;
 using Assets.Scripts.Game.Logic.Quests.Quests;
 using Assets.Scripts.UI.Components;
 using UnityEngine;
@@ -70,7 +70,7 @@ namespace Assets.Scripts.UI.Windows.Quests.Races
         public override void FillData(SimpleRaceQuest quest)
         {
             currentQuest = quest;
-            RaceTypeParams raceTypeParams = ConfigManager.QuestGeneratorConfig.raceGeneralParams.GetGeneralParamsByType(quest.raceTemplate.raceType);
+            RaceTypeParams raceTypeParams = Game.Logic.GameController.ConfigManager.QuestGeneratorConfig.raceGeneralParams.GetGeneralParamsByType(quest.raceTemplate.raceType);
 
             //header
             header.SetNewToken(raceTypeParams.nameLocaleKey);
@@ -99,7 +99,7 @@ namespace Assets.Scripts.UI.Windows.Quests.Races
             racingTime.SetTimeParams(quest.raceTemplate.raceTime);
 
             //block with ttx places
-            List<OneRacePlace> places = quest.raceTemplate.places;
+            var places = quest.raceTemplate.places;
             for (int i = 0; i < ttxContainers.Count; ++i)
             {
                 if (i >= places.Count)
@@ -109,7 +109,7 @@ namespace Assets.Scripts.UI.Windows.Quests.Races
                 }
 
                 ttxContainers[i].gameObject.SetActive(true);
-                ttxNames[i].SetNewToken(ConfigManager.CarCraftConfig.GetCarTTXLocale(places[i].ttx).localeKey);
+                ttxNames[i].SetNewToken(Game.Logic.GameController.ConfigManager.CarCraftConfig.GetCarTTXLocale(places[i].ttx).localeKey);
                 
                 float minValue = float.MaxValue;
                 float maxValue = float.MinValue;
@@ -129,7 +129,7 @@ namespace Assets.Scripts.UI.Windows.Quests.Races
             else
             {
                 bestFitPlate.SetActive(true);
-                OneCar car = ConfigManager.CarCraftConfig.GetCarByID(quest.raceTemplate.targetCarID);
+                OneCar car = Game.Logic.GameController.ConfigManager.CarCraftConfig.GetCarByID(quest.raceTemplate.targetCarID);
                 bestFitCarIcon.sprite = IconsManager.GetIcon(car.GetIcon());
                 bestFitCarName.SetNewToken(car.GetNameKey());
                 bestFitCarTier.sprite = tierIcons[car.tier - 1];

@@ -381,7 +381,7 @@ namespace Assets.Scripts.UI.Windows
 
 		private void OnOkNoFreeClick()
 		{
-			WindowManager.WindowManager.OpenWithResetAll(WindowId.UpgradeLocation);
+			WindowManager.WindowManager.OpenWithResetAll(WindowId.UpgradeLocation, null);
 		}
 	}
 }

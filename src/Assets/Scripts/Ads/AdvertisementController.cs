@@ -1,0 +1,99 @@
+using System;
+using Assets.Scripts.Game.Configs;
+using Assets.Scripts.Game.Logic;
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+namespace Assets.Scripts.Ads
+{
+	/// <summary>
+	/// Unity Ads: initialises the ads service with the game id of the advertisement config and shows the
+	/// videos of a placement, telling whether the player watched one to the end or skipped it.
+	/// </summary>
+	public class AdvertisementController : MonoBehaviour
+	{
+		#region Events
+
+		public event Action OnFinishedUnityAds;
+		public event Action OnSkippedUnityAds;
+
+		#endregion
+
+		#region Fields
+
+		private bool isInitialized;
+
+		#endregion
+
+		#region Unity
+
+		private void Start()
+		{
+			InitUnityAds();
+		}
+
+		#endregion
+
+		#region Public
+
+		public bool IsUnityAdsReady(string placement)
+		{
+			InitUnityAds();
+			return Advertisement.IsReady(placement);
+		}
+
+		public void UnityAdsShowAd(string placement)
+		{
+			InitUnityAds();
+			if (!Advertisement.IsReady(placement))
+			{
+				Debug.LogWarning("Unity ads: no video ready for " + placement);
+				OnSkippedUnityAds.SafeInvoke();
+				return;
+			}
+
+			Advertisement.Show(placement, new ShowOptions { resultCallback = HandleShowResult });
+		}
+
+		#endregion
+
+		#region Private
+
+		private void InitUnityAds()
+		{
+			if (isInitialized || GameController.ConfigManager == null)
+				return;
+
+			AdvertisementConfig config = GameController.ConfigManager.AdvertisementConfig;
+			if (config == null)
+				return;
+
+#if UNITY_IOS
+			string gameId = config.UnityAdsIosGameId;
+#else
+			string gameId = config.UnityAdsAndroidGameId;
+#endif
+			Advertisement.Initialize(gameId, config.isTestMode);
+			isInitialized = true;
+		}
+
+		private void HandleShowResult(ShowResult result)
+		{
+			switch (result)
+			{
+				case ShowResult.Finished:
+					OnFinishedUnityAds.SafeInvoke();
+					break;
+				case ShowResult.Skipped:
+					OnSkippedUnityAds.SafeInvoke();
+					break;
+				case ShowResult.Failed:
+					Debug.LogWarning("Unity ads: the video failed to be shown");
+					OnSkippedUnityAds.SafeInvoke();
+					break;
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,13 @@
+using Assets.Scripts.UI.Components;
+
+namespace Assets.Scripts.Engine.ListPool.Customization
+{
+	/// <summary>Pool of the customize window's element items.</summary>
+	public class CustomizationRendererPool : ListPool<CustomizationRenderer>
+	{
+		public CustomizationRendererPool(ICreation<CustomizationRenderer> creator, IDestoy<CustomizationRenderer> destroyer, int maxInstances)
+			: base(creator, destroyer, maxInstances)
+		{
+		}
+	}
+}

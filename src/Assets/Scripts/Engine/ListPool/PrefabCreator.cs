@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Engine.ListPool
+{
+	/// <summary>
+	/// Makes list items from a prefab: a hidden instance carrying the item component.
+	/// </summary>
+	public class PrefabCreator<T> : ICreation<T> where T : Component
+	{
+		private readonly GameObject prefab;
+
+		public PrefabCreator(GameObject prefab)
+		{
+			this.prefab = prefab;
+		}
+
+		public T Create()
+		{
+			GameObject instance = Object.Instantiate(prefab);
+			instance.SetActive(false);
+			T component = instance.GetComponent<T>();
+			if (component == null)
+			{
+				component = instance.AddComponent<T>();
+			}
+			return component;
+		}
+	}
+}

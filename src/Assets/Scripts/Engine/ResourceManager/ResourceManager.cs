@@ -1,0 +1,141 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Assets.Scripts.Game.Logic;
+using UnityEngine;
+
+namespace Assets.Scripts.Engine.ResourceManager
+{
+	/// <summary>
+	/// Loads asset bundles (garage levels, units, managers, decor, icons...) and the assets in them.
+	/// A bundle is read from the path AssetBundleController gives (downloaded copy or StreamingAssets);
+	/// asynchronous loads finish on a later frame and call back with (success, bundle name).
+	/// </summary>
+	public class ResourceManager : MonoBehaviour
+	{
+		#region Fields
+
+		private readonly Dictionary<string, AssetBundle> loadedBundles = new Dictionary<string, AssetBundle>();
+		private readonly Dictionary<string, List<Action<bool, string>>> loadingBundles = new Dictionary<string, List<Action<bool, string>>>();
+
+		#endregion
+
+		#region Public
+
+		public void Init()
+		{
+			loadedBundles.Clear();
+			loadingBundles.Clear();
+		}
+
+		public bool IsLoadedBundle(string bundleName)
+		{
+			return loadedBundles.ContainsKey(bundleName);
+		}
+
+		public AssetBundle GetBundle(string bundleName)
+		{
+			AssetBundle bundle;
+			loadedBundles.TryGetValue(bundleName, out bundle);
+			return bundle;
+		}
+
+		/// <summary>Loads a bundle over the next frame; callers of a bundle already loading wait for the same load.</summary>
+		public void LoadBundle(string bundleName, Action<bool, string> onComplete)
+		{
+			if (IsLoadedBundle(bundleName))
+			{
+				onComplete.SafeInvoke(true, bundleName);
+				return;
+			}
+
+			List<Action<bool, string>> waiting;
+			if (loadingBundles.TryGetValue(bundleName, out waiting))
+			{
+				waiting.Add(onComplete);
+				return;
+			}
+
+			loadingBundles.Add(bundleName, new List<Action<bool, string>> { onComplete });
+			StartCoroutine(LoadBundleAsync(bundleName));
+		}
+
+		/// <summary>Loads a bundle at once and calls back before returning.</summary>
+		public void LoadBundleSync(string bundleName, Action<bool, string> onComplete)
+		{
+			bool result = IsLoadedBundle(bundleName) || LoadFromFile(bundleName);
+			onComplete.SafeInvoke(result, bundleName);
+		}
+
+		/// <summary>An asset of a loaded bundle, null if the bundle is not loaded.</summary>
+		public T GetSyncResources<T>(string bundleName, string assetName) where T : UnityEngine.Object
+		{
+			AssetBundle bundle = GetBundle(bundleName);
+			if (bundle == null)
+			{
+				Debug.LogErrorFormat("ResourceManager: bundle {0} is not loaded (asset {1})", bundleName, assetName);
+				return null;
+			}
+			return bundle.LoadAsset<T>(assetName);
+		}
+
+		/// <summary>Loads an asset of a loaded bundle over the next frame.</summary>
+		public void GetAsyncResource<T>(string bundleName, string assetName, Action<T> onComplete) where T : UnityEngine.Object
+		{
+			StartCoroutine(LoadAssetAsync(bundleName, assetName, onComplete));
+		}
+
+		public void UnloadBundle(string bundleName)
+		{
+			loadedBundles.Remove(bundleName);
+		}
+
+		public void UnloadAllBundles()
+		{
+			StopAllCoroutines();
+			loadedBundles.Clear();
+			loadingBundles.Clear();
+		}
+
+		#endregion
+
+		#region Private
+
+		private bool LoadFromFile(string bundleName)
+		{
+			AssetBundle bundle = AssetBundle.LoadFromFile(GameController.AssetBundleController.GetBundlePath(bundleName));
+			if (bundle == null)
+			{
+				Debug.LogErrorFormat("ResourceManager: bundle {0} not found", bundleName);
+				return false;
+			}
+			loadedBundles[bundleName] = bundle;
+			return true;
+		}
+
+		private IEnumerator LoadBundleAsync(string bundleName)
+		{
+			yield return null;
+
+			bool result = IsLoadedBundle(bundleName) || LoadFromFile(bundleName);
+
+			List<Action<bool, string>> waiting;
+			if (loadingBundles.TryGetValue(bundleName, out waiting))
+			{
+				loadingBundles.Remove(bundleName);
+				for (int i = 0; i < waiting.Count; i++)
+				{
+					waiting[i].SafeInvoke(result, bundleName);
+				}
+			}
+		}
+
+		private IEnumerator LoadAssetAsync<T>(string bundleName, string assetName, Action<T> onComplete) where T : UnityEngine.Object
+		{
+			yield return null;
+			onComplete.SafeInvoke(GetSyncResources<T>(bundleName, assetName));
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Game.Configs;
+using Assets.Scripts.Game.Configs.Craft;
+using Assets.Scripts.Game.Logic;
+using Assets.Scripts.Game.ProfileSync;
+using Assets.Scripts.Game.UserResources;
+using Assets.Scripts.IAP;
+using Assets.Scripts.Social;
+using Assets.Scripts.UI.Components;
+using Assets.Scripts.UI.WindowManager;
+using Assets.Scripts.UI.Windows;
+using Assets.Scripts.UI.Windows.WindowData;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Assets.Scripts.Engine
+{
+	/// <summary>
+	/// Helpers shared by the game (GameController.utils): time conversion, the mini bank and bundle dialogs,
+	/// social authorisation, award packs, UI list helpers.
+	/// </summary>
+	public class Utils
+	{
+		#region Fields
+
+		private const string LOADING_BUNDLE_HEADER = "MessageBox_Header_LoadingBundle";
+		private const string LOADING_BUNDLE_BODY = "MESSAGE_BOX_LOADING_BUNDLE";
+		private const string NO_INTERNET_HEADER = "MessageBox_Header_NoInternet";
+		private const string NO_INTERNET_BODY = "NO_INTERNET_CONNECTION";
+		private const string ANDROID_API_PREFIX = "API-";
+
+		private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+		#endregion
+
+		#region Time
+
+		/// <summary>Seconds since 1970-01-01 UTC for a (local or UTC) date.</summary>
+		public int ConvertToUnixTime(DateTime date)
+		{
+			return (int)(date.ToUniversalTime() - UnixEpoch).TotalSeconds;
+		}
+
+		/// <summary>Local date of a unix time in seconds.</summary>
+		public DateTime ConvertFromUnixTimestamp(int timestamp)
+		{
+			return UnixEpoch.AddSeconds(timestamp).ToLocalTime();
+		}
+
+		/// <summary>The first date on or after <paramref name="from"/> that falls on <paramref name="day"/>.</summary>
+		public DateTime GetNextWeekDay(DateTime from, DayOfWeek day)
+		{
+			int daysToAdd = ((int)day - (int)from.DayOfWeek + 7) % 7;
+			return from.AddDays(daysToAdd);
+		}
+
+		#endregion
+
+		#region Device
+
+		/// <summary>Android API level read from the OS description ("Android OS 9 / API-28 (...)"), 0 elsewhere.</summary>
+		public int GetSDKLevel()
+		{
+			string os = SystemInfo.operatingSystem;
+			if (string.IsNullOrEmpty(os))
+			{
+				return 0;
+			}
+
+			int index = os.IndexOf(ANDROID_API_PREFIX, StringComparison.Ordinal);
+			if (index < 0)
+			{
+				return 0;
+			}
+
+			index += ANDROID_API_PREFIX.Length;
+			int end = index;
+			while (end < os.Length && char.IsDigit(os[end]))
+			{
+				end++;
+			}
+
+			int level;
+			return int.TryParse(os.Substring(index, end - index), out level) ? level : 0;
+		}
+
+		#endregion
+
+		#region Windows
+
+		/// <summary>Opens the mini bank offering the resource the player lacks for <paramref name="place"/>.</summary>
+		public void ShowMiniBank(UseResource resource, string place, bool isReset = false, Action onStartRace = null)
+		{
+			MiniBankData data = new MiniBankData
+			{
+				resource = resource,
+				place = place,
+				OnStartRace = onStartRace
+			};
+			WindowManager.Open(WindowId.MiniBank, data, isReset);
+		}
+
+		/// <summary>True while the current version's asset bundles are not on the device.</summary>
+		public bool IsNeeedLoadingAssets()
+		{
+			return !GameController.AssetBundleController.IsHaveCurrentVersionAssets();
+		}
+
+		/// <summary>
+		/// Asks the player to download the game's assets. OK: the bundles load behind the loading screen, then
+		/// <paramref name="onComplete"/> runs; Cancel runs <paramref name="onCancel"/>.
+		/// </summary>
+		public void ShowLoadingBundleDialog(Action onComplete, Action onCancel = null)
+		{
+			MessageBoxWindowData data = new MessageBoxWindowData();
+			data.headerKey = LOADING_BUNDLE_HEADER;
+			data.bodyKey = LOADING_BUNDLE_BODY;
+			data.needOKButton = true;
+			data.needCancleButton = true;
+			data.OnOKClick = () => StartLoadingBundles(onComplete);
+			data.OnCancelClick = onCancel;
+			WindowManager.Open(WindowId.MessageBox, data);
+		}
+
+		private void StartLoadingBundles(Action onComplete)
+		{
+			GameController.UserData.assetsData.isLoadingAssets = true;
+			GameController.UserData.assetsData.Invalidate();
+
+			Action onLoaded = null;
+			onLoaded = () =>
+			{
+				LoadingScreen.instance.OnCompleteBundleLoading -= onLoaded;
+				onComplete.SafeInvoke();
+			};
+			LoadingScreen.instance.OnCompleteBundleLoading += onLoaded;
+			LoadingScreen.instance.LoadingBundles();
+		}
+
+		#endregion
+
+		#region Social
+
+		/// <summary>Logs in to the social network; without a connection only <paramref name="noInternet"/> runs.</summary>
+		public void SocialAuth(string socialName, Action<bool> callback, Action noInternet)
+		{
+			if (!GameController.ConnectionChecker.IsConnected)
+			{
+				MessageBoxWindowData data = new MessageBoxWindowData();
+				data.headerKey = NO_INTERNET_HEADER;
+				data.bodyKey = NO_INTERNET_BODY;
+				data.needOKButton = true;
+				WindowManager.Open(WindowId.MessageBox, data);
+				noInternet.SafeInvoke();
+				return;
+			}
+
+			SocialHelper.Instance.Init(socialName, () => SocialHelper.Instance.Login(callback));
+		}
+
+		/// <summary>Authorises on the game server with the social network's user id and token.</summary>
+		public void CallMobileAuth(Action<bool> callback)
+		{
+			ProfileNetwork network = new ProfileNetwork();
+			network.OnSuccessSocialAuth += userData => callback.SafeInvoke(true);
+			network.OnErrorSocialAuth += error => callback.SafeInvoke(false);
+			network.SocialMobileAuth();
+		}
+
+		/// <summary>Refreshes the list of friends who play the game.</summary>
+		public void GetAppFriendsData()
+		{
+			SocialHelper.Instance.GetAppFriends();
+		}
+
+		#endregion
+
+		#region Resources
+
+		/// <summary>Price after a discount in percent, rounded up.</summary>
+		public int GetPriceWithDiscount(int price, int discount)
+		{
+			return Mathf.CeilToInt(price * (100 - discount) / 100f);
+		}
+
+		/// <summary>Gives the player an award pack, every count multiplied (collection rewards, doubled by video).</summary>
+		public void ApplyAwardPack(List<PackContent> awards, float multiplier)
+		{
+			List<PackContent> pack = new List<PackContent>(awards.Count);
+			for (int i = 0; i < awards.Count; i++)
+			{
+				pack.Add(new PackContent
+				{
+					type = awards[i].type,
+					typeResource = awards[i].typeResource,
+					count = Mathf.RoundToInt(awards[i].count * multiplier),
+					itemId = awards[i].itemId
+				});
+			}
+			PaymentHelper.Instance.ApplyPack(pack);
+		}
+
+		#endregion
+
+		#region UI
+
+		/// <summary>Removes every child of <paramref name="parent"/>; pooled ones go back to the ObjectPool.</summary>
+		public void ClearChildren(Transform parent, bool pooled = false)
+		{
+			for (int i = parent.childCount - 1; i >= 0; i--)
+			{
+				GameObject child = parent.GetChild(i).gameObject;
+				if (pooled)
+				{
+					child.transform.SetParent(null);
+					ObjectPool.Destroy(child);
+				}
+				else
+				{
+					Object.Destroy(child);
+				}
+			}
+		}
+
+		/// <summary>Shows a detail's characteristics in the given slots; slots left over are hidden.</summary>
+		public void InitTTXList(List<TTxReplacer> ttxList, OneCustomResourceConfig resource)
+		{
+			int index = 0;
+			foreach (KeyValuePair<DetailTTXType, float> ttx in resource.GetTTXList())
+			{
+				if (index >= ttxList.Count)
+				{
+					break;
+				}
+				ttxList[index].gameObject.SetActive(true);
+				ttxList[index].FillData(resource, ttx.Key, ttx.Value);
+				index++;
+			}
+
+			for (; index < ttxList.Count; index++)
+			{
+				ttxList[index].gameObject.SetActive(false);
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,15 @@
+namespace Assets.Scripts.Game.CarCustomization
+{
+	/// <summary>
+	/// The body parts a car model is assembled from (the templates of CraftModels).
+	/// </summary>
+	public enum BodyElementType
+	{
+		bumper,
+		head,
+		hood,
+		spoiler,
+		wheel,
+		wing
+	}
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Game.Configs
+{
+	public enum BoostType
+	{
+		speedUp,
+		revardX2
+	}
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Game.ImageLoader
+{
+	public enum ImageStatus
+	{
+		Loaded,
+		Error
+	}
+}

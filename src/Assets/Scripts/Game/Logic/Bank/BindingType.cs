@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Game.Logic.Bank
+{
+	public enum BindingType
+	{
+		Calendar,
+		LifeTime,
+		TansactionTime
+	}
+}

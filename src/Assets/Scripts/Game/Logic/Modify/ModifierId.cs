@@ -1,0 +1,42 @@
+namespace Assets.Scripts.Game.Logic.Modify
+{
+	/// <summary>The param a decor modifier (ModifierConfig.type) changes.</summary>
+	public enum ModifierId
+	{
+		DetailsPerPlayerModifier,
+		UnitPerPlayerModifier,
+		UnitBillingTimeModifier,
+		UnitProducedResourceModifier,
+		ManagerPriceModifier,
+		CarShopSizeModifier,
+		InventorySizeModifier,
+		CarCraftSizeModifier,
+		CarCraftTimeModifier,
+		CarCraftAvailableTierModifier,
+		SizeCraftBodyModifier,
+		SizeCraftChasissModifier,
+		SizeCraftEngineModifier,
+		TierCraftBodyModifier,
+		TierCraftChasissModifier,
+		TierCraftEngineModifier,
+		AutoProduceBoostpWorkingTimeModifier,
+		AutoProduceBoostCooldownTimeModifier,
+		AutoProduceBoostProduceTimeModifier,
+		AutoProduceBoostDetailCountModifier,
+		TapBoostpWorkingTimeModifier,
+		TapBoostCooldownTimeModifier,
+		TapBoostMultiplierModifier,
+		TapBoostIncrementModifier,
+		UnitBoostpWorkingTimeModifier,
+		UnitBoostCooldownTimeModifier,
+		UnitBoostMultiplierModifier,
+		UnitBoostIncrementModifier,
+		PressHoldPowerUpWorkingTimeModifier,
+		PressHoldPowerUpCooldownTimeModifier,
+		PressHoldPowerUpPressHoldTimeModifier,
+		PressHoldPowerUpDetailsCountModifier,
+		PressHoldPowerUpIntervalModifier,
+		OnceOnlyBoostDetailModifier,
+		OnceOnlyBoostCooldownTimeModifier
+	}
+}

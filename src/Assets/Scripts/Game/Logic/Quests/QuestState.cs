@@ -1,0 +1,17 @@
+namespace Assets.Scripts.Game.Logic.Quests
+{
+	/// <summary>
+	/// Life cycle of a quest. The numbers are compared with config values (TutorQuestCustomLogic).
+	/// </summary>
+	public enum QuestState
+	{
+		Waiting = 0,
+		InProgress = 1,
+		Complete = 2,
+		Fail = 3,
+		Finalize = 4,
+		Discard = 5,
+		Ignore = 6,
+		LockedProgress = 7
+	}
+}

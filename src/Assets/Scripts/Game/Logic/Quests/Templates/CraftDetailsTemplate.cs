@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace Assets.Scripts.Game.Logic.Quests.Templates
+{
+	/// <summary>
+	/// Craft the listed details (each entry: type, tier, count and what the details must be).
+	/// </summary>
+	public class CraftDetailsTemplate : BaseTemplate
+	{
+		public List<CraftDetailsTemplateData> data = new List<CraftDetailsTemplateData>();
+
+		public CraftDetailsTemplate()
+		{
+		}
+
+		public CraftDetailsTemplate(QuestTrigger trigger, QuestType type, int duration, int waiting)
+			: base(trigger, type, duration, waiting)
+		{
+		}
+	}
+}

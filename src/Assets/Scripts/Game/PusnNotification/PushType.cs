@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Game.PusnNotification
+{
+	public enum PushType
+	{
+		Game,
+		Calendar
+	}
+}

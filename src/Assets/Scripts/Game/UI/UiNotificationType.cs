@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Game.UI
+{
+	public enum UiNotificationType
+	{
+		Value,
+		State
+	}
+}

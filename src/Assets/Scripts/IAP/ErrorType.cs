@@ -1,0 +1,9 @@
+namespace Assets.Scripts.IAP
+{
+	public enum ErrorType
+	{
+		ValidationError,
+		ServerError,
+		ERROR
+	}
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.IAP
+{
+	public enum IAPType
+	{
+		NewResource,
+		Car,
+		RaceRewardX2,
+		RaceSpeedUp
+	}
+}

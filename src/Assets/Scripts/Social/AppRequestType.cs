@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Social
+{
+	public enum AppRequestType
+	{
+		Invite
+	}
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Social
+{
+	public enum SocialStatus
+	{
+		Ok,
+		Error
+	}
+}

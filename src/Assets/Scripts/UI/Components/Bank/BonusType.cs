@@ -1,0 +1,11 @@
+namespace Assets.Scripts.UI.Components.Bank
+{
+	public enum BonusType
+	{
+		Bonus,
+		Percent,
+		Value,
+		Mult2,
+		Icon
+	}
+}

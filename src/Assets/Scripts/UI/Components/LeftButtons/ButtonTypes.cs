@@ -1,0 +1,10 @@
+namespace Assets.Scripts.UI.Components.LeftButtons
+{
+	/// <summary>
+	/// Buttons of the left rotation panel.
+	/// </summary>
+	public enum ButtonTypes
+	{
+		Settings
+	}
+}

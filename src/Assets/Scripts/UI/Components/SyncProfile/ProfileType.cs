@@ -1,0 +1,8 @@
+namespace UI.Components.SyncProfile
+{
+	public enum ProfileType
+	{
+		Local,
+		Cloud
+	}
+}

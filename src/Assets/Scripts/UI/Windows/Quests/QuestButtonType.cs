@@ -1,0 +1,8 @@
+namespace Assets.Scripts.UI.Windows.Quests
+{
+	public enum QuestButtonType
+	{
+		Blue,
+		Green
+	}
+}

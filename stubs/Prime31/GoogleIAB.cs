@@ -1,0 +1,108 @@
+// Stand-in for Prime31's Google Play billing plug-in (GoogleIAB), only the members the game calls.
+// No store here. init answers "billing supported"; queryInventory answers with no owned purchases and one
+// sku per asked product id (price from PriceMicros, currency from CurrencyCode). A purchase fails (unpaid,
+// purchaseFailedEvent) unless a test's own call sets it to answer paid with GoogleIAB.SetAnswerPaid(true).
+// Answers come as the plug-in's do: on a later frame, through the GoogleIABManager events.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace Prime31
+{
+	public static class GoogleIAB
+	{
+		private static bool answerPaid;
+		private static bool logging;
+		private static int orderCounter;
+
+		/// <summary>Test hook: purchases succeed (paid) when true, fail when false (the default).</summary>
+		public static void SetAnswerPaid(bool paid) { answerPaid = paid; }
+
+		/// <summary>Test hook: the price every sku reports, in micros (default 0.99).</summary>
+		public static long PriceMicros = 990000;
+
+		/// <summary>Test hook: the currency code every sku reports.</summary>
+		public static string CurrencyCode = "USD";
+
+		/// <summary>Keys the game initialised billing with (for tests).</summary>
+		public static string PublicKey { get; private set; }
+
+		/// <summary>Products consumed so far (for tests).</summary>
+		public static readonly List<string> ConsumedProducts = new List<string>();
+
+		public static void init(string publicKey)
+		{
+			PublicKey = publicKey;
+			Log("init");
+			GoogleIABManager.Post(() => GoogleIABManager.RaiseBillingSupported());
+		}
+
+		public static void enableLogging(bool shouldEnable) { logging = shouldEnable; }
+
+		public static void queryInventory(string[] skus)
+		{
+			Log("queryInventory " + string.Join(",", skus ?? new string[0]));
+			var infos = new List<GoogleSkuInfo>();
+			if (skus != null)
+			{
+				foreach (var sku in skus)
+				{
+					infos.Add(new GoogleSkuInfo
+					{
+						productId = sku,
+						title = sku,
+						priceCurrencyCode = CurrencyCode,
+						priceAmountMicros = PriceMicros,
+						price = (PriceMicros / 1000000.0).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " " + CurrencyCode
+					});
+				}
+			}
+			GoogleIABManager.Post(() => GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), infos));
+		}
+
+		public static void purchaseProduct(string sku, string developerPayload)
+		{
+			Log("purchaseProduct " + sku + " paid=" + answerPaid);
+			if (!answerPaid)
+			{
+				GoogleIABManager.Post(() => GoogleIABManager.RaisePurchaseFailed("User canceled", 1));
+				return;
+			}
+			orderCounter++;
+			var order = new Dictionary<string, object>
+			{
+				{ "orderId", "TEST." + orderCounter },
+				{ "packageName", "stand-in" },
+				{ "productId", sku },
+				{ "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },
+				{ "purchaseState", 0 },
+				{ "developerPayload", developerPayload },
+				{ "purchaseToken", "test-token-" + orderCounter }
+			};
+			var purchase = new GooglePurchase
+			{
+				productId = sku,
+				orderId = "TEST." + orderCounter,
+				developerPayload = developerPayload,
+				purchaseToken = "test-token-" + orderCounter,
+				originalJson = JsonConvert.SerializeObject(order),
+				signature = "test-signature"
+			};
+			GoogleIABManager.Post(() => GoogleIABManager.RaisePurchaseSucceeded(purchase));
+		}
+
+		public static void consumeProduct(string sku)
+		{
+			Log("consumeProduct " + sku);
+			ConsumedProducts.Add(sku);
+			GoogleIABManager.Post(() => GoogleIABManager.RaiseConsumeSucceeded(new GooglePurchase { productId = sku }));
+		}
+
+		private static void Log(string message)
+		{
+			if (logging)
+				Debug.Log("[GoogleIAB stand-in] " + message);
+		}
+	}
+}

@@ -1,0 +1,19 @@
+// Stand-in for Prime31's GooglePurchase (a Google Play purchase), the fields the game reads.
+namespace Prime31
+{
+	public class GooglePurchase
+	{
+		public string packageName;
+		public string orderId;
+		public string productId;
+		public string developerPayload;
+		public string purchaseToken;
+		public string originalJson;
+		public string signature;
+
+		public override string ToString()
+		{
+			return string.Format("<GooglePurchase> productId: {0}, orderId: {1}", productId, orderId);
+		}
+	}
+}

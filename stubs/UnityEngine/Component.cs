@@ -1,0 +1,54 @@
+// Stand-in for the Unity engine (Component, Behaviour, MonoBehaviour), written for this project: the component
+// side of GameObject; coroutines and Invoke are run by PlayerLoop.cs.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+		public Transform transform { get { return gameObject.transform; } }
+		internal override string GetName() { return gameObject != null ? gameObject.name : base.GetName(); }
+		internal override void SetName(string value) { if (gameObject != null) gameObject.name = value; else base.SetName(value); }
+		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+
+		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+	}
+
+	public class Behaviour : Component
+	{
+		bool isEnabled = true;
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set { if (isEnabled == value) return; isEnabled = value; PlayerLoop.Refresh(this); }
+		}
+		public bool isActiveAndEnabled { get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		// lifecycle state kept by the player loop
+		internal bool awoken, onEnableCalled, started;
+
+		#region Coroutines
+		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
+		public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCoroutines(this, c => c == routine); }
+		public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutines(this, c => c.routine == routine); }
+		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, c => true); }
+		#endregion
+
+		#region Invoke
+		public void Invoke(string methodName, float time) { PlayerLoop.Invoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.Invoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
+		#endregion
+	}
+}
