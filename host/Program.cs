@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using Assets.Scripts.Game.Logic;
 using UnityEngine;
 
 namespace Host
@@ -37,14 +38,21 @@ namespace Host
 			Scenes.Boot();
 			var clock = Stopwatch.StartNew();
 			var last = 0.0;
+			var onMainScreen = false;
 			while (clock.Elapsed.TotalSeconds < seconds && !EngineHost.QuitRequested)
 			{
 				Thread.Sleep(15);
 				var now = clock.Elapsed.TotalSeconds;
 				EngineHost.Step((float)(now - last));
 				last = now;
+				if (!onMainScreen && GameController.instance != null && GameController.instance.isStartApplication)
+				{
+					onMainScreen = true;
+					Console.WriteLine("host: the main screen is up after {0:0.0} s (run {1} of this save)", now, GameController.UserData.generalData.RunCounter);
+				}
 			}
 
+			Console.WriteLine("host: stopped after {0:0.0} s{1}", clock.Elapsed.TotalSeconds, EngineHost.QuitRequested ? ", the game quit" : "");
 			EngineHost.Focus(false);
 			EngineHost.Quit();
 			return 0;

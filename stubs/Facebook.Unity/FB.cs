@@ -1,6 +1,6 @@
 // Stand-in for the Facebook Unity SDK (Facebook.Unity), only the members the game calls (FBSocial).
 // No Facebook here: sign-in answers "not logged in" (the login is cancelled) unless a test sets a user
-// with FB.SetTestUser. With a user set, login succeeds, shares and app requests succeed, and the Graph
+// with FB.SetTestUser. With a user set, login succeeds, shares (kept in FB.Posts) and app requests succeed, and the Graph
 // API answers "/me" with that user and lists (friends, albums, groups, scores) as empty; without one,
 // every Graph call answers an error. Callbacks run at once.
 using System;
@@ -73,6 +73,9 @@ namespace Facebook.Unity
 		private static string testUserName;
 
 		public static bool IsInitialized { get; private set; }
+
+		/// <summary>Stand-in only: the links shared (ShareLink, FeedShare) while logged in, in order.</summary>
+		public static readonly List<string> Posts = new List<string>();
 
 		public static bool IsLoggedIn
 		{
@@ -162,13 +165,13 @@ namespace Facebook.Unity
 
 		public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IShareResult> callback)
 		{
-			Share(callback);
+			Share(contentURL, callback);
 		}
 
 		public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription,
 			Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
 		{
-			Share(callback);
+			Share(link, callback);
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds,
@@ -211,11 +214,12 @@ namespace Facebook.Unity
 			}
 		}
 
-		private static void Share(FacebookDelegate<IShareResult> callback)
+		private static void Share(Uri link, FacebookDelegate<IShareResult> callback)
 		{
 			var result = new StandInResult();
 			if (IsLoggedIn)
 			{
+				Posts.Add(link != null ? link.ToString() : string.Empty);
 				result.RawResult = "{\"postId\":\"" + Guid.NewGuid().ToString("N") + "\"}";
 			}
 			else

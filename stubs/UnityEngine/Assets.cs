@@ -98,6 +98,12 @@ namespace UnityEngine
 			finally { PlayerLoop.CreatingAssets = false; }
 		}
 
+		internal static Object Loaded(Type type, string path)
+		{
+			Object asset;
+			return loaded.TryGetValue(type.FullName + ":" + path, out asset) ? asset : null;
+		}
+
 		public static Object[] FindObjectsOfTypeAll(Type type) { return PlayerLoop.LiveObjects(type, true).ToArray(); }
 		public static void UnloadAsset(Object assetToUnload)
 		{
@@ -116,6 +122,9 @@ namespace UnityEngine
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public Object LoadAsset(string name, Type type)
 		{
+			// a prefab the host laid out under that name (Resources.Load, then its components) is the bundle's asset
+			var prefab = Resources.Loaded(type, Path.GetFileNameWithoutExtension(name));
+			if (prefab != null) return prefab;
 			var asset = Resources.Placeholder(type, Path.GetFileNameWithoutExtension(name));
 			assets.Add(asset);
 			return asset;

@@ -15,6 +15,9 @@ namespace UnityEngine
 		// set by Application.Quit(); the host then calls Quit() and stops
 		public static bool QuitRequested { get; internal set; }
 
+		// gives a nested object's empty serialized fields their blanks too, as a prefab placed in the scene is wired
+		public static void FillBlanks(Component component) { SerializedFields.FillBlanks(component); }
+
 		public static void RegisterScene(string name, Action build) { SceneManager.builders[name] = build; }
 		public static void Step(float deltaTime) { PlayerLoop.Step(deltaTime); }
 		public static void Focus(bool hasFocus) { PlayerLoop.Broadcast("OnApplicationFocus", hasFocus); }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Assets.Scripts.Game.Logic;
 using UnityEngine;
 using Xunit;
@@ -27,8 +28,15 @@ namespace Game.Tests
 		{
 			EngineHost.Reset();
 			EngineHost.PersistentDataPath = SaveFolder;
+			EngineHost.ResourcesRoot = ResourcesRoot();
 			Host.Scenes.Boot();
 			Assert.True(Until(() => GameController.instance != null && GameController.instance.isStartApplication), "the game did not reach the main screen");
+		}
+
+		// the game's data beside this source file, wherever the build output goes
+		static string ResourcesRoot([CallerFilePath] string source = "")
+		{
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "src", "Assets", "Resources"));
 		}
 
 		// as a device does when the game is left and started again
@@ -42,6 +50,16 @@ namespace Game.Tests
 		{
 			EngineHost.Focus(false);
 			EngineHost.Quit();
+		}
+
+		// as the tutorial head's skip button does, for a test of another job on a new save
+		public void SkipTutorial()
+		{
+			if (Until(() => GameController.TutorialController.isTutorStarted, 40))
+			{
+				GameController.TutorialController.Skip();
+			}
+			Frames(2);
 		}
 
 		public void Frames(int count, float deltaTime = 0.05f)

@@ -13,7 +13,7 @@ public class SocketScript : MonoBehaviour {
 
     public bool needGUI;
 
-    private string url = "192.168.1.166";
+    [SerializeField] private string url = "127.0.0.1";
 
     private void Awake () {
         Connect(url);

@@ -22,6 +22,7 @@ namespace Assets.Scripts.Ads
 		#region Fields
 
 		private bool isInitialized;
+		private ShowResult? shownResult;
 
 		#endregion
 
@@ -30,6 +31,16 @@ namespace Assets.Scripts.Ads
 		private void Start()
 		{
 			InitUnityAds();
+		}
+
+		// the game gets the ad's result once the ad has closed and the game runs again: on a later frame
+		private void Update()
+		{
+			if (shownResult == null)
+				return;
+			ShowResult result = shownResult.Value;
+			shownResult = null;
+			RaiseResult(result);
 		}
 
 		#endregion
@@ -78,6 +89,11 @@ namespace Assets.Scripts.Ads
 		}
 
 		private void HandleShowResult(ShowResult result)
+		{
+			shownResult = result;
+		}
+
+		private void RaiseResult(ShowResult result)
 		{
 			switch (result)
 			{

@@ -69,6 +69,8 @@ namespace Assets.Scripts.Game.AutotestTEST
 				}
 
 			}
+			if (autoTest.elements.Count == 0)
+				Debug.Log ("Autotest " + autoTestName + ": " + (string.IsNullOrEmpty (error) ? "passed, no errors" : "failed:\n" + error));
 		}
 
 		public void AddError(string format)

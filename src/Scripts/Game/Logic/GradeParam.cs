@@ -53,6 +53,7 @@ namespace Assets.Scripts.Game.Logic
             GameController.GradeController.RegisterAffector(this);
             this.modifierId = modifierId;
             GameController.ModifierController.OnChangeModifiers += RecalcValue;
+            RecalcValue(modifierId);
         }
 
         public GradeParam(int level, GradeLockType lockType, int baseValue, GradeList<OneParamGrade> gradeList, ModifierId modifierId, int affectedID)
@@ -70,6 +71,7 @@ namespace Assets.Scripts.Game.Logic
             this.modifierId = modifierId;
             this.affectedID = affectedID;
             GameController.ModifierController.OnChangeModifiers += RecalcValue;
+            RecalcValue(modifierId);
         }
 
         /// <summary>

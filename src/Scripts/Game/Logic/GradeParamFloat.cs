@@ -54,6 +54,7 @@ namespace Assets.Scripts.Game.Logic
             GameController.GradeController.RegisterAffector(this);
             this.modifierId = modifierId;
             GameController.ModifierController.OnChangeModifiers += RecalcValue;
+            RecalcValue(modifierId);
         }
 
         public GradeParamFloat(int level, GradeLockType lockType, float baseValue, GradeList<OneParamGradeFloat> gradeList, ModifierId modifierId, int affectedID)
@@ -71,6 +72,7 @@ namespace Assets.Scripts.Game.Logic
             this.modifierId = modifierId;
             this.affectedID = affectedID;
             GameController.ModifierController.OnChangeModifiers += RecalcValue;
+            RecalcValue(modifierId);
         }
 
         /// <summary>

@@ -32,6 +32,19 @@ namespace Assets.Scripts.UI.BubbleManager
 		
 		public void GetButtonListener()
 		{
+			if (isGetDetail || process == null)
+			{
+				return;
+			}
+			isGetDetail = true;
+			for (int i = 0; i < process.Count; i++)
+			{
+				if (!GameController.CraftPlaceController.MoveToInventory(process[i]))
+				{
+					isGetDetail = false;
+					return;
+				}
+			}
 		}
 
 		public override void Destroy ()

@@ -378,8 +378,6 @@ namespace Assets.Scripts.UI.Windows
             GameController.CarCraftController.TryToSkip(currentSlot, Game.Logic.CarCraftController.SkipReason.Video);
             GAHelper.Instance.DesignEvent(new [] { "CarCraftTimerSkip_id", car.carID.ToString(), "Video", "Screen", "slot_" + currentSlot });
             GAHelper.Instance.DesignEvent(new [] { "WatchedVideo", "CarCraftScreen" });
-            Extensions.SafeInvoke(GameController.CarCraftController.OnEndCraftCar, currentSlot);
-            GameController.CarCraftController.EndCraftCar(currentSlot);
             FillData(currentSlot);
         }
 

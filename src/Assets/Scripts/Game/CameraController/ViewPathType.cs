@@ -14,8 +14,8 @@ namespace Assets.Scripts.Game.CameraController
 		CollectionPlace,
 		Left,
 		Main,
-		Office,
-		MainMenu1,
+		Office = ToPlayer,   // the player's office: the tap window shows there (TapButtonWindow), the bottom panel goes there (AnimatorItem)
+		MainMenu1 = 10,
 		FromMain0ToShop1
 	}
 }

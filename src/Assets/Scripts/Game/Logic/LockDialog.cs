@@ -1,5 +1,6 @@
 using Assets.Scripts.Game.Locale;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Assets.Scripts.Game.Logic
 {
@@ -46,6 +47,7 @@ namespace Assets.Scripts.Game.Logic
 					var dialog = new GameObject("LockDialog");
 					DontDestroyOnLoad(dialog);
 					_instance = dialog.AddComponent<LockDialog>();
+					_instance.BuildDefaultView();
 				}
 				return _instance;
 			}
@@ -105,6 +107,23 @@ namespace Assets.Scripts.Game.Logic
 			if (retryTime <= 0f)
 			{
 				Retry();
+			}
+		}
+
+		/// <summary>
+		/// Диалог, созданный из кода (без префаба сцены): подписям нужен Text, который показывает UILocale
+		/// </summary>
+		private void BuildDefaultView()
+		{
+			AddText(messageLabel);
+			AddText(buttonLabel);
+		}
+
+		private static void AddText(UILocale label)
+		{
+			if (label != null && label.GetComponent<Text>() == null)
+			{
+				label.gameObject.AddComponent<Text>();
 			}
 		}
 

@@ -148,7 +148,7 @@ namespace Assets.Scripts.Game
 
             UseResource price = oneManager.HirePrice;
 
-            if (oneManagerData.isHired)
+            if (oneManagerData.isHired || GameController.FreeActivitiesController.IsFree(FreeActivityType.ManagerHire, ID))
             {
                 UseResource useResourceManagerGrade = new UseResource()
                 {
@@ -235,9 +235,10 @@ namespace Assets.Scripts.Game
                 currentManagerData.isHired = true;
             }
 
-            GameController.ResourceController.UseResource(currentManagerSettings.HirePrice);
             if (GameController.FreeActivitiesController.IsFree(FreeActivityType.ManagerHire, ID))
                 GameController.FreeActivitiesController.UseForFree(FreeActivityType.ManagerHire, ID);
+            else if (!isWasHiredBefore)
+                GameController.ResourceController.UseResource(currentManagerSettings.HirePrice);
 
             data.Invalidate();
             OnCurrentManagerStateChanged.SafeInvoke();

@@ -14,6 +14,7 @@ namespace Assets.Scripts.Game.ProfileSync
             _network = network;
             _network.OnPingSuccess += OnPingSuccess;
             _network.OnPingNotValid += OnPingNotValid;
+            _network.OnRequestError += OnPingError;
 			isStartBeat = false;
             GameController.instance.UpdateAction += OnUpdateAction;
         }
@@ -56,6 +57,12 @@ namespace Assets.Scripts.Game.ProfileSync
         {
             GameController.instance.TryShowSyncDialog();
             isStartBeat = false;
+        }
+
+        private void OnPingError(string errorMessage)
+        {
+            currentTime = 0;
+            isSendRequest = false;
         }
 
         private void OnPingSuccess()

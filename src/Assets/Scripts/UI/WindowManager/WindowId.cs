@@ -36,6 +36,13 @@ namespace Assets.Scripts.UI.WindowManager
 		ShopOneCar = 27,
 		SyncAccounts = 28,
 		UpgradeLocation = 29,
-		MiniBank = 30
+		MiniBank = 30,
+		CraftWindow = 31,
+		SelectTierWindow = 32,
+		StorageWindow = 33,
+		StorageButtonWindow = 34,
+		PlayerWindow = 35,
+		CollectionWindow = 36,
+		Settings = 37
 	}
 }

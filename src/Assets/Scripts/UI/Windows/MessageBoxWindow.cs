@@ -136,6 +136,7 @@ namespace Assets.Scripts.UI.Windows
             if (messageBoxData.OnCloseClick != null)
             {
                 messageBoxData.OnCloseClick();
+                messageBoxData.OnCloseClick = null;
             }
         }
 

@@ -69,6 +69,7 @@ namespace Assets.Scripts.UI.Windows
         public void TapOnStorageButton()
         {
             GAHelper.Instance.DesignEvent("ShowStorage");
+            WindowManager.WindowManager.Instance.Open(new OpenData(WindowId.StorageWindow));
         }
 
         private void OnTransitionEndCallback(ViewPathType obj)

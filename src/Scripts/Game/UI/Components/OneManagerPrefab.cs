@@ -98,8 +98,6 @@ namespace Assets.Scripts.UI.Components
                 Debug.LogErrorFormat("Cannot load manager {0}", ID);
                 return;
             }
-
-            manager.HirePrice.count = (GameController.FreeActivitiesController.IsFree(FreeActivityType.ManagerHire, ID)) ? 0 : manager.HirePrice.count;
         }
 
         public void OnBuyButtonClick()
@@ -214,7 +212,7 @@ namespace Assets.Scripts.UI.Components
                 MakePanelAvailable();
             }
 
-            if (GameController.UserData.managers.AlreadyByManager(manager.ID))
+            if (GameController.UserData.managers.AlreadyByManager(manager.ID) || GameController.FreeActivitiesController.IsFree(FreeActivityType.ManagerHire, ID))
             {
                 hireValue = new UseResource()
                 {

@@ -115,8 +115,6 @@ namespace Assets.Scripts.Game.Logic.Quests
 					damountPenalty.count += Mathf.CeilToInt(amountPenaltyPerEssense * templateData.count);
 				}
 
-			damountMoney.count = queueParams.rewardsPerEssense.count;
-			damountPenalty.count = queueParams.penaltiesPerEssense.count;
 			template.award = damountMoney;
 			template.penalty = damountPenalty;
 

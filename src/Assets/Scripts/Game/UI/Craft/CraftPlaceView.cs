@@ -4,6 +4,7 @@ using Assets.Scripts.Game.UserData.Craft;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows;
+using Assets.Scripts.UI.Windows.WindowData;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.GameAnalytics;
@@ -33,7 +34,25 @@ namespace Assets.Scripts.Game.Craft
             placeModels.Add(new CraftPlaceModel(InitCraftModleHelper.GetChasissSetting()));
             GameController.LocationController.OnLoadLocation += OnLoadLocationView;
             GameController.LocationController.OnStartLoading += OnStartLoading;
+            OnOpenCraftDetailWindow += OpenCraftDetailWindow;
             SetNotificationDetailsParams();
+        }
+
+        void Update()
+        {
+            if (!canCheckState)
+            {
+                return;
+            }
+            for (int i = 0; i < placeModels.Count; i++)
+            {
+                placeModels[i].CheckState();
+            }
+        }
+
+        private void OpenCraftDetailWindow(CustomResourceType type)
+        {
+            WindowManager.Open(WindowId.CraftWindow, new CraftWindowData(type));
         }
 
         void OnDestroy()
@@ -44,6 +63,7 @@ namespace Assets.Scripts.Game.Craft
 
         private void OnLoadLocationView()
         {
+            ReinitViews();
         }
 
         private void OnStartLoading()

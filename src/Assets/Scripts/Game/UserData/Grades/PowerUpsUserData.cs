@@ -45,7 +45,9 @@ namespace Assets.Scripts.Game.UserData.Grades
         {
             autoProduceData.MarkAsSaved();
             tapBoostData.MarkAsSaved();
+            unitBoostData.MarkAsSaved();
             pressHoldData.MarkAsSaved();
+            onceOnlyBoostData.MarkAsSaved();
         }
 
         #endregion

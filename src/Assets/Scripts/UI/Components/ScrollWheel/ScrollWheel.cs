@@ -57,7 +57,7 @@ namespace Assets.Scripts.UI.Components.ScrollWheel
 				int index = items.Count;
 				Button item = Instantiate(itemPrefab, content);
 				item.gameObject.SetActive(true);
-				item.onClick.AddListener(() => OnItemClick(index));
+				item.onClick.AddListener(() => OnItemClick(index + 1));
 				items.Add(item);
 				states.Add(WheelState.Normal);
 			}
@@ -66,8 +66,10 @@ namespace Assets.Scripts.UI.Components.ScrollWheel
 			Redraw();
 		}
 
-		public void OnItemClick(int index)
+		// number: the place's button counted from 1, as the HUDs and the back button name it (OnItemClick(slotId + 1))
+		public void OnItemClick(int number)
 		{
+			int index = number - 1;
 			if (index < 0 || index >= items.Count)
 			{
 				return;

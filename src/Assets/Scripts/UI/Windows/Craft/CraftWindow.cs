@@ -482,6 +482,7 @@ namespace Assets.Scripts.UI.Windows
                         GAHelper.Instance.DesignEvent("CraftEnginePopupClosed", "TierPopup");
                         break;
                 }
+                WindowManager.WindowManager.Open(WindowId.SelectTierWindow, new WindowData.CraftWindowData(currentPlace.Type));
             }
             else
             {

@@ -190,13 +190,9 @@ namespace Assets.Scripts.UI.Components
             {
                 if (interval.useVideo && GameController.VideoController.CanUseFromPool())
                 {
-                    bool resetResult = GameController.UserData.craftData.ResetProcessItem(process);
-                    if (resetResult)
-                    {
-                        GameController.VideoController.OnCompleteVideo += SkipCraftListener;
-                        GameController.VideoController.OnSkippedVideo += OnSkipVideo;
-                        GameController.VideoController.Show();
-                    }
+                    GameController.VideoController.OnCompleteVideo += SkipCraftListener;
+                    GameController.VideoController.OnSkippedVideo += OnSkipVideo;
+                    GameController.VideoController.Show();
                 }
                 else if (GameController.ResourceController.CanUseResource(skipPrice))
                 {

@@ -255,7 +255,7 @@ namespace Assets.Scripts.Game.Logic.Quests.Quests
                         if (oneReward.reward.count > maxReward)
                         {
                             maxReward = oneReward.reward.count;
-                            resultPlace = Random.Range(oneReward.minPlace, oneReward.maxPlace);
+                            resultPlace = Random.Range(oneReward.minPlace, oneReward.maxPlace + 1);
                         }
                     }
                 }
@@ -370,7 +370,7 @@ namespace Assets.Scripts.Game.Logic.Quests.Quests
             GameController.UserData.questData.userStory.AddWinRace(raceTemplate.raceType, isResulWin);
             GameController.ResourceController.AddResource(GetTotalAward());
             GameController.UserData.playerData.Invalidate();
-            GameController.QuestController.RemoveQuest(this);
+            base.OnFinalizeQuest();
         }
 
         public UseResource GetTotalAward()

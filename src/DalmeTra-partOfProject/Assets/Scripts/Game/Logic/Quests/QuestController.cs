@@ -204,7 +204,6 @@ namespace Assets.Scripts.Game.Logic.Quests {
             Extensions.SafeInvoke(OnFinalizeQuest);
 
             RemoveQuest(quest);
-            generator.GenerateNextTreeQuest(quest.id, quest.Type, QuestState.Fail);
         }
 
         public void RemoveQuest(BaseQuest quest)

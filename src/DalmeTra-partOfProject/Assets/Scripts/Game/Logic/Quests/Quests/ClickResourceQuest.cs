@@ -70,7 +70,7 @@ namespace Assets.Scripts.Game.Logic.Quests.Quests
             GAHelper.Instance.DesignEvent("ReceivedAnAward", Award.ToString(), "Quest");
             GameController.ResourceController.AddResource(Award);
             GameController.UserData.playerData.Invalidate();
-            GameController.QuestController.RemoveQuest(this);
+            base.OnFinalizeQuest();
         }
 
         public override void PrintDebug()

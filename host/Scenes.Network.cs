@@ -1,0 +1,62 @@
+// The network and social part of the UI scene: the Facebook button of the right boss panel, the settings
+// window, the share components and the account sync windows' panels, wired as their prefabs and the scene's
+// inspector bindings would be. The server itself is named by the config (GeneralConfig devServer/prodServer,
+// checkConnectionUrl): the game server stand-in, stubs/GameServer, answers there.
+using System.Linq;
+using Assets.Scripts.UI.Components;
+using Assets.Scripts.UI.Components.BossWindow;
+using Assets.Scripts.UI.WindowManager;
+using Assets.Scripts.UI.Windows;
+using UI.Components.SyncProfile;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		// a Resources folder the game reads from the boot scene on, when set: the network tests give a copy whose
+		// GeneralConfig names the server stand-in's loopback port (GameRun.Boot sets the shipped folder first)
+		public static string NetworkResourcesRoot;
+
+		static partial void NetworkParts(string scene, GameObject root)
+		{
+			if (scene == "Loading" && NetworkResourcesRoot != null) EngineHost.ResourcesRoot = NetworkResourcesRoot;
+			if (scene != "UI") return;
+
+			// the right boss panel's items: the action and the Facebook login
+			var boss = Object.FindObjectOfType<RightBossWindow>();
+			Wire(boss, "socialItem", "actionItem");
+			var social = Get<BossWindowItem>(boss, "socialItem");
+			Set(social, "_type", BossItemType.Social);
+			Wire(social, "socialResource");
+			Set(Get<BossWindowItem>(boss, "actionItem"), "_type", BossItemType.Action);
+			foreach (var item in new[] { "socialItem", "actionItem" })
+				Set(Get<BossWindowItem>(boss, item), "_sourceIcons", new[] { "social", "grade", "action", "video" }.Select(n => Resources.Load<Sprite>("boss_" + n)).ToArray());
+
+			// the settings window (its FB button logs in and out)
+			var settings = new GameObject("SettingsWindow");
+			settings.transform.SetParent(root.transform, false);
+			var settingsWindow = settings.AddComponent<SettingsWindow>();
+			Set(settingsWindow, "windowId", WindowId.Settings);
+			Wire(settingsWindow, "toggleContainer", "musiComponent", "soundComponent", "loginPriceLabel");
+			Set(Get<SoundComponent>(settingsWindow, "musiComponent"), "type", SoundType.Music);
+			Set(Get<SoundComponent>(settingsWindow, "soundComponent"), "type", SoundType.Sound);
+
+			// the share components of the congratulation window and the car craft HUD: post 1 of SocialConfig
+			foreach (var owner in new Component[] { Object.FindObjectOfType<CongratulationWindow>(), Object.FindObjectOfType<CarCraftBottomHUD>() })
+			{
+				Wire(owner, "shareComponent");
+				Set(Get<ShareComponent>(owner, "shareComponent"), "postId", 1);
+			}
+
+			// the account panels of the sync and confirm windows, with their resource drawers
+			var sync = Object.FindObjectOfType<SyncAccountWindow>();
+			var confirm = Object.FindObjectOfType<ConfirmAccount>();
+			Wire(sync, "_localInfo", "_cloudInfo");
+			Wire(confirm, "_info");
+			foreach (var info in new[] { Get<ProfileInfo>(sync, "_localInfo"), Get<ProfileInfo>(sync, "_cloudInfo"), Get<ProfileInfo>(confirm, "_info") })
+				Wire(info, "creditsDrawer", "detailsDrawer", "moneyDrawer");
+		}
+	}
+}

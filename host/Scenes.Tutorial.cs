@@ -1,0 +1,79 @@
+// The tutorial's part of the UI scene: the tutorial page (black-hole mask and the blocking images whose taps it
+// hands on), one head per head position, the finger, the custom-logic checkers the steps name, and the game's
+// own input module on the event system, wired as the tutorial prefab and the scene's inspector bindings would be.
+using System.Collections.Generic;
+using Assets.Scripts.Game.Tutorial;
+using Assets.Scripts.Game.Tutorial.CustomLogic;
+using Assets.Scripts.Game.UI.Components;
+using Assets.Scripts.UI.WindowManager;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		static partial void TutorialParts(string scene, GameObject root)
+		{
+			if (scene != "UI") return;
+
+			// the game's input module takes the place of the standalone one
+			var events = Object.FindObjectOfType<EventSystem>();
+			Object.DestroyImmediate(events.GetComponent<StandaloneInputModule>());
+			events.gameObject.AddComponent<VirtualInput>();
+
+			var tutorial = TutorObject("Tutorial", root.transform);
+
+			// the mask image carries the page's blocking image, the hole and the black rects: hidden with the mask
+			var page = TutorObject("TutorialPage", tutorial.transform).AddComponent<TutorialPage>();
+			Get<RectTransform>(page, "WhiteRect").gameObject.AddComponent<Image>();
+			var mask = Get<Image>(page, "test").transform;
+			Get<Image>(page, "blockImage").transform.SetParent(mask, false);
+			foreach (var part in new[] { "WhiteRect", "BlackLeft", "BlackRight", "BlackTop", "BlackBottom" })
+				Get<RectTransform>(page, part).SetParent(mask, false);
+			TutorTaps(page, Get<RectTransform>(page, "WhiteRect").gameObject);
+			TutorTaps(page, Get<Image>(page, "blockImage").gameObject);
+
+			var heads = new List<TutorialHead>();
+			foreach (var position in new[] { HeadPosition.TOP, HeadPosition.MIDDLE, HeadPosition.BOTTOM })
+			{
+				var head = TutorObject("TutorialHead " + position, tutorial.transform).AddComponent<TutorialHead>();
+				Set(head, "position", position);
+				head.gameObject.AddComponent<Button>().onClick.AddListener(head.OnClick);
+				Get<GameObject>(head, "skipButton").AddComponent<Button>().onClick.AddListener(head.OnSkipClick);
+				heads.Add(head);
+			}
+
+			var finger = TutorObject("TutorialFinger", tutorial.transform).AddComponent<TutorialFingerController>();
+			Set(finger, "heads", heads);
+
+			// the checkers that the steps of TutorialConfig name by ID (checkerParams[0])
+			var closed = TutorObject("TutorLogic QuestWindowClosed", tutorial.transform).AddComponent<IsWindowClose>();
+			Set(closed, "ID", 1);
+			Set(closed, "windowID", WindowId.QuestWindow);
+			var quest = TutorObject("TutorLogic TutorialQuestState", tutorial.transform).AddComponent<TutorQuestCustomLogic>();
+			Set(quest, "ID", 2);
+		}
+
+		static GameObject TutorObject(string name, Transform parent)
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+			return go;
+		}
+
+		// a tap on a blocking image goes to the page, which hands it on to the step's target
+		static void TutorTaps(TutorialPage page, GameObject image)
+		{
+			var trigger = image.AddComponent<EventTrigger>();
+			var down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
+			down.callback.AddListener(data => page.TEST_CLICK());
+			var up = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
+			up.callback.AddListener(data => page.TEST_CLICK_UP());
+			trigger.triggers.Add(down);
+			trigger.triggers.Add(up);
+		}
+	}
+}

@@ -1,0 +1,404 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Assets.Scripts.Game.AutotestTEST;
+using Assets.Scripts.Game.CameraController;
+using Assets.Scripts.Game.CarKit;
+using Assets.Scripts.Game.Locale;
+using Assets.Scripts.Game.Logic;
+using Assets.Scripts.Game.UserResources;
+using Assets.Scripts.UI.Components;
+using Assets.Scripts.UI.Components.Collection;
+using Assets.Scripts.UI.WindowManager;
+using Assets.Scripts.UI.Windows;
+using Prime31;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class CarTests
+	{
+		static T Window<T>(WindowId id) where T : BaseWindow { return (T)WindowManager.Instance.GetWindow(id); }
+		static T Item<T>(WindowId id) where T : Component { return Window<BaseWindow>(id).GetComponentsInChildren<T>(true).First(); }
+		static bool IsOpen(WindowId id) { return WindowManager.Instance.IsWindowOpen(id); }
+		static int Count(TypeResources type) { return GameController.ResourceController.GetResource(type); }
+		static void Give(TypeResources type, int count) { GameController.ResourceController.AddResource(new UseResource { type = type, count = count }); }
+		static void Take(TypeResources type) { GameController.ResourceController.UseResource(new UseResource { type = type, count = Count(type) }); }
+
+		// closes the popups the cars' jobs open, as their close buttons do
+		static readonly WindowId[] Popups =
+		{
+			WindowId.CarCraft, WindowId.CarCraftTierWIndow, WindowId.DetailCarWindow, WindowId.MiniBank, WindowId.MessageBox,
+			WindowId.SellCarWindow, WindowId.CarShopHUD, WindowId.ShopOneCar, WindowId.NewCarWindow
+		};
+		static void CloseAll(GameRun run)
+		{
+			for (int i = 0; i < 5 && Popups.Any(WindowManager.Instance.IsWindowOpenOnTop); i++)
+			{
+				WindowManager.Instance.CloseTopWindow();
+				run.Frames(3);
+			}
+		}
+
+		// the craft window's empty slot, the first tier, the params window's sliders at their first place and its craft button
+		static void CraftInWindows(GameRun run)
+		{
+			CloseAll(run);
+			ToPlace(run, ViewPathType.ToCrafting2);
+			WindowManager.Open(WindowId.CarCraft);
+			run.Frames(5);
+			Window<BaseWindow>(WindowId.CarCraft).GetComponentsInChildren<CarCraftProgress>(true)
+				.First(p => Host.Scenes.Get<GameObject>(p, "EmptyContainer").activeSelf).PressToCraftListener();
+			run.Frames(5);
+			Item<CarTierItem>(WindowId.CarCraftTierWIndow).OnClickItem();
+			run.Frames(5);
+			var parameters = Window<CraftParamsWindow>(WindowId.DetailCarWindow);
+			foreach (var slider in parameters.GetComponentsInChildren<Slider>(true)) slider.value = 0f;
+			parameters.CraftButtonListener();
+			run.Frames(5);
+		}
+
+		// the camera's move to a place of the garage, as the bottom panel's buttons start it
+		static void ToPlace(GameRun run, ViewPathType place)
+		{
+			GameController.ViewPathController.StartMovement(place);
+			run.Frames(20, 0.3f);
+		}
+
+		// the craft window's item of a busy slot
+		static CarCraftProgress SlotItem(GameRun run, int slot)
+		{
+			CloseAll(run);
+			WindowManager.Open(WindowId.CarCraft);
+			run.Frames(5);
+			return Window<BaseWindow>(WindowId.CarCraft).GetComponentsInChildren<CarCraftProgress>(true).First(p => Host.Scenes.Get<int>(p, "slotId") == slot);
+		}
+
+		[Fact]
+		public void CraftingACarInTheWindowsTakesItsDetailsAndTimeThenCollectsItAndSchedulesItsNotification()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				Give(TypeResources.Details, 15 - Count(TypeResources.Details));
+				CraftInWindows(run);
+
+				var slot = GameController.UserData.carCraftData.craftData[0];
+				Assert.Equal(1, slot.carID);
+				Assert.False(slot.isCompleteCraft);
+				Assert.Equal(5, Count(TypeResources.Details));
+				Assert.False(IsOpen(WindowId.DetailCarWindow));
+				Assert.True(Object.FindObjectOfType<CarKit>().gameObject.activeSelf);
+
+				EngineHost.Focus(false);
+				Assert.Contains(EtceteraAndroid.ScheduledNotifications, n => n.title == Locale.Instance.GetLocale("PUSH_CRAFT_CAR_TITLE") && n.secondsFromNow > 0);
+				EngineHost.Focus(true);
+
+				Thread.Sleep(2100);
+				run.Frames(3);
+				Assert.True(slot.isCompleteCraft);
+				Assert.True(GameController.UserData.collections.ExistCar(1));
+
+				// a finished car waiting in its slot is not finished again on the next start
+				int finished = GameController.UserData.purchaseData.activeData.count;
+				run.Restart();
+				Assert.True(GameController.UserData.carCraftData.craftData[0].isCompleteCraft);
+				Assert.Equal(finished, GameController.UserData.purchaseData.activeData.count);
+			}
+		}
+
+		[Fact]
+		public void CraftingWithoutTheDetailsOpensTheMiniBankAndLeavesTheSlotFree()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				Take(TypeResources.Details);
+				CraftInWindows(run);
+				Assert.True(IsOpen(WindowId.MiniBank));
+				Assert.True(GameController.CarCraftController.IsSlotFree(0));
+			}
+		}
+
+		[Fact]
+		public void SkippingACraftIsFreeOnceThenPaidOrTheMiniBankAndTheCarMovesToTheShowroom()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				Give(TypeResources.Details, 30);
+				Take(TypeResources.Credits);
+				var controller = Object.FindObjectOfType<AutotestController>();
+
+				CraftInWindows(run);
+				SlotItem(run, 0).SkipButtonListener();
+				Assert.True(GameController.CarCraftController.IsCompleteCraftCar(0));
+				run.Frames(5);
+				Assert.NotNull(Host.Scenes.Get<GameObject>(Object.FindObjectOfType<CarCraftPlace>(), "carModel"));
+
+				// the second skip costs the credit the skip table asks, the third finds none and opens the mini bank
+				CraftInWindows(run);
+				Give(TypeResources.Credits, 1);
+				new CheckIfCarInCrafting().TEST(new OneAutoTestElement { floatParams = new List<float> { 1 } }, controller);
+				new SkipCraftCar().TEST(new OneAutoTestElement { floatParams = new List<float> { 1 } }, controller);
+				Assert.True(GameController.CarCraftController.IsCompleteCraftCar(1));
+				Assert.Equal(0, Count(TypeResources.Credits));
+				Assert.Equal("", Host.Scenes.Get<string>(controller, "error") ?? "");
+
+				GameController.CarCraftController.GradeCount(true);
+				CraftInWindows(run);
+				SlotItem(run, 2).SkipButtonListener();
+				run.Frames(3);
+				Assert.False(GameController.CarCraftController.IsCompleteCraftCar(2));
+				Assert.True(IsOpen(WindowId.MiniBank));
+
+				SlotItem(run, 0).MoveToGarageistener();
+				new MoveCarToGarage().TEST(new OneAutoTestElement { floatParams = new List<float> { 1 } }, controller);
+				Assert.Equal(2, GameController.UserData.inventoryData.cars.Count);
+				Assert.True(GameController.CarCraftController.IsSlotFree(0));
+				new CheckIfCarInGarage().TEST(new OneAutoTestElement { floatParams = new List<float> { 1, 1 } }, controller);
+				Assert.Equal("", Host.Scenes.Get<string>(controller, "error") ?? "");
+			}
+		}
+
+		[Fact]
+		public void AVideoSkipOnTheCraftScreenEndsTheCraftOnceForNothing()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				Give(TypeResources.Details, 20);
+				CraftInWindows(run);
+				SlotItem(run, 0).SkipButtonListener();
+				CraftInWindows(run);
+				CloseAll(run);
+				GameController.CarCraftController.RightHudPlaceClicked(1);
+				run.Frames(3);
+				int ends = 0, credits = Count(TypeResources.Credits);
+				GameController.CarCraftController.OnEndCraftCar += slot => ends++;
+				Advertisement.SetReady("rewardedVideo", true);
+				Advertisement.SetShowResult(ShowResult.Finished);
+				try
+				{
+					Window<CarCraftBottomHUD>(WindowId.CarCraftBottomHUD).OnSkipClick();
+				}
+				finally
+				{
+					Advertisement.SetReady("rewardedVideo", false);
+				}
+				run.Frames(3);
+				Assert.Equal(1, ends);
+				Assert.True(GameController.CarCraftController.IsCompleteCraftCar(1));
+				Assert.Equal(credits, Count(TypeResources.Credits));
+			}
+		}
+
+		[Fact]
+		public void CraftStationUpgradesPayAndRaiseItsSlotsAndCraftTimeOrOpenTheMiniBank()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				Take(TypeResources.Money);
+				ToPlace(run, ViewPathType.ToCrafting2);
+				var blocks = Window<CarCraftBottomHUD>(WindowId.CarCraftBottomHUD).GetComponentsInChildren<CarCraftBottomOneGradeBlock>(true);
+				var capacity = blocks.First(b => Host.Scenes.Get<CarCraftBottomOneGradeType>(b, "gradeType") == CarCraftBottomOneGradeType.capacity);
+				var time = blocks.First(b => Host.Scenes.Get<CarCraftBottomOneGradeType>(b, "gradeType") == CarCraftBottomOneGradeType.time);
+				var craft = GameController.CarCraftController;
+				Assert.Equal(3, craft.GetCarCraftTime(2));
+
+				capacity.OnGradeUpClick();
+				Assert.Equal(2, craft.GetPlacesCount());
+				Assert.True(IsOpen(WindowId.MiniBank));
+				CloseAll(run);
+
+				Give(TypeResources.Money, 40);
+				capacity.OnGradeUpClick();
+				time.OnGradeUpClick();
+				Assert.Equal(0, Count(TypeResources.Money));
+				Assert.Equal(3, craft.GetPlacesCount());
+				Assert.Equal(3, GameController.UserData.carCraftData.craftData.Count);
+				Assert.Equal(2, craft.GetCarCraftTime(2));
+
+				run.Restart();
+				Assert.Equal(3, GameController.CarCraftController.GetPlacesCount());
+				Assert.Equal(2, GameController.CarCraftController.GetCarCraftTime(2));
+			}
+		}
+
+		[Fact]
+		public void TheShowroomSellsACarForItsManagerPriceOrTheVideoMultipleAndItsUpgradesPay()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				// a manager hired before the cars come raises their price by his modifier
+				Give(TypeResources.Money, 20);
+				Assert.True(GameController.ManagerController.TryBuyManager(1));
+				float manager = GameController.ManagerController.GetManagerModifier();
+				Assert.True(manager > 1f);
+				var shop = GameController.ShopCarsController;
+				shop.AddCarsFromPackage(1);
+				shop.AddCarsFromPackage(3);
+				WindowManager.Open(WindowId.ShopOneCar);
+				run.Frames(5);
+				Window<ShopOneCarHud>(WindowId.ShopOneCar).IDPressed(0);
+				int money = Count(TypeResources.Money);
+				var car = GameController.UserData.inventoryData.GetCarByPlace(0);
+				int price = Mathf.CeilToInt(30 * manager), videoPrice = Mathf.CeilToInt(60 * manager) * 2;
+				Assert.Equal(price, car.GetPrice().count);
+				Assert.Equal(30, car.GetPrice(false).count);
+
+				WindowManager.Open(WindowId.SellCarWindow);
+				run.Frames(5);
+				Window<SellCarWindow>(WindowId.SellCarWindow).SellButtonListener();
+				run.Frames(5);
+				Assert.Equal(money + price, Count(TypeResources.Money));
+				Assert.Single(GameController.UserData.inventoryData.cars);
+
+				// for a video the price is paid twice over, and only when a video is ready
+				var left = GameController.UserData.inventoryData.cars[0];
+				shop.VewCar(left.placeNum, true);
+				WindowManager.Open(WindowId.SellCarWindow);
+				run.Frames(5);
+				Window<SellCarWindow>(WindowId.SellCarWindow).SellVideoButtonListener();
+				Assert.Single(GameController.UserData.inventoryData.cars);
+				Advertisement.SetReady("rewardedVideo", true);
+				Advertisement.SetShowResult(ShowResult.Finished);
+				try
+				{
+					Window<SellCarWindow>(WindowId.SellCarWindow).SellVideoButtonListener();
+				}
+				finally
+				{
+					Advertisement.SetReady("rewardedVideo", false);
+				}
+				run.Frames(5);
+				Assert.Equal(money + price + videoPrice, Count(TypeResources.Money));
+				Assert.Empty(GameController.UserData.inventoryData.cars);
+
+				// garage capacity and tier: paid from the shop window, the mini bank when short
+				CloseAll(run);
+				Take(TypeResources.Money);
+				WindowManager.Open(WindowId.CarShopHUD);
+				run.Frames(5);
+				var grades = Window<CarShopWindow>(WindowId.CarShopHUD);
+				grades.OnSizeGradeClick();
+				Assert.Equal(4, shop.GetPlacesCount());
+				Assert.True(IsOpen(WindowId.MiniBank));
+				Give(TypeResources.Money, 80);
+				grades.OnSizeGradeClick();
+				grades.OnTierGradeClick();
+				Assert.Equal(0, Count(TypeResources.Money));
+				Assert.Equal(5, shop.GetPlacesCount());
+				Assert.Equal(3, shop.GetMaxTier());
+				run.Restart();
+				Assert.Equal(5, GameController.ShopCarsController.GetPlacesCount());
+				Assert.Equal(3, GameController.ShopCarsController.GetMaxTier());
+			}
+		}
+
+		[Fact]
+		public void AFinishedCarStaysInItsSlotWithAMessageWhenTheShowroomIsFull()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				Give(TypeResources.Details, 10);
+				for (int i = 0; i < 4; i++) GameController.ShopCarsController.AddCarsFromPackage(2);
+				CraftInWindows(run);
+				SlotItem(run, 0).SkipButtonListener();
+				SlotItem(run, 0).MoveToGarageistener();
+				run.Frames(5);
+				Assert.True(IsOpen(WindowId.MessageBox));
+				Assert.Equal(4, GameController.UserData.inventoryData.cars.Count);
+				Assert.False(GameController.CarCraftController.IsSlotFree(0));
+			}
+		}
+
+		[Fact]
+		public void CustomizingAShowroomCarListsItsPaintsAndAppliesTheChosenOneToTheSave()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				GameController.ShopCarsController.AddCarsFromPackage(1);
+				ToPlace(run, ViewPathType.Shop1);
+				GameController.ShopCarsController.VewCar(0, true);
+				GameController.instance.ToCustomiztionPlace();
+				run.Frames(20, 0.3f);
+				Assert.True(IsOpen(WindowId.CustomizeWindow));
+
+				var items = Window<CustomizeWindow>(WindowId.CustomizeWindow).GetComponentsInChildren<CustomizationRenderer>().ToList();
+				Assert.Equal(new[] { 1, 2 }, items.Select(r => r.Element.id));
+				items[1].OnClickItem();
+				items[0].OnClickItem();
+				Assert.True(items[0].IsSelect);
+				Assert.False(items[1].IsSelect);
+
+				run.Restart();
+				var applied = GameController.UserData.inventoryData.GetCarByPlace(0).applyedElemets;
+				Assert.Equal(1, applied.Single().id);
+			}
+		}
+
+		[Fact]
+		public void TheCollectionShowsTheNewCarAndItsRewardPaysOnceOrTwiceForAVideo()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				var collections = GameController.UserData.collections;
+				GameController.CarCraftController.MarkCarToCollection(1);
+				Assert.True(collections.IsNewCar(1));
+				int money = Count(TypeResources.Money), credits = Count(TypeResources.Credits);
+
+				GameController.instance.ToCollectionPlace();
+				run.Frames(20, 0.3f);
+				Assert.True(WindowManager.Instance.IsOpenUnmodalWindow(WindowId.CollectionWindow));
+				var window = Window<CollectionWindow>(WindowId.CollectionWindow);
+				var item = window.GetComponentsInChildren<CollectionItem>().First(c => Host.Scenes.Get<Assets.Scripts.Game.Configs.Craft.OneCar>(c, "currentCar")?.ID == 1);
+				Assert.False(Host.Scenes.Get<GameObject>(item, "questionLabel").activeSelf);
+				Assert.True(Host.Scenes.Get<Component>(window, "carInfo").gameObject.activeSelf);
+				Assert.False(collections.IsNewCar(1));
+
+				// the first award: the plain reward
+				var progress = window.GetComponentInChildren<ProgressCollection>();
+				progress.GetRewardListener();
+				run.Frames(5);
+				Assert.True(IsOpen(WindowId.NewCarWindow));
+				Window<NewCarWindow>(WindowId.NewCarWindow).GetReward();
+				run.Frames(5);
+				Assert.Equal(money + 50, Count(TypeResources.Money));
+				Assert.True(collections.CheckGetAward(1));
+
+				// the second, for a finished video: the video multiple
+				GameController.CarCraftController.MarkCarToCollection(2);
+				GameController.CarCraftController.MarkCarToCollection(3);
+				progress.Init();
+				progress.GetRewardListener();
+				run.Frames(5);
+				Advertisement.SetReady("rewardedVideo", true);
+				Advertisement.SetShowResult(ShowResult.Finished);
+				try
+				{
+					Window<NewCarWindow>(WindowId.NewCarWindow).GetVideoReward();
+				}
+				finally
+				{
+					Advertisement.SetReady("rewardedVideo", false);
+				}
+				run.Frames(5);
+				Assert.Equal(credits + 10, Count(TypeResources.Credits));
+				Assert.Equal(money + 50, Count(TypeResources.Money));
+
+				run.Restart();
+				Assert.True(GameController.UserData.collections.CheckGetAward(2));
+				Assert.Equal(credits + 10, Count(TypeResources.Credits));
+			}
+		}
+	}
+}
