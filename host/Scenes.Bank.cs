@@ -24,14 +24,14 @@ namespace Host
 
 			// the storage grade rows' price drawers: every resource change (a pack bought, a reward) redraws them
 			foreach (var row in Object.FindObjectsOfType<Assets.Scripts.Game.Logic.OneInventoryGrade>())
-				BankDeep(row, 3);
+				Deep(row, 3);
 
 			// the message box that shows a video's reward: its price and reward drawers are a concrete drawer in the prefab
 			var box = Object.FindObjectOfType<MessageBox>();
 			foreach (var drawer in new[] { "priceContainer", "rewardResource" })
 				if (Get<BaseResourceDrawer>(box, drawer) == null)
 					Set(box, drawer, BankPart<ResourceDrawer>(box, drawer));
-			BankDeep(box, 2);
+			Deep(box, 2);
 
 			var bank = Object.FindObjectOfType<BankWindow>();
 			var rotation = Get<BankRotationController>(bank, "rotationController");
@@ -44,39 +44,39 @@ namespace Host
 				BankPanel<EnergyVideoPanel>(rotation, BankPromoBlockType.FuelVideo),
 			};
 			Set(rotation, "panels", panels);
-			BankDeep(rotation, 3);
+			Deep(rotation, 3);
 			Get<Transform>(bank, "contentContainer").gameObject.AddComponent<VerticalLayoutGroup>();
 			Set(bank, "moneyPrefab", BankPrefab<BucksBankPlate>("BucksBankPlate"));
 			Set(bank, "resourcePrefab", BankPrefab<GearsBankPlate>("GearsBankPlate"));
 			Get<Toggle>(bank, "BucksToggle").onValueChanged.AddListener(bank.BucksToggleListener);
 			Get<Toggle>(bank, "GearsToggle").onValueChanged.AddListener(bank.GearsToggleListener);
 			Get<Toggle>(bank, "CreditsToggle").onValueChanged.AddListener(bank.CreditsToggleListener);
-			BankDeep(bank, 3);
+			Deep(bank, 3);
 
 			var mini = Object.FindObjectOfType<MiniBank>();
 			Set(mini, "bankPlates", new List<MiniBankPlate> { BankPart<MiniBankPlate>(mini, "MiniBankPlate"), BankPart<MiniBankPlate>(mini, "MiniBankPlate") });
 			Set(mini, "gearsPlaces", new List<GearsMiniPlate> { BankPart<GearsMiniPlate>(mini, "GearsMiniPlate"), BankPart<GearsMiniPlate>(mini, "GearsMiniPlate") });
-			BankDeep(mini, 3);
+			Deep(mini, 3);
 
 			// the toast the bank shows when it is opened for a missing price
 			BankPart<NotificationController>(root.GetComponent<Canvas>(), "Notification");
 			// the purchase preloader over the whole UI
 			BankPart<PaymentScreen>(root.GetComponent<Canvas>(), "PaymentScreen");
-			BankDeep(Object.FindObjectOfType<OfferWindow>(), 3);
+			Deep(Object.FindObjectOfType<OfferWindow>(), 3);
 			// the boss window's video offer
 			var boss = Object.FindObjectOfType<LeftBossWindow>();
 			Set(Get<BossWindowItem>(boss, "gradeItem"), "_type", BossItemType.Grade);
 			Set(Get<BossWindowItem>(boss, "videoItem"), "_type", BossItemType.Video);
-			BankDeep(boss, 2);
+			Deep(boss, 2);
 			foreach (var item in new[] { "gradeItem", "videoItem" })
 				Set(Get<BossWindowItem>(boss, item), "_sourceIcons", new[] { "action", "grade", "video", "social" }.Select(n => Resources.Load<Sprite>("boss_" + n)).ToArray());
 
 			// the offer's HUD timer and left button
-			BankDeep(BankPart<OfferTimer>(root.GetComponent<Canvas>(), "OfferTimer"), 3);
+			Deep(BankPart<OfferTimer>(root.GetComponent<Canvas>(), "OfferTimer"), 3);
 
 			// each scratch card: the images its scratch controller fades, one a stage
 			var daily = Object.FindObjectOfType<DailyBonusWindow>();
-			BankDeep(daily, 3);
+			Deep(daily, 3);
 			foreach (var card in new[] { "firstCard", "lastCard", "mainCard", "leftCard", "rightCard" })
 			{
 				var scratch = Get<DailyBonusCard>(daily, card).ScratchController;
@@ -106,29 +106,9 @@ namespace Host
 		{
 			var go = new GameObject(name);
 			go.SetActive(false);
-			BankDeep(go.AddComponent<T>(), 3);
+			Deep(go.AddComponent<T>(), 3);
 			return go;
 		}
 
-		// the blanks of a prefab's nested parts, as far down as the window reads them
-		static void BankDeep(Component component, int depth)
-		{
-			EngineHost.FillBlanks(component);
-			if (component is UILocale && component.GetComponent<Text>() == null)
-				component.gameObject.AddComponent<Text>();
-			if (depth == 0) return;
-			for (var t = component.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					var value = f.GetValue(component);
-					var part = value as Component;
-					if (part != null && part != component && part.GetType().Assembly != typeof(MonoBehaviour).Assembly)
-						BankDeep(part, depth - 1);
-					var list = value as System.Collections.IList;
-					if (list != null)
-						foreach (var item in list)
-							if (item is Component && (Component)item != component) BankDeep((Component)item, depth - 1);
-				}
-		}
 	}
 }

@@ -33,26 +33,26 @@ namespace Host
 					CarSet(kit, parts, new[] { CarChild<Transform>(kit, parts + "0").gameObject, CarChild<Transform>(kit, parts + "1").gameObject });
 				CarSet(view, "carPlaceholder", kit);
 				CarSet(view, "tapColliders", new List<Collider> { podium.AddComponent<BoxCollider>() });
-				CarDeep(view, 2);
+				Deep(view, 2);
 				new GameObject("CarCraftPlace").AddComponent<CarCraftPlace>();
 
 				// the turntable where a car is customized or a collection car shown
 				var customization = new GameObject("CustomizationPlace");
 				customization.AddComponent<RotationPlace>();
-				CarDeep(customization.AddComponent<CustomizationPlace>(), 1);
+				Deep(customization.AddComponent<CustomizationPlace>(), 1);
 				return;
 			}
 			if (scene != "UI") return;
 
 			var craft = Object.FindObjectOfType<CarCraftWindow>();
 			CarSet(craft, "ItemPrefab", CarPrefab<CarCraftProgress>("CarCraftProgress", "tierIcons"));
-			CarDeep(craft, 2);
+			Deep(craft, 2);
 
 			var tiers = Object.FindObjectOfType<CarCraftTierWindow>();
 			var tierPrefab = CarPrefab<CarTierItem>("CarTierItem", "starsImages");
-			CarDeep(tierPrefab.AddComponent<TutorTargetButton>(), 1);
+			Deep(tierPrefab.AddComponent<TutorTargetButton>(), 1);
 			CarSet(tiers, "carTierPrefab", tierPrefab);
-			CarDeep(tiers, 1);
+			Deep(tiers, 1);
 
 			var parameters = Object.FindObjectOfType<CraftParamsWindow>();
 			var sliders = new List<Slider>();
@@ -63,7 +63,7 @@ namespace Host
 				sliders.Add(slider);
 			}
 			CarSet(parameters, "sliders", sliders);
-			CarDeep(parameters, 2);
+			Deep(parameters, 2);
 
 			// the car craft station's grade blocks (capacity, craft time, available tier) on the craft screen's bottom HUD
 			var hud = Object.FindObjectOfType<CarCraftBottomHUD>();
@@ -71,9 +71,9 @@ namespace Host
 			{
 				var block = CarChild<CarCraftBottomOneGradeBlock>(hud, "GradeBlock " + type);
 				CarSet(block, "gradeType", type);
-				CarDeep(block, 4);
+				Deep(block, 4);
 			}
-			CarDeep(hud, 3);
+			Deep(hud, 3);
 
 			// the collection: a window of its own, its plates of six cars (a prefab), progress bar and car info
 			var collectionObject = new GameObject("CollectionWindow");
@@ -91,17 +91,17 @@ namespace Host
 			{
 				var car = CarChild<CollectionItem>(cars.transform, "CollectionItem" + i);
 				CarSet(car, "backSprites", CarSprites("collection_back", 3));
-				CarDeep(car, 1);
+				Deep(car, 1);
 			}
 			var list = CarChild<ScrollController>(collection, "carList");
 			CarSet(list, "panelPrefab", panel);
 			CarSet(collection, "carList", list);
-			CarDeep(collection, 2);
+			Deep(collection, 2);
 
 			// the slot wheels of the craft screen's and the showroom's right HUDs: a place button prefab each
 			foreach (var wheelOwner in new Component[] { Object.FindObjectOfType<CarCraftRightHUD>(), Object.FindObjectOfType<ShopOneCarHud>() })
 			{
-				CarDeep(wheelOwner, 2);
+				Deep(wheelOwner, 2);
 				var wheel = Get<Assets.Scripts.UI.Components.ScrollWheel.ScrollWheel>(wheelOwner, "scrollWheel");
 				var place = Get<Button>(wheel, "itemPrefab");
 				place.gameObject.AddComponent<Image>();
@@ -117,7 +117,7 @@ namespace Host
 				Object.FindObjectOfType<SellCarWindow>(), Object.FindObjectOfType<CarShopWindow>(),
 				customize, Object.FindObjectOfType<NewCarWindow>()
 			})
-				CarDeep(window, 2);
+				Deep(window, 2);
 		}
 
 		// a list item prefab: an asset out of the scene (never awoken itself, its copies are), carrying its component
@@ -135,7 +135,7 @@ namespace Host
 					entries.SetValue(entryType == typeof(GameObject) ? CarChild<Transform>(item, list + i).gameObject : (object)Resources.Load(list + i, entryType), i);
 				field.SetValue(item, field.FieldType.IsArray ? entries : System.Activator.CreateInstance(field.FieldType, entries));
 			}
-			CarDeep(item, 2);
+			Deep(item, 2);
 			return go;
 		}
 
@@ -170,22 +170,5 @@ namespace Host
 
 		static int carParts;
 
-		// the blanks of a window's or prefab's nested parts, as far down as the game reads them
-		static void CarDeep(Component component, int depth)
-		{
-			EngineHost.FillBlanks(component);
-			if (component is UILocale && component.GetComponent<Text>() == null)
-				component.gameObject.AddComponent<Text>();
-			if (depth == 0) return;
-			for (var t = component.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					var value = f.GetValue(component);
-					var part = value as Component;
-					if (part != null && part != component && part.GetType().Assembly != typeof(MonoBehaviour).Assembly
-						&& part.transform.IsChildOf(component.transform))
-						CarDeep(part, depth - 1);
-				}
-		}
 	}
 }

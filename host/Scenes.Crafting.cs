@@ -113,7 +113,7 @@ namespace Host
 				Set(detail, "sliders", sliders);
 				Get<Toggle>(detail, "notifyToggle").onValueChanged.AddListener(detail.OnNotyfyToggleChange);
 				Set(detail, "ttxList", new List<TTXVisualize> { CraftPart<TTXVisualize>(detail, "ttx0"), CraftPart<TTXVisualize>(detail, "ttx1"), CraftPart<TTXVisualize>(detail, "ttx2") });
-				CraftWire(detail, 5);
+				Deep(detail, 5);
 			}
 
 			// the storage window: one item per detail held, the grade rows of its size and tier
@@ -133,7 +133,7 @@ namespace Host
 
 			foreach (var window in new Component[] { craft, select, storage, storageButton })
 			{
-				CraftWire(window, 5);
+				Deep(window, 5);
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace Host
 		static void CraftTtxRows(HorizontalInfoComponent info)
 		{
 			Set(info, "detailTtxList", new List<TTXVisualize> { CraftPart<TTXVisualize>(info, "ttx0"), CraftPart<TTXVisualize>(info, "ttx1"), CraftPart<TTXVisualize>(info, "ttx2") });
-			CraftWire(info, 5);
+			Deep(info, 5);
 		}
 
 		// a nested part: in the scene under a scene object, an asset too under a prefab
@@ -201,30 +201,10 @@ namespace Host
 		{
 			var prefab = Resources.Load<GameObject>("Crafting/" + name);
 			var component = prefab.GetComponent<T>() ?? prefab.AddComponent<T>();
-			CraftWire(component, 5);
+			Deep(component, 5);
 			return component;
 		}
 
-		// the blanks of nested parts, as far down as the windows read them; every label with its text
-		static void CraftWire(Component component, int depth)
-		{
-			EngineHost.FillBlanks(component);
-			if (component is UILocale && component.GetComponent<Text>() == null)
-				component.gameObject.AddComponent<Text>();
-			if (depth == 0) return;
-			for (var t = component.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					var value = f.GetValue(component);
-					var part = value as Component;
-					if (part != null && part != component && part.GetType().Assembly != typeof(MonoBehaviour).Assembly)
-						CraftWire(part, depth - 1);
-					var list = value as System.Collections.IList;
-					if (list != null)
-						foreach (var item in list)
-							if (item is Component && item != component) CraftWire((Component)item, depth - 1);
-				}
-		}
 		#endregion
 	}
 }

@@ -41,7 +41,7 @@ namespace Host
 			// the bottom panel: one item per camera view; the start view's item opens its HUD windows (the tap window)
 			if (root.GetComponentInChildren<BottomPanelController>(true) == null)
 			{
-				var panel = PlayerChild(root.GetComponentInChildren<BottomPanelWindow>(true).gameObject, "BottomPanelController").AddComponent<BottomPanelController>();
+				var panel = Child(root.GetComponentInChildren<BottomPanelWindow>(true).gameObject, "BottomPanelController").AddComponent<BottomPanelController>();
 				var item = PlayerPrefab<AnimatorItem>("BottomPanelItem");
 				if (item.GetComponent<UINotification>() == null)
 					PlayerWhole(item.gameObject.AddComponent<UINotification>(), true);
@@ -51,31 +51,31 @@ namespace Host
 			// the main button sits in the tap button window
 			var tapWindow = root.GetComponentInChildren<TapButtonWindow>(true);
 			Set(tapWindow, "typeWindow", TypeWindow.Unmodal);   // a HUD window: it stays under the windows that open over it
-			PlayerWhole(PlayerChild(tapWindow.gameObject, "MainButton").AddComponent<TapnHoldButton>(), false);
+			PlayerWhole(Child(tapWindow.gameObject, "MainButton").AddComponent<TapnHoldButton>(), false);
 
 			// the player window with its two grade rows
-			var window = PlayerWhole(PlayerChild(root, "PlayerWindow").AddComponent<PlayerWindow>(), false);
+			var window = PlayerWhole(Child(root, "PlayerWindow").AddComponent<PlayerWindow>(), false);
 			Set(window, "windowId", WindowId.PlayerWindow);
 
 			// the top panel: one counter per resource, its "+" opens the bank
-			var top = PlayerChild(root, "TopPanel");
+			var top = Child(root, "TopPanel");
 			foreach (var type in new[] { TypeResources.Money, TypeResources.Credits, TypeResources.Details, TypeResources.Energy })
 			{
-				var counter = PlayerChild(top, "TopCounter " + type).AddComponent<TopCounter>();
+				var counter = Child(top, "TopCounter " + type).AddComponent<TopCounter>();
 				Set(counter, "type", type);
 				Set(Get<UILocale>(counter, "counterLabel"), "Token", "TOP_COUNTER_VALUE");
 			}
 
 			// one HUD button per power-up, with its small description (grade up)
-			var powerUps = PlayerChild(root, "PowerUps");
+			var powerUps = Child(root, "PowerUps");
 			foreach (PowerUpType type in Enum.GetValues(typeof(PowerUpType)))
 			{
-				var controller = PlayerChild(powerUps, "PowerUp " + type).AddComponent<PowerUpUIController>();
+				var controller = Child(powerUps, "PowerUp " + type).AddComponent<PowerUpUIController>();
 				Set(controller, "type", type);
 				Set(controller, "readyToken", "POWERUP_READY");
 				Set(controller, "timeToActiveToken", "POWERUP_TIME_TO_ACTIVE");
 				Set(controller, "cooldownToken", "POWERUP_WORKING");
-				PlayerChild(powerUps, "PowerUpDescription " + type).AddComponent<PowerUpUIDescriptionSmall>();
+				Child(powerUps, "PowerUpDescription " + type).AddComponent<PowerUpUIDescriptionSmall>();
 			}
 
 			// the garage level window: its grade button and the prefab of its rows
@@ -84,9 +84,9 @@ namespace Host
 			Set(upgrade, "gradeItem", PlayerPrefab<GradeLocationItem>("GradeLocationItem").gameObject);
 
 			// the lock balloon and its rows, one per missing requirement
-			var manager = PlayerChild(root, "BalloonManager").AddComponent<BalloonManager>();
+			var manager = Child(root, "BalloonManager").AddComponent<BalloonManager>();
 			Set(manager, "canvas", root.GetComponent<Canvas>());
-			Set(manager, "camera", PlayerChild(root, "UICamera").AddComponent<Camera>());
+			Set(manager, "camera", Child(root, "UICamera").AddComponent<Camera>());
 			var balloon = PlayerPrefab<Balloon>("Balloon");
 			if (balloon.GetComponent<MaxWidthComponent>() == null)
 			{
@@ -97,12 +97,6 @@ namespace Host
 			Set(manager, "BallonPrefab", balloon.gameObject);
 		}
 
-		static GameObject PlayerChild(GameObject parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent.transform, false);
-			return go;
-		}
 
 		// a prefab (an asset) built whole, once
 		static T PlayerPrefab<T>(string name) where T : Component
@@ -139,7 +133,7 @@ namespace Host
 			var type = blank.GetType();
 			var part = asset
 				? (Component)Resources.Load(owner.name + "." + field, type)
-				: PlayerChild(blank.transform.parent.gameObject, blank.name).AddComponent(type);
+				: Child(blank.transform.parent.gameObject, blank.name).AddComponent(type);
 			part.transform.SetParent(blank.transform.parent, false);
 			Set(owner, field, part);
 			Object.DestroyImmediate(blank.gameObject);

@@ -44,19 +44,19 @@ namespace Host
 				var button = QuestChild<QuestButton>(window.gameObject, "Button" + type);
 				button.gameObject.AddComponent<Animator>();
 				Set(button, "type", type);
-				QuestDeep(button);
+				Deep(button, 5);
 				Set(Get<UILocale>(button, "timer"), "Token", "QuestPin_Timer");
 				buttons.Add(button);
 			}
 			Set(window, "buttons", buttons);
-			var time = QuestDeep(QuestChild<QuestTimeComponent>(window.gameObject, "Time"));
+			var time = Deep(QuestChild<QuestTimeComponent>(window.gameObject, "Time"), 5);
 			Set(Get<UILocale>(time, "time"), "Token", "QuestPin_Timer");
 			Set(window, "timeComponents", new List<QuestTimeComponent> { time });
 
 			var targets = QuestChild<TargetsQuestContainer>(window.gameObject, "TargetsContainer");
 			Set(targets, "questTypes", new List<QuestType> { QuestType.CraftDetails, QuestType.CraftCar, QuestType.ClickResource });
 			QuestReplace(targets, "tilePrefab", QuestPrefab<QuestTile>("QuestTile"));
-			QuestDeep(targets);
+			Deep(targets, 5);
 
 			var race = QuestChild<RaceQuestContainer>(window.gameObject, "RaceContainer");
 			Set(race, "questTypes", new List<QuestType> { QuestType.SimpleRace });
@@ -65,7 +65,7 @@ namespace Host
 			var first = QuestChild<FirstStepRaceContainer>(race.gameObject, "RaceInfo");
 			Set(first, "placeContainers", QuestList<GameObject>(first.gameObject, "Place", 3, null));
 			Set(first, "placeInfos", QuestList(first.gameObject, "PlaceInfo", 3, go => go.AddComponent<UILocale>()));
-			Set(first, "placeReward", QuestList(first.gameObject, "PlaceReward", 3, go => QuestDeep(go.AddComponent<ResourceDrawer>())));
+			Set(first, "placeReward", QuestList(first.gameObject, "PlaceReward", 3, go => Deep(go.AddComponent<ResourceDrawer>(), 5)));
 			Set(first, "ttxContainers", QuestList<GameObject>(first.gameObject, "Ttx", 3, null));
 			Set(first, "ttxNames", QuestList(first.gameObject, "TtxName", 3, go => go.AddComponent<UILocale>()));
 			Set(first, "ttxValues", QuestList(first.gameObject, "TtxValue", 3, go => go.AddComponent<UILocale>()));
@@ -90,7 +90,7 @@ namespace Host
 
 			var result = QuestChild<RaceResultStepContainer>(race.gameObject, "RaceResult");
 			var steps = new List<BaseRaceContainer> { first, car, boosts, progress, result };
-			foreach (var step in steps) QuestDeep(step);
+			foreach (var step in steps) Deep(step, 5);
 			Set(race, "raceContainers", steps);
 
 			Set(window, "questContainers", new List<BaseQuestContainer> { targets, race });
@@ -151,7 +151,7 @@ namespace Host
 		static T QuestPrefab<T>(string name) where T : Component
 		{
 			var prefab = Resources.Load<T>("QuestPrefabs/" + name);
-			QuestDeep(prefab);
+			Deep(prefab, 5);
 			QuestTexts(prefab.gameObject);
 			return prefab;
 		}
@@ -182,19 +182,6 @@ namespace Host
 			return list;
 		}
 
-		// Unity's scene holds every part of a panel: the blanks of the blanks are filled too
-		static T QuestDeep<T>(T component) where T : Component
-		{
-			EngineHost.FillBlanks(component);
-			for (var t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					var part = f.GetValue(component) as Component;
-					if (part != null && part != component && part.transform.parent == component.transform && part is MonoBehaviour)
-						QuestDeep(part);
-				}
-			return component;
-		}
 
 		// every UILocale writes to a Text
 		static void QuestTexts(GameObject root)

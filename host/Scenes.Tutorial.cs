@@ -24,10 +24,10 @@ namespace Host
 			Object.DestroyImmediate(events.GetComponent<StandaloneInputModule>());
 			events.gameObject.AddComponent<VirtualInput>();
 
-			var tutorial = TutorObject("Tutorial", root.transform);
+			var tutorial = Child(root, "Tutorial");
 
 			// the mask image carries the page's blocking image, the hole and the black rects: hidden with the mask
-			var page = TutorObject("TutorialPage", tutorial.transform).AddComponent<TutorialPage>();
+			var page = Child(tutorial, "TutorialPage").AddComponent<TutorialPage>();
 			Get<RectTransform>(page, "WhiteRect").gameObject.AddComponent<Image>();
 			var mask = Get<Image>(page, "test").transform;
 			Get<Image>(page, "blockImage").transform.SetParent(mask, false);
@@ -39,30 +39,24 @@ namespace Host
 			var heads = new List<TutorialHead>();
 			foreach (var position in new[] { HeadPosition.TOP, HeadPosition.MIDDLE, HeadPosition.BOTTOM })
 			{
-				var head = TutorObject("TutorialHead " + position, tutorial.transform).AddComponent<TutorialHead>();
+				var head = Child(tutorial, "TutorialHead " + position).AddComponent<TutorialHead>();
 				Set(head, "position", position);
 				head.gameObject.AddComponent<Button>().onClick.AddListener(head.OnClick);
 				Get<GameObject>(head, "skipButton").AddComponent<Button>().onClick.AddListener(head.OnSkipClick);
 				heads.Add(head);
 			}
 
-			var finger = TutorObject("TutorialFinger", tutorial.transform).AddComponent<TutorialFingerController>();
+			var finger = Child(tutorial, "TutorialFinger").AddComponent<TutorialFingerController>();
 			Set(finger, "heads", heads);
 
 			// the checkers that the steps of TutorialConfig name by ID (checkerParams[0])
-			var closed = TutorObject("TutorLogic QuestWindowClosed", tutorial.transform).AddComponent<IsWindowClose>();
+			var closed = Child(tutorial, "TutorLogic QuestWindowClosed").AddComponent<IsWindowClose>();
 			Set(closed, "ID", 1);
 			Set(closed, "windowID", WindowId.QuestWindow);
-			var quest = TutorObject("TutorLogic TutorialQuestState", tutorial.transform).AddComponent<TutorQuestCustomLogic>();
+			var quest = Child(tutorial, "TutorLogic TutorialQuestState").AddComponent<TutorQuestCustomLogic>();
 			Set(quest, "ID", 2);
 		}
 
-		static GameObject TutorObject(string name, Transform parent)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent, false);
-			return go;
-		}
 
 		// a tap on a blocking image goes to the page, which hands it on to the step's target
 		static void TutorTaps(TutorialPage page, GameObject image)

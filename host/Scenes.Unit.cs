@@ -58,13 +58,13 @@ namespace Host
 				Set(root.GetComponentInChildren<MainLeftButtonWindow>(true), "typeWindow", TypeWindow.Unmodal);
 
 				var managers = root.GetComponentInChildren<ManagersWindow>(true);
-				UnitWire(Get<OneManagerPrefab>(managers, "oneManagerWindow"), 3);
+				Deep(Get<OneManagerPrefab>(managers, "oneManagerWindow"), 3);
 
 				var units = root.GetComponentInChildren<UnitStoreWindow>(true);
 				var panel = Get<GameObject>(units, "unitPreviewPanelPrefab");
-				UnitWire(panel.AddComponent<UnitPreviewPanel>(), 3);
+				Deep(panel.AddComponent<UnitPreviewPanel>(), 3);
 				panel.SetActive(false);
-				UnitWire(Get<MoneyButton>(units, "upgradeAllUnitsButton"), 2);
+				Deep(Get<MoneyButton>(units, "upgradeAllUnitsButton"), 2);
 			}
 		}
 
@@ -73,26 +73,8 @@ namespace Host
 			var model = Resources.Load<GameObject>(name);
 			model.AddComponent<BoxCollider>();
 			model.AddComponent<ColliderContainer>();
-			UnitWire(model.AddComponent<SimpleModelAnimation>(), 1);
+			Deep(model.AddComponent<SimpleModelAnimation>(), 1);
 		}
 
-		// a list prefab as its author set it: its widgets, theirs in turn, buttons with their animator, labels with their text
-		static void UnitWire(Component component, int depth)
-		{
-			EngineHost.FillBlanks(component);
-			if (component is Selectable && component.GetComponent<Animator>() == null)
-				component.gameObject.AddComponent<Animator>();
-			if (component is UILocale && component.GetComponent<Text>() == null)
-				component.gameObject.AddComponent<Text>();
-			if (depth == 0)
-				return;
-			for (var type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
-				foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					var nested = field.GetValue(component) as Component;
-					if (nested != null && nested != component && nested.transform.IsChildOf(component.transform))
-						UnitWire(nested, depth - 1);
-				}
-		}
 	}
 }

@@ -6,6 +6,7 @@ using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Game.CameraController;
 using Assets.Scripts.Game.Locale;
+using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.Sounds;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.UI.BottomPanel;
@@ -44,7 +45,7 @@ namespace Host
 			{
 				var container = Get<ToggleContainer>(settings, "toggleContainer");
 				var toggles = new List<LanguageToggle>();
-				foreach (var language in new[] { "en", "ru" })
+				foreach (var language in GameController.ConfigManager.Localization.languages)
 				{
 					var item = Child(container.gameObject, "Toggle " + language).AddComponent<LanguageToggle>();
 					var toggle = item.gameObject.AddComponent<Toggle>();
@@ -58,7 +59,6 @@ namespace Host
 				foreach (var name in new[] { "musiComponent", "soundComponent" })
 				{
 					var sound = Get<SoundComponent>(settings, name);
-					Wire(sound, "toggle");
 					Get<Toggle>(sound, "toggle").onValueChanged.AddListener(sound.ChangeToggleValue);
 				}
 			}

@@ -22,7 +22,6 @@ namespace Game.Tests
 	public class CarTests
 	{
 		static T Window<T>(WindowId id) where T : BaseWindow { return (T)WindowManager.Instance.GetWindow(id); }
-		static T Item<T>(WindowId id) where T : Component { return Window<BaseWindow>(id).GetComponentsInChildren<T>(true).First(); }
 		static bool IsOpen(WindowId id) { return WindowManager.Instance.IsWindowOpen(id); }
 		static int Count(TypeResources type) { return GameController.ResourceController.GetResource(type); }
 		static void Give(TypeResources type, int count) { GameController.ResourceController.AddResource(new UseResource { type = type, count = count }); }
@@ -43,8 +42,8 @@ namespace Game.Tests
 			}
 		}
 
-		// the craft window's empty slot, the first tier, the params window's sliders at their first place and its craft button
-		static void CraftInWindows(GameRun run)
+		// the craft window's empty slot, a tier (the first by default), the params window's sliders at their first place and its craft button
+		static void CraftInWindows(GameRun run, int tier = 0)
 		{
 			CloseAll(run);
 			ToPlace(run, ViewPathType.ToCrafting2);
@@ -53,7 +52,7 @@ namespace Game.Tests
 			Window<BaseWindow>(WindowId.CarCraft).GetComponentsInChildren<CarCraftProgress>(true)
 				.First(p => Host.Scenes.Get<GameObject>(p, "EmptyContainer").activeSelf).PressToCraftListener();
 			run.Frames(5);
-			Item<CarTierItem>(WindowId.CarCraftTierWIndow).OnClickItem();
+			Window<BaseWindow>(WindowId.CarCraftTierWIndow).GetComponentsInChildren<CarTierItem>(true).ElementAt(tier).OnClickItem();
 			run.Frames(5);
 			var parameters = Window<CraftParamsWindow>(WindowId.DetailCarWindow);
 			foreach (var slider in parameters.GetComponentsInChildren<Slider>(true)) slider.value = 0f;
@@ -197,7 +196,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CraftStationUpgradesPayAndRaiseItsSlotsAndCraftTimeOrOpenTheMiniBank()
+		public void CraftStationUpgradesPayAndRaiseItsSlotsCraftTimeAndTierOrOpenTheMiniBank()
 		{
 			using (var run = new GameRun())
 			{
@@ -207,6 +206,7 @@ namespace Game.Tests
 				var blocks = Window<CarCraftBottomHUD>(WindowId.CarCraftBottomHUD).GetComponentsInChildren<CarCraftBottomOneGradeBlock>(true);
 				var capacity = blocks.First(b => Host.Scenes.Get<CarCraftBottomOneGradeType>(b, "gradeType") == CarCraftBottomOneGradeType.capacity);
 				var time = blocks.First(b => Host.Scenes.Get<CarCraftBottomOneGradeType>(b, "gradeType") == CarCraftBottomOneGradeType.time);
+				var tier = blocks.First(b => Host.Scenes.Get<CarCraftBottomOneGradeType>(b, "gradeType") == CarCraftBottomOneGradeType.tier);
 				var craft = GameController.CarCraftController;
 				Assert.Equal(3, craft.GetCarCraftTime(2));
 
@@ -215,16 +215,24 @@ namespace Game.Tests
 				Assert.True(IsOpen(WindowId.MiniBank));
 				CloseAll(run);
 
-				Give(TypeResources.Money, 40);
+				Give(TypeResources.Money, 70);
 				capacity.OnGradeUpClick();
 				time.OnGradeUpClick();
+				tier.OnGradeUpClick();
 				Assert.Equal(0, Count(TypeResources.Money));
+				Assert.Equal(2, craft.GetAvailableTier());
 				Assert.Equal(3, craft.GetPlacesCount());
 				Assert.Equal(3, GameController.UserData.carCraftData.craftData.Count);
 				Assert.Equal(2, craft.GetCarCraftTime(2));
 
+				// the second tier's cars can now be crafted
+				Give(TypeResources.Details, 20);
+				CraftInWindows(run, 1);
+				Assert.Equal(3, GameController.UserData.carCraftData.craftData[0].carID);
+
 				run.Restart();
 				Assert.Equal(3, GameController.CarCraftController.GetPlacesCount());
+				Assert.Equal(2, GameController.CarCraftController.GetAvailableTier());
 				Assert.Equal(2, GameController.CarCraftController.GetCarCraftTime(2));
 			}
 		}

@@ -114,6 +114,13 @@ namespace Game.Tests
 				run.Frames(10);
 				Assert.True(Window<TapButtonWindow>().IsOpen());
 				Assert.Equal(1f, All<Assets.Scripts.Game.Sounds.SoundCameraLerp>().Single().GetComponent<AudioSource>().volume, 2);
+
+				// the car view's HUD opens beside the others when the camera arrives there
+				views.Swipe(true);
+				Assert.True(run.Until(() => !views.IsMoving && views.GetCurrentViewPathType() == ViewPathType.ToCrafting2, 200, 0.2f));
+				run.Frames(10);
+				Assert.True(Windows.IsOpenUnmodalWindow(WindowId.CarCraftBottomHUD));
+				Assert.False(Window<TapButtonWindow>().IsOpen());
 			}
 		}
 

@@ -133,6 +133,12 @@ namespace Assets.Scripts.UI.Windows
                 GAHelper.Instance.DesignEvent(new[] { "CarCraftTimeUpgrade_id", "CarCraftWindow", GameController.CarCraftController.CraftTime.GetLevel().ToString() });
             }
 
+            if (gradeType == CarCraftBottomOneGradeType.tier)
+            {
+                GameController.CarCraftController.GradeAvailableTier(false);
+                GAHelper.Instance.DesignEvent(new[] { "CarCraftClassUpgrade_id", "CarCraftWindow", GameController.CarCraftController.AvailableTiers.GetLevel().ToString() });
+            }
+
             Extensions.SafeInvoke(GameController.CarCraftController.OnCarCraftPlaceUpgrade);
             GameController.PushManager.UpdateLastUserAction(LastUserAction.CarCraftParamGrade);
             FillData();
