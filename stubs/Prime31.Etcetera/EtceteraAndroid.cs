@@ -32,6 +32,8 @@ namespace Prime31
 	{
 		public static event Action<string> notificationReceivedEvent;
 
+		static EtceteraAndroidManager() { UnityEngine.EngineHost.Resetting += () => notificationReceivedEvent = null; }
+
 		internal static void RaiseNotificationReceived(string extraData)
 		{
 			var handler = notificationReceivedEvent;

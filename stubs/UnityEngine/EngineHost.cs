@@ -18,6 +18,9 @@ namespace UnityEngine
 		// gives a nested object's empty serialized fields their blanks too, as a prefab placed in the scene is wired
 		public static void FillBlanks(Component component) { SerializedFields.FillBlanks(component); }
 
+		// raised by Reset: plug-in stand-ins forget what the old process's game subscribed, as a new process would
+		internal static event Action Resetting;
+
 		public static void RegisterScene(string name, Action build) { SceneManager.builders[name] = build; }
 		public static void Step(float deltaTime) { PlayerLoop.Step(deltaTime); }
 		public static void Focus(bool hasFocus) { PlayerLoop.Broadcast("OnApplicationFocus", hasFocus); }
@@ -31,6 +34,7 @@ namespace UnityEngine
 		// destroys every object and forgets scenes, builders, time, loaded assets and unsaved prefs
 		public static void Reset()
 		{
+			if (Resetting != null) Resetting();
 			PlayerLoop.Reset();
 			SceneManager.Reset();
 			Resources.Reset();
