@@ -18,22 +18,6 @@ namespace Prime31
 		public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 		public static event Action<string> consumePurchaseFailedEvent;
 
-		static GoogleIABManager()
-		{
-			EngineHost.Resetting += () =>
-			{
-				billingSupportedEvent = null;
-				billingNotSupportedEvent = null;
-				queryInventorySucceededEvent = null;
-				queryInventoryFailedEvent = null;
-				purchaseSucceededEvent = null;
-				purchaseFailedEvent = null;
-				consumePurchaseSucceededEvent = null;
-				consumePurchaseFailedEvent = null;
-				pending.Clear();
-			};
-		}
-
 		private static readonly Queue<Action> pending = new Queue<Action>();
 		private static GoogleIABManager instance;
 
