@@ -11,6 +11,7 @@ using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.Tutorial;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Collection;
+using Assets.Scripts.UI.BubbleManager;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows;
 using UnityEngine;
@@ -114,7 +115,7 @@ namespace Host
 
 			foreach (var window in new Component[]
 			{
-				Object.FindObjectOfType<SellCarWindow>(), Object.FindObjectOfType<CarShopWindow>(),
+				Object.FindObjectOfType<SellCarWindow>(), Object.FindObjectOfType<CarShopWindow>(), Object.FindObjectOfType<ManagerBubble1>(),
 				customize, Object.FindObjectOfType<NewCarWindow>()
 			})
 				Deep(window, 2);

@@ -12,6 +12,7 @@ using Assets.Scripts.Game.UI;
 using Assets.Scripts.UI.BottomPanel;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.LanguageToggle;
+using Assets.Scripts.UI.BubbleManager;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows;
 using UnityEngine;
@@ -69,7 +70,7 @@ namespace Host
 				Set(Get<UILocale>(badge, "notificationValue"), "Token", "BADGE_VALUE");
 
 			// the HUD windows of the views: they open and close themselves with the camera, beside the other windows
-			foreach (var hud in new BaseWindow[] { Object.FindObjectOfType<CarCraftBottomHUD>(), Object.FindObjectOfType<CarCraftRightHUD>(), Object.FindObjectOfType<RightBossWindow>(), Object.FindObjectOfType<LeftBossWindow>() })
+			foreach (var hud in new BaseWindow[] { Object.FindObjectOfType<CarCraftBottomHUD>(), Object.FindObjectOfType<CarCraftRightHUD>(), Object.FindObjectOfType<RightBossWindow>(), Object.FindObjectOfType<LeftBossWindow>(), Object.FindObjectOfType<ManagerBubble1>() })
 				Set(hud, "typeWindow", TypeWindow.Unmodal);
 
 			// the UI sound source: the window and button events, a tap mapped to the button click

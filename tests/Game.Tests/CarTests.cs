@@ -9,6 +9,7 @@ using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Collection;
+using Assets.Scripts.UI.BubbleManager;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows;
 using Prime31;
@@ -31,7 +32,7 @@ namespace Game.Tests
 		static readonly WindowId[] Popups =
 		{
 			WindowId.CarCraft, WindowId.CarCraftTierWIndow, WindowId.DetailCarWindow, WindowId.MiniBank, WindowId.MessageBox,
-			WindowId.SellCarWindow, WindowId.CarShopHUD, WindowId.ShopOneCar, WindowId.NewCarWindow
+			WindowId.SellCarWindow, WindowId.CarShopWindow, WindowId.ShopOneCar, WindowId.NewCarWindow
 		};
 		static void CloseAll(GameRun run)
 		{
@@ -260,7 +261,10 @@ namespace Game.Tests
 				Assert.Equal(price, car.GetPrice().count);
 				Assert.Equal(30, car.GetPrice(false).count);
 
-				WindowManager.Open(WindowId.SellCarWindow);
+				// the showroom's HUD comes with the camera and its sell button opens the sell window
+				GameController.ViewPathController.StartMovement(ViewPathType.Shop1);
+				Assert.True(run.Until(() => WindowManager.Instance.IsOpenUnmodalWindow(WindowId.CarShopHUD), 200, 0.2f));
+				Window<ManagerBubble1>(WindowId.CarShopHUD).SellClick();
 				run.Frames(5);
 				Window<SellCarWindow>(WindowId.SellCarWindow).SellButtonListener();
 				run.Frames(5);
@@ -291,9 +295,9 @@ namespace Game.Tests
 				// garage capacity and tier: paid from the shop window, the mini bank when short
 				CloseAll(run);
 				Take(TypeResources.Money);
-				WindowManager.Open(WindowId.CarShopHUD);
+				WindowManager.Open(WindowId.CarShopWindow);
 				run.Frames(5);
-				var grades = Window<CarShopWindow>(WindowId.CarShopHUD);
+				var grades = Window<CarShopWindow>(WindowId.CarShopWindow);
 				grades.OnSizeGradeClick();
 				Assert.Equal(4, shop.GetPlacesCount());
 				Assert.True(IsOpen(WindowId.MiniBank));

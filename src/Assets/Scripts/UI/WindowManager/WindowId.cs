@@ -43,6 +43,7 @@ namespace Assets.Scripts.UI.WindowManager
 		StorageButtonWindow = 34,
 		PlayerWindow = 35,
 		CollectionWindow = 36,
-		Settings = 37
+		Settings = 37,
+		CarShopWindow = 38
 	}
 }
