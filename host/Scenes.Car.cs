@@ -119,6 +119,17 @@ namespace Host
 				customize, Object.FindObjectOfType<NewCarWindow>()
 			})
 				Deep(window, 2);
+
+			// the showroom HUD's car panel carries the sell and customize buttons: hidden with it while the place holds no car
+			var showroom = Object.FindObjectOfType<ManagerBubble1>();
+			var carPanel = Get<GameObject>(showroom, "topPanel");
+			foreach (var button in new[] { "SellButton", "CustomizeButton" })
+			{
+				var go = new GameObject(button);
+				go.transform.SetParent(carPanel.transform, false);
+				var click = Deep(go.AddComponent<Button>(), 0).onClick;
+				if (button == "SellButton") click.AddListener(showroom.SellClick); else click.AddListener(showroom.CustomizeClick);
+			}
 		}
 
 		// a list item prefab: an asset out of the scene (never awoken itself, its copies are), carrying its component

@@ -17,6 +17,18 @@ namespace Host
 	{
 		static partial void TutorialParts(string scene, GameObject root)
 		{
+			if (scene == "MainScene")
+			{
+				// the tutorial's tap area over the manager's desk: a tap on it is handed to the game as a tap on the desk
+				var desk = Object.FindObjectOfType<Assets.Scripts.Game.Logic.ManagerPlace>();
+				var element = new GameObject("TutorSceneElement Manager");
+				element.AddComponent<BoxCollider>();
+				element.transform.position = desk.transform.position;
+				var sceneElement = element.AddComponent<TutorSceneElement>();
+				Set(sceneElement, "ID", "Tutor_Manager_place");
+				Set(sceneElement, "targetCollider", element.GetComponent<BoxCollider>());
+				Set(sceneElement, "simulateCollider", desk.GetComponent<BoxCollider>());
+			}
 			if (scene != "UI") return;
 
 			// the game's input module takes the place of the standalone one

@@ -331,8 +331,22 @@ namespace Game.Tests
 			}
 		}
 
+		// the customize window's paint items, opened from the place the camera stands at (showroom or car craft)
+		static List<CustomizationRenderer> Paints(GameRun run)
+		{
+			GameController.instance.ToCustomiztionPlace();
+			run.Frames(20, 0.3f);
+			Assert.True(IsOpen(WindowId.CustomizeWindow));
+			return Window<CustomizeWindow>(WindowId.CustomizeWindow).GetComponentsInChildren<CustomizationRenderer>().ToList();
+		}
+
+		static Button CarPanelButton(string name)
+		{
+			return Window<ManagerBubble1>(WindowId.CarShopHUD).GetComponentsInChildren<Button>(true).First(b => b.name == name);
+		}
+
 		[Fact]
-		public void CustomizingAShowroomCarListsItsPaintsAndAppliesTheChosenOneToTheSave()
+		public void CustomizingAShowroomCarPaysForEachPaintOnceAppliesItAndItsPriceModifiersAndSaves()
 		{
 			using (var run = new GameRun())
 			{
@@ -340,20 +354,94 @@ namespace Game.Tests
 				GameController.ShopCarsController.AddCarsFromPackage(1);
 				ToPlace(run, ViewPathType.Shop1);
 				GameController.ShopCarsController.VewCar(0, true);
-				GameController.instance.ToCustomiztionPlace();
-				run.Frames(20, 0.3f);
-				Assert.True(IsOpen(WindowId.CustomizeWindow));
-
-				var items = Window<CustomizeWindow>(WindowId.CustomizeWindow).GetComponentsInChildren<CustomizationRenderer>().ToList();
+				var items = Paints(run);
 				Assert.Equal(new[] { 1, 2 }, items.Select(r => r.Element.id));
+				var car = GameController.UserData.inventoryData.GetCarByPlace(0);
+
+				// short of its price: the mini bank, nothing applied
+				Take(TypeResources.Money);
+				items[0].OnClickItem();
+				Assert.True(IsOpen(WindowId.MiniBank));
+				Assert.Empty(car.applyedElemets);
+				Assert.False(items[0].IsSelect);
+				WindowManager.Instance.CloseTopWindow();
+				run.Frames(3);
+
+				// paint 1 completes the car's combo (price x2), paint 2 adds its own 10; a paint bought once is free again
+				Give(TypeResources.Money, 10);
+				items = Window<CustomizeWindow>(WindowId.CustomizeWindow).GetComponentsInChildren<CustomizationRenderer>().OrderBy(r => r.Element.id).ToList();
+				items[0].OnClickItem();
+				Assert.Equal(5, Count(TypeResources.Money));
+				Assert.Equal(60, car.GetPrice(false).count);
 				items[1].OnClickItem();
+				Assert.Equal(0, Count(TypeResources.Money));
+				Assert.Equal(40, car.GetPrice(false).count);
 				items[0].OnClickItem();
 				Assert.True(items[0].IsSelect);
 				Assert.False(items[1].IsSelect);
+				Assert.False(IsOpen(WindowId.MiniBank));
+				Assert.Equal(0, Count(TypeResources.Money));
 
 				run.Restart();
-				var applied = GameController.UserData.inventoryData.GetCarByPlace(0).applyedElemets;
-				Assert.Equal(1, applied.Single().id);
+				car = GameController.UserData.inventoryData.GetCarByPlace(0);
+				Assert.Equal(1, car.applyedElemets.Single().id);
+				Assert.Equal(new[] { 1, 2 }, car.purchasedElements.Select(e => e.id));
+
+				// the showroom sells it for the customized price
+				ToPlace(run, ViewPathType.Shop1);
+				Window<ShopOneCarHud>(WindowId.ShopOneCar).IDPressed(0);
+				CarPanelButton("SellButton").onClick.Invoke();
+				run.Frames(5);
+				Window<SellCarWindow>(WindowId.SellCarWindow).SellButtonListener();
+				Assert.Equal(60, Count(TypeResources.Money));
+			}
+		}
+
+		[Fact]
+		public void APaintBoughtForACarInItsCraftSlotGoesWithItToTheShowroom()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				Give(TypeResources.Details, 10);
+				CraftInWindows(run);
+				SlotItem(run, 0).SkipButtonListener();
+				CloseAll(run);
+				Take(TypeResources.Money);
+				Give(TypeResources.Money, 5);
+				Paints(run)[0].OnClickItem();
+				Assert.Equal(0, Count(TypeResources.Money));
+				Assert.Equal(1, GameController.UserData.carCraftData.craftData[0].purchasedElements.Single().id);
+
+				Window<CustomizeWindow>(WindowId.CustomizeWindow).CloseButtonListener();
+				run.Frames(20, 0.3f);
+				SlotItem(run, 0).MoveToGarageistener();
+				var car = GameController.UserData.inventoryData.cars.Single();
+				Assert.Equal(1, car.applyedElemets.Single().id);
+				Assert.Equal(1, car.purchasedElements.Single().id);
+				Assert.Equal(60, car.GetPrice(false).count);
+			}
+		}
+
+		[Fact]
+		public void TheShowroomHudHidesItsSellButtonWhileThePlaceHoldsNoCar()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				ToPlace(run, ViewPathType.Shop1);
+				Assert.True(WindowManager.Instance.IsOpenUnmodalWindow(WindowId.CarShopHUD));
+				Assert.False(CarPanelButton("SellButton").gameObject.activeInHierarchy);
+
+				GameController.ShopCarsController.AddCarsFromPackage(1);
+				Window<ShopOneCarHud>(WindowId.ShopOneCar).IDPressed(0);
+				Assert.True(CarPanelButton("SellButton").gameObject.activeInHierarchy);
+				CarPanelButton("SellButton").onClick.Invoke();
+				run.Frames(5);
+				Window<SellCarWindow>(WindowId.SellCarWindow).SellButtonListener();
+				run.Frames(5);
+				Assert.Empty(GameController.UserData.inventoryData.cars);
+				Assert.False(CarPanelButton("SellButton").gameObject.activeInHierarchy);
 			}
 		}
 

@@ -47,6 +47,14 @@ namespace Game.Tests
 			run.Frames(2);
 		}
 
+		// the first step waits for the offer that the game starts on its first frames (well before its auto skip)
+		static void OfferStarted(GameRun run)
+		{
+			Assert.True(run.Until(() => Tutor.stepConfig.id != 6, 10));
+			Assert.True(GameController.OfferController.OfferIsActive);
+			Assert.Equal(1, Tutor.stepConfig.id);
+		}
+
 		static void ClickHead(GameRun run, HeadPosition position)
 		{
 			Head(position).GetComponent<Button>().onClick.Invoke();
@@ -62,7 +70,9 @@ namespace Game.Tests
 				// the tutorial's extra resources come with the new save
 				Assert.Equal(50, GameController.ResourceController.GetResource(TypeResources.Money));
 				Assert.True(Tutor.isTutorStarted);
-				Assert.Equal(1, Tutor.stepConfig.id);
+				Assert.Equal(6, Tutor.stepConfig.id);
+				Assert.False(GameController.OfferController.OfferIsActive);
+				OfferStarted(run);
 				Assert.True(Head(HeadPosition.BOTTOM).gameObject.activeSelf);
 				Assert.StartsWith("Welcome to your garage", Get<Assets.Scripts.Game.Locale.UILocale>(Head(HeadPosition.BOTTOM), "headText").GetComponent<Text>().text);
 				Assert.Equal(ViewPathType.ToPlayer, Tutor.GetStartView());
@@ -83,7 +93,19 @@ namespace Game.Tests
 				Assert.True(run.Until(() => Tutor.stepConfig.id == 4, 20));
 
 				window.Close();
+				Assert.True(run.Until(() => Tutor.stepConfig.id == 7, 20));
+				// the hole over the manager's desk in the garage: a tap that misses its tap area does nothing
+				Assert.NotNull(Tutor.maskArea);
+				Assert.StartsWith("Tap the manager", Get<Assets.Scripts.Game.Locale.UILocale>(Head(HeadPosition.TOP), "headText").GetComponent<Text>().text);
+				TapBlocker(Page);
+				run.Frames(2);
+				Assert.Equal(7, Tutor.stepConfig.id);
+				Assert.False(WindowManager.Instance.IsWindowOpen(WindowId.Managers));
+				// a tap on it (the tap area moved under the pointer) goes on, and the desk gets the tap: the managers open
+				Tutor.sceneElements["Tutor_Manager_place"].transform.position = Camera.main.ScreenPointToRay(Input.mousePosition).GetPoint(10);
+				TapBlocker(Page);
 				Assert.True(run.Until(() => Tutor.stepConfig.id == 5, 20));
+				Assert.True(run.Until(() => WindowManager.Instance.IsWindowOpen(WindowId.Managers), 20));
 				Assert.False(Get<GameObject>(Head(HeadPosition.BOTTOM), "skipButton").activeSelf);
 
 				ClickHead(run, HeadPosition.BOTTOM);
@@ -104,6 +126,7 @@ namespace Game.Tests
 		{
 			using (var run = new GameRun())
 			{
+				OfferStarted(run);
 				// a head step: nothing is cut out, the head's image blocks the screen, a tap elsewhere does nothing
 				Assert.Null(Tutor.maskArea);
 				Assert.True(Get<GameObject>(Head(HeadPosition.BOTTOM), "blockImage").activeSelf);
@@ -111,6 +134,8 @@ namespace Game.Tests
 				TapBlocker(Page);
 				Tutor.OnBlackHoleElemClick();
 				Tutor.OnBlackHoleClick();
+				Tutor.OnBlackHoleSceneClick();
+				Tutor.OnOfferStart(1);
 				run.Frames(10);
 				Assert.Equal(1, Tutor.stepConfig.id);
 				Assert.True(Tutor.IsInputPassed());
@@ -147,6 +172,7 @@ namespace Game.Tests
 			using (var run = new GameRun())
 			{
 				var money = GameController.ResourceController.GetResource(TypeResources.Money);
+				OfferStarted(run);
 				ClickHead(run, HeadPosition.BOTTOM);
 				Assert.Equal(2, Tutor.stepConfig.id);
 
@@ -177,7 +203,7 @@ namespace Game.Tests
 			{
 				// during the main tutorial a car in the shop starts nothing
 				GameController.TutorialController.OnCarInShop();
-				Assert.Equal(1, Tutor.stepConfig.id);
+				Assert.Equal(6, Tutor.stepConfig.id);
 				run.SkipTutorial();
 
 				GameController.TutorialController.OnCarInShop();

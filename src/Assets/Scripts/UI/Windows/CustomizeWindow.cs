@@ -172,6 +172,22 @@ namespace Assets.Scripts.UI.Windows
 
             if (useItem)
             {
+                // an element not yet bought for this car is paid for once (its resPrice), then kept in the car's purchasedElements
+                var purchased = this.car != null ? this.car.purchasedElements : this.craftCar.purchasedElements;
+                if (element.resPrice != null && (purchased == null || !purchased.Any(item => item.id == element.id && item.type == element.type)))
+                {
+                    if (!GameController.ResourceController.CanUseResource(element.resPrice))
+                    {
+                        GameController.utils.ShowMiniBank(element.resPrice, "Customize_" + element.id);
+                        return;
+                    }
+                    GameController.ResourceController.UseResource(element.resPrice);
+                    if (this.car != null)
+                        GameController.Inventory.Data.AddPurchasedElement(this.car.placeNum, new CanCustomizeElement() { id = element.id, type = element.type });
+                    else
+                        GameController.UserData.carCraftData.AddPurchasedElement(GameController.CarCraftController.CurrentPlaceId, element);
+                }
+
                if (isTrackEvent)
                {
                     switch (element.type)

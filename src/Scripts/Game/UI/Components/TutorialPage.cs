@@ -188,6 +188,7 @@ public class TutorialPage : MonoBehaviour
 
                 return;
             }
+            return;
         }
 
         if (GameController.TutorialController.stepConfig.checker == TutorCheckType.ClickBlackHole)

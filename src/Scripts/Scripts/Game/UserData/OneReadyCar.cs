@@ -84,6 +84,22 @@ namespace Assets.Scripts.Game.UserData
                 onePrice.count = Mathf.CeilToInt(onePrice.count * modifier.multiplier) + modifier.incrementer;
             }
 
+            // the applied customization: each element's price modifyer, then each combo it completes
+            if (applyedElemets != null)
+            {
+                for (int i = 0; i < applyedElemets.Count; i++)
+                {
+                    CustomizeElement element = GameController.ConfigManager.CustomizeCarConfig.GetElement(applyedElemets[i].id, applyedElemets[i].type);
+                    if (element != null && element.modifyer != null)
+                        onePrice.count = ModifyPrice(onePrice.count, element.modifyer.price);
+                }
+                for (int i = 0; data.customizeCombos != null && i < data.customizeCombos.Count; i++)
+                {
+                    if (CheckOneCombo(data.customizeCombos[i]))
+                        onePrice.count = ModifyPrice(onePrice.count, data.customizeCombos[i].modifyer);
+                }
+            }
+
             if (withManager)
             {
                 onePrice.count = Mathf.CeilToInt(onePrice.count * managerPriceModifier);
@@ -97,6 +113,11 @@ namespace Assets.Scripts.Game.UserData
                 onePrice.count = Mathf.CeilToInt(onePrice.count * videoMiltyplayer + videoIncrementer);
             }
             return onePrice;
+        }
+
+        int ModifyPrice(int price, PriceModifyer modifyer)
+        {
+            return modifyer == null ? price : Mathf.CeilToInt(price * modifyer.multiplier) + modifyer.incrementer;
         }
 
         public bool CheckCombo()
