@@ -5,6 +5,7 @@ using Assets.Scripts.Game.AutotestTEST;
 using Assets.Scripts.Game.CameraController;
 using Assets.Scripts.Game.CarKit;
 using Assets.Scripts.Game.Locale;
+using Assets.Scripts.Game.Configs.Craft;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.UI.Components;
@@ -367,15 +368,18 @@ namespace Game.Tests
 				WindowManager.Instance.CloseTopWindow();
 				run.Frames(3);
 
-				// paint 1 completes the car's combo (price x2), paint 2 adds its own 10; a paint bought once is free again
+				// paint 1 completes the car's combo (price x2), paint 2 adds its own 10 and 5 swag; a paint bought once is free again
 				Give(TypeResources.Money, 10);
+				float swag = car.GetTTX(CarCraftTTXType.SWAG);
 				items = Window<CustomizeWindow>(WindowId.CustomizeWindow).GetComponentsInChildren<CustomizationRenderer>().OrderBy(r => r.Element.id).ToList();
 				items[0].OnClickItem();
 				Assert.Equal(5, Count(TypeResources.Money));
 				Assert.Equal(60, car.GetPrice(false).count);
+				Assert.Equal(swag, car.GetTTX(CarCraftTTXType.SWAG));
 				items[1].OnClickItem();
 				Assert.Equal(0, Count(TypeResources.Money));
 				Assert.Equal(40, car.GetPrice(false).count);
+				Assert.Equal(swag + 5, car.GetTTX(CarCraftTTXType.SWAG));
 				items[0].OnClickItem();
 				Assert.True(items[0].IsSelect);
 				Assert.False(items[1].IsSelect);

@@ -165,7 +165,16 @@ namespace Assets.Scripts.Game.UserData
 
         public float GetTTX(CarCraftTTXType type)
         {
-            return data.GetTTX(type);
+            float value = data.GetTTX(type);
+
+            // the applied customization: each element's modifyer of this characteristic
+            for (int i = 0; applyedElemets != null && i < applyedElemets.Count; i++)
+            {
+                CustomizeElement element = GameController.ConfigManager.CustomizeCarConfig.GetElement(applyedElemets[i].id, applyedElemets[i].type);
+                if (element != null && element.modifyer != null && element.modifyer.ttx != null && element.modifyer.ttx.modifiedTTX == type)
+                    value = value * element.modifyer.ttx.multiplier + element.modifyer.ttx.incrementer;
+            }
+            return value;
         }
     }
 }
