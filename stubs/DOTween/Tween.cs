@@ -262,8 +262,6 @@ namespace DG.Tweening
 		{
 			internal float at;
 			internal Tween tween;
-			internal TweenCallback callback;
-			internal bool fired;
 		}
 
 		private readonly List<Item> items = new List<Item>();
@@ -283,12 +281,6 @@ namespace DG.Tweening
 			duration = Math.Max(duration, at + tween.delay + tween.FullDuration);
 		}
 
-		internal void AddCallback(float at, TweenCallback callback)
-		{
-			items.Add(new Item { at = at, callback = callback });
-			duration = Math.Max(duration, at);
-		}
-
 		protected override void Startup()
 		{
 		}
@@ -303,19 +295,6 @@ namespace DG.Tweening
 				if (!active)
 				{
 					return;
-				}
-				if (item.callback != null)
-				{
-					if (loopPosition < item.at)
-					{
-						item.fired = false;
-					}
-					else if (forward && !item.fired)
-					{
-						item.fired = true;
-						Invoke(item.callback);
-					}
-					continue;
 				}
 				Tween tween = item.tween;
 				float local = loopPosition - item.at - tween.delay;

@@ -81,19 +81,6 @@ namespace DG.Tweening
 			return s;
 		}
 
-		public static Sequence AppendInterval(this Sequence s, float interval)
-		{
-			s.lastInsertTime = s.duration;
-			s.duration += interval;
-			return s;
-		}
-
-		public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
-		{
-			s.AddCallback(s.duration, callback);
-			return s;
-		}
-
 		#endregion
 	}
 

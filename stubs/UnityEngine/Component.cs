@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (Component, Behaviour, MonoBehaviour), written for this project: the component
-// side of GameObject; coroutines and Invoke are run by PlayerLoop.cs.
+// side of GameObject; coroutines are run by PlayerLoop.cs.
 using System;
 using System.Collections;
 
@@ -42,13 +42,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutines(this, c => c.routine == routine); }
 		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, c => true); }
-		#endregion
-
-		#region Invoke
-		public void Invoke(string methodName, float time) { PlayerLoop.Invoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.Invoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
 		#endregion
 	}
 }

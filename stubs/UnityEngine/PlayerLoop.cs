@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, written for this project: the player loop behind GameObject and MonoBehaviour.
 // It sends the lifecycle messages (found by reflection, private ones too, as Unity does), runs coroutines and
-// Invoke, destroys at the end of the frame. EngineHost.cs drives it frame by frame.
+// destroys at the end of the frame. EngineHost.cs drives it frame by frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,17 +14,9 @@ namespace UnityEngine
 	{
 		enum Phase { Outside, Update, EndOfFrame }
 
-		sealed class Invocation
-		{
-			public MonoBehaviour target;
-			public string method;
-			public float time, rate;
-		}
-
 		static readonly List<GameObject> gameObjects = new List<GameObject>();   // scene objects and loaded assets
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<Invocation> invocations = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> messages = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		static List<MonoBehaviour> deferred;   // while a scene or a clone is being put together, Awake waits
@@ -182,7 +174,6 @@ namespace UnityEngine
 			}
 			for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime) SendToRunning("FixedUpdate");
 			SendToRunning("Update");
-			RunInvocations();
 			foreach (var poll in pollers.ToList()) if (poll()) pollers.Remove(poll);
 			RunCoroutines(Phase.Update);
 			SendToRunning("LateUpdate");
@@ -273,28 +264,6 @@ namespace UnityEngine
 		}
 		#endregion
 
-		#region Invoke
-		internal static void Invoke(MonoBehaviour target, string method, float time, float rate)
-		{
-			invocations.Add(new Invocation { target = target, method = method, time = Time.time + time, rate = rate });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour target, string method)
-		{
-			invocations.RemoveAll(i => i.target == target && (method == null || i.method == method));
-		}
-
-		static void RunInvocations()
-		{
-			foreach (var call in invocations.ToList())
-			{
-				if (call.time > Time.time || !invocations.Contains(call)) continue;
-				if (call.rate > 0f) call.time += call.rate; else invocations.Remove(call);
-				Send(call.target, call.method);
-			}
-		}
-		#endregion
-
 		#region Destroy
 		internal static void ScheduleDestroy(Object obj, float delay) { destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay)); }
 
@@ -318,7 +287,6 @@ namespace UnityEngine
 				if (mb == null) continue;
 				behaviours.Remove(mb);
 				StopCoroutines(mb, co => true);
-				CancelInvoke(mb, null);
 			}
 			if (go != null)
 			{
@@ -341,7 +309,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (var go in gameObjects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
-			gameObjects.Clear(); behaviours.Clear(); coroutines.Clear(); invocations.Clear(); destroyQueue.Clear();
+			gameObjects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear();
 			pollers.Clear(); deferred = null; phase = Phase.Outside; fixedTime = 0f; CreatingAssets = false;
 		}
 	}
