@@ -5,9 +5,11 @@ using System.Reflection;
 using Assets.Scripts;
 using Assets.Scripts.Game.CarCustomization;
 using Assets.Scripts.Game.CarKit;
+using Assets.Scripts.Game.Configs.Craft;
 using Assets.Scripts.Game.Craft;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
+using Assets.Scripts.Game.Logic.Shop;
 using Assets.Scripts.Game.Tutorial;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Collection;
@@ -37,6 +39,11 @@ namespace Host
 				Deep(view, 2);
 				new GameObject("CarCraftPlace").AddComponent<CarCraftPlace>();
 
+				// the showroom's place: the anchor its car stands on and its tap collider
+				var shop = new GameObject("CarShopPlace");
+				var shopPlace = shop.AddComponent<CarShopPlace>();
+				shopPlace.SetFields(Get<GameObject>(shopPlace, "anchor"), shop.AddComponent<BoxCollider>());
+
 				// the turntable where a car is customized or a collection car shown
 				var customization = new GameObject("CustomizationPlace");
 				customization.AddComponent<RotationPlace>();
@@ -64,6 +71,14 @@ namespace Host
 				sliders.Add(slider);
 			}
 			CarSet(parameters, "sliders", sliders);
+			var rows = new List<CarCraftGridItem>();
+			foreach (CarCraftTTXType type in System.Enum.GetValues(typeof(CarCraftTTXType)))
+			{
+				var row = CarChild<CarCraftGridItem>(parameters, "Ttx " + type);
+				CarSet(row, "type", type);
+				rows.Add(row);
+			}
+			CarSet(parameters, "ttxList", rows);
 			Deep(parameters, 2);
 
 			// the car craft station's grade blocks (capacity, craft time, available tier) on the craft screen's bottom HUD

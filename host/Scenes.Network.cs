@@ -2,13 +2,16 @@
 // window, the share components and the account sync windows' panels, wired as their prefabs and the scene's
 // inspector bindings would be. The server itself is named by the config (GeneralConfig devServer/prodServer,
 // checkConnectionUrl): the game server stand-in, stubs/GameServer, answers there.
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.BossWindow;
+using Assets.Scripts.UI.Components.LeftButtons;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows;
 using UI.Components.SyncProfile;
 using UnityEngine;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 namespace Host
@@ -42,6 +45,13 @@ namespace Host
 			Wire(settingsWindow, "toggleContainer", "musiComponent", "soundComponent", "loginPriceLabel");
 			Set(Get<SoundComponent>(settingsWindow, "musiComponent"), "type", SoundType.Music);
 			Set(Get<SoundComponent>(settingsWindow, "soundComponent"), "type", SoundType.Sound);
+
+			// the main screen's left panel: its default button, Settings, opens the settings window
+			var rotation = Child(Object.FindObjectOfType<MainLeftButtonWindow>().gameObject, "RotationButtons").AddComponent<RotationButtonsController>();
+			var settingsButton = Child(rotation.gameObject, "SettingsButton").AddComponent<LeftButton>();
+			Set(settingsButton, "type", ButtonTypes.Settings);
+			Set(rotation, "buttonList", new List<LeftButton> { settingsButton });
+			settingsButton.gameObject.AddComponent<Button>().onClick.AddListener(() => WindowManager.Open(WindowId.Settings));
 
 			// the share components of the congratulation window and the car craft HUD: post 1 of SocialConfig
 			foreach (var owner in new Component[] { Object.FindObjectOfType<CongratulationWindow>(), Object.FindObjectOfType<CarCraftBottomHUD>() })

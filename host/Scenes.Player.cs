@@ -75,7 +75,11 @@ namespace Host
 				Set(controller, "readyToken", "POWERUP_READY");
 				Set(controller, "timeToActiveToken", "POWERUP_TIME_TO_ACTIVE");
 				Set(controller, "cooldownToken", "POWERUP_WORKING");
-				Child(powerUps, "PowerUpDescription " + type).AddComponent<PowerUpUIDescriptionSmall>();
+				controller.gameObject.AddComponent<Button>().onClick.AddListener(controller.OnClick);
+				var description = Child(powerUps, "PowerUpDescription " + type).AddComponent<PowerUpUIDescriptionSmall>();
+				Get<Button>(description, "gradeUpButton").onClick.AddListener(description.OnGradeUpClick);
+				Object.DestroyImmediate(Get<PowerUpUIDescriptionSmall>(controller, "description").gameObject);
+				Set(controller, "description", description);
 			}
 
 			// the garage level window: its grade button and the prefab of its rows

@@ -43,6 +43,7 @@ namespace Host
 			{
 				var button = QuestChild<QuestButton>(window.gameObject, "Button" + type);
 				button.gameObject.AddComponent<Animator>();
+				button.gameObject.AddComponent<Button>().onClick.AddListener(button.OnButtonClick);
 				Set(button, "type", type);
 				Deep(button, 5);
 				Set(Get<UILocale>(button, "timer"), "Token", "QuestPin_Timer");
@@ -64,11 +65,11 @@ namespace Host
 
 			var first = QuestChild<FirstStepRaceContainer>(race.gameObject, "RaceInfo");
 			Set(first, "placeContainers", QuestList<GameObject>(first.gameObject, "Place", 3, null));
-			Set(first, "placeInfos", QuestList(first.gameObject, "PlaceInfo", 3, go => go.AddComponent<UILocale>()));
+			Set(first, "placeInfos", QuestList(first.gameObject, "PlaceInfo", 3, go => QuestLabel(go, "RACE_PLACES_RANGE")));
 			Set(first, "placeReward", QuestList(first.gameObject, "PlaceReward", 3, go => Deep(go.AddComponent<ResourceDrawer>(), 5)));
 			Set(first, "ttxContainers", QuestList<GameObject>(first.gameObject, "Ttx", 3, null));
 			Set(first, "ttxNames", QuestList(first.gameObject, "TtxName", 3, go => go.AddComponent<UILocale>()));
-			Set(first, "ttxValues", QuestList(first.gameObject, "TtxValue", 3, go => go.AddComponent<UILocale>()));
+			Set(first, "ttxValues", QuestList(first.gameObject, "TtxValue", 3, go => QuestLabel(go, "RACE_TTX_RANGE")));
 			Set(first, "tierIcons", Enumerable.Range(1, 4).Select(i => Resources.Load<Sprite>("tier_" + i)).ToList());
 
 			var car = QuestChild<CarSelectionStepRaceContainer>(race.gameObject, "RaceCar");
@@ -86,7 +87,9 @@ namespace Host
 			QuestReplace(boosts, "boosterPrefab", booster);
 
 			var progress = QuestChild<RaceProgressStepContainer>(race.gameObject, "RaceProgress");
-			QuestReplace(progress, "tilePrefab", QuestPrefab<QuestRaceTile>("QuestRaceTile"));
+			var racer = QuestPrefab<QuestRaceTile>("QuestRaceTile");
+			Set(racer, "playerNameToken", "player");
+			QuestReplace(progress, "tilePrefab", racer);
 
 			var result = QuestChild<RaceResultStepContainer>(race.gameObject, "RaceResult");
 			var steps = new List<BaseRaceContainer> { first, car, boosts, progress, result };
@@ -140,6 +143,7 @@ namespace Host
 					Get<List<QuestPinState>>(pin, kind).Add(look);
 				}
 			}
+			QuestReplace(pin, "pointerClickListener", pin.gameObject.AddComponent<PointerClickListener>());
 			Set(Get<UILocale>(pin, "timeLabel"), "Token", "QuestPin_Timer");
 			Set(Get<UILocale>(pin, "progressValues"), "Token", "QuestPin_Progress");
 			QuestTexts(pin.gameObject);
@@ -161,6 +165,13 @@ namespace Host
 		{
 			Object.DestroyImmediate(Get<Component>(owner, field).gameObject);
 			Set(owner, field, value);
+		}
+
+		static UILocale QuestLabel(GameObject go, string token)
+		{
+			var label = go.AddComponent<UILocale>();
+			Set(label, "Token", token);
+			return label;
 		}
 
 		static T QuestChild<T>(GameObject parent, string name) where T : Component

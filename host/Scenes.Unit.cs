@@ -65,6 +65,10 @@ namespace Host
 				Deep(panel.AddComponent<UnitPreviewPanel>(), 3);
 				panel.SetActive(false);
 				Deep(Get<MoneyButton>(units, "upgradeAllUnitsButton"), 2);
+
+				// the decor store's item: a button labelled with the item's name
+				var decorItem = Get<Button>(root.GetComponentInChildren<DecorStoreWindow>(true), "itemPrefab");
+				Child(decorItem.gameObject, "Name").AddComponent<UILocale>().gameObject.AddComponent<Text>();
 			}
 		}
 

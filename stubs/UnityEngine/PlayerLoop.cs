@@ -50,11 +50,12 @@ namespace UnityEngine
 					if (needed != null && go.GetComponent(needed) == null) AddComponent(go, needed);
 			var component = NewComponent(go, type);
 			if (component == null) return null;
+			var art = SceneManager.IsBuilding || go.isAsset;
 			// the component wakes first, then the blanks put in its empty fields (a parent before its children)
 			Deferred(() =>
 			{
 				Refresh(component as Behaviour);
-				SerializedFields.FillBlanks(component);
+				SerializedFields.FillBlanks(component, art);
 			});
 			return component;
 		}

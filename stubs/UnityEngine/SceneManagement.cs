@@ -49,6 +49,7 @@ namespace UnityEngine.SceneManagement
 		internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		static SceneData active, building, dontDestroyOnLoad;
 
+		internal static bool IsBuilding { get { return building != null; } }
 		internal static SceneData DontDestroyOnLoadScene { get { return dontDestroyOnLoad ?? (dontDestroyOnLoad = new SceneData("DontDestroyOnLoad")); } }
 		// new objects go to the scene being built, else the active one (an untitled scene if none is loaded yet)
 		internal static SceneData SceneForNewObjects

@@ -36,14 +36,15 @@ namespace UnityEngine
 		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 
 		#region Blanks
-		internal static void FillBlanks(Component component)
+		// art: the scene's or prefab's blank objects too; a component the game adds at run time gets none, as in Unity
+		internal static void FillBlanks(Component component, bool art = true)
 		{
 			if (filling) return;   // the blanks' own fields stay empty: one level deep
 			filling = true;
 			try
 			{
 				foreach (var f in Fields(component.GetType()).Where(IsSerialized))
-					if (!f.FieldType.IsValueType && f.GetValue(component) == null)
+					if (!f.FieldType.IsValueType && f.GetValue(component) == null && (art || !typeof(Object).IsAssignableFrom(f.FieldType)))
 						f.SetValue(component, Blank(f.FieldType, f.Name, component.gameObject));
 			}
 			finally { filling = false; }

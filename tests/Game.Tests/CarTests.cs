@@ -90,6 +90,9 @@ namespace Game.Tests
 				var slot = GameController.UserData.carCraftData.craftData[0];
 				Assert.Equal(1, slot.carID);
 				Assert.False(slot.isCompleteCraft);
+				// the params window listed the car's characteristics, a row each
+				var rows = Host.Scenes.Get<List<CarCraftGridItem>>(Window<CraftParamsWindow>(WindowId.DetailCarWindow), "ttxList");
+				Assert.Equal(GameController.ConfigManager.CarCraftConfig.GetCarByID(1).GetTtxList().Select(t => t.Value.ToString()), rows.Select(r => Host.Scenes.Get<UILocale>(r, "valueLabel").CachedText.text));
 				Assert.Equal(5, Count(TypeResources.Details));
 				Assert.False(IsOpen(WindowId.DetailCarWindow));
 				Assert.True(Object.FindObjectOfType<CarKit>().gameObject.activeSelf);
@@ -253,8 +256,14 @@ namespace Game.Tests
 				var shop = GameController.ShopCarsController;
 				shop.AddCarsFromPackage(1);
 				shop.AddCarsFromPackage(3);
-				WindowManager.Open(WindowId.ShopOneCar);
+
+				// at the showroom its place opens the place wheel, a button a place, and shows the place's car
+				GameController.ViewPathController.StartMovement(ViewPathType.Shop1);
+				Assert.True(run.Until(() => WindowManager.Instance.IsOpenUnmodalWindow(WindowId.CarShopHUD) && IsOpen(WindowId.ShopOneCar), 200, 0.2f));
 				run.Frames(5);
+				var wheel = Host.Scenes.Get<Assets.Scripts.UI.Components.ScrollWheel.ScrollWheel>(Window<ShopOneCarHud>(WindowId.ShopOneCar), "scrollWheel");
+				Assert.Equal(shop.GetPlacesCount(), Host.Scenes.Get<List<Button>>(wheel, "items").Count);
+				Assert.NotNull(Host.Scenes.Get<GameObject>(Object.FindObjectOfType<Assets.Scripts.Game.Logic.Shop.CarShopPlace>(), "currentModel"));
 				Window<ShopOneCarHud>(WindowId.ShopOneCar).IDPressed(0);
 				int money = Count(TypeResources.Money);
 				var car = GameController.UserData.inventoryData.GetCarByPlace(0);
@@ -262,9 +271,7 @@ namespace Game.Tests
 				Assert.Equal(price, car.GetPrice().count);
 				Assert.Equal(30, car.GetPrice(false).count);
 
-				// the showroom's HUD comes with the camera and its sell button opens the sell window
-				GameController.ViewPathController.StartMovement(ViewPathType.Shop1);
-				Assert.True(run.Until(() => WindowManager.Instance.IsOpenUnmodalWindow(WindowId.CarShopHUD), 200, 0.2f));
+				// the showroom's HUD sell button opens the sell window
 				Window<ManagerBubble1>(WindowId.CarShopHUD).SellClick();
 				run.Frames(5);
 				Window<SellCarWindow>(WindowId.SellCarWindow).SellButtonListener();

@@ -93,8 +93,7 @@ namespace Game.Tests
 			{
 				run.SkipTutorial();
 				GameController.ResourceController.SetResource(TypeResources.Money, 50);
-				WindowManager.Open(WindowId.PlayerWindow);
-				run.Frames(2);
+				TapOnPlayer(run);
 				var window = WindowManager.Instance.GetWindow(WindowId.PlayerWindow);
 				var details = Scenes.Get<GradeComponent>(window, "detailsReplacer");
 				var player = GameController.Player;
@@ -192,6 +191,14 @@ namespace Game.Tests
 			return Object.FindObjectsOfType<PowerUpUIController>().First(c => Scenes.Get<PowerUpType>(c, "type") == type);
 		}
 
+		// a tap on the player in the garage, as InputController raises it: the player window opens
+		static void TapOnPlayer(GameRun run)
+		{
+			GameController.InputController.TutorialSceneClickSimulate(GameObject.FindWithTag(Constants.Tags.PLAYER).GetComponent<Collider>());
+			run.Frames(2);
+			Assert.True(WindowManager.Instance.IsWindowOpen(WindowId.PlayerWindow));
+		}
+
 		static string Text(Component owner, string field)
 		{
 			return Scenes.Get<Component>(owner, field).GetComponent<Text>().text;
@@ -233,13 +240,12 @@ namespace Game.Tests
 				Assert.Equal("Ready", Text(hud, "textStatus"));
 
 				// grading up: 50 money for level 2, which works 2 s longer
-				var grade = Object.FindObjectsOfType<PowerUpUIDescriptionSmall>().First(d => d.name.EndsWith("AutoProduce"));
-				grade.Init(autoProduce, PowerUpType.AutoProduce);
+				var grade = Scenes.Get<Button>(Object.FindObjectsOfType<PowerUpUIDescriptionSmall>().First(d => d.name.EndsWith("AutoProduce")), "gradeUpButton");
 				GameController.ResourceController.SetResource(TypeResources.Money, 49);
-				grade.OnGradeUpClick();
+				grade.onClick.Invoke();
 				Assert.Equal(1, autoProduce.GetLevel());
 				GameController.ResourceController.AddResource(TypeResources.Money, 1);
-				grade.OnGradeUpClick();
+				grade.onClick.Invoke();
 				Assert.Equal(2, autoProduce.GetLevel());
 				Assert.Equal(0, Count(TypeResources.Money));
 				hud.OnClick();
@@ -338,8 +344,7 @@ namespace Game.Tests
 				run.SkipTutorial();
 				GameController.Player.GradeUp(true);
 				GameController.Player.GradeUp(true);
-				WindowManager.Open(WindowId.PlayerWindow);
-				run.Frames(2);
+				TapOnPlayer(run);
 				var details = Scenes.Get<GradeComponent>(WindowManager.Instance.GetWindow(WindowId.PlayerWindow), "detailsReplacer");
 				Assert.True(Scenes.Get<GameObject>(details, "lockButton").activeSelf);
 				Assert.False(Scenes.Get<Button>(details, "gradeButton").gameObject.activeSelf);
@@ -355,8 +360,7 @@ namespace Game.Tests
 				GameController.ResourceController.SetResource(TypeResources.Money, 20);
 				GameController.instance.GradeUpUnitCounts();
 				WindowManager.Instance.GetWindow(WindowId.PlayerWindow).Close();
-				WindowManager.Open(WindowId.PlayerWindow);
-				run.Frames(2);
+				TapOnPlayer(run);
 				Assert.True(Scenes.Get<GameObject>(details, "lockButton").activeSelf);
 				details.LockButtonClick();
 				run.Frames(4);

@@ -41,13 +41,13 @@ namespace Game.Tests
 		static void Press(GameRun run, QuestButtonType type)
 		{
 			var button = Scenes.Get<List<QuestButton>>(Window, "buttons").Single(b => b.gameObject.activeSelf && b.Type == type);
-			button.OnButtonClick();
+			button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 			run.Frames(3);
 		}
 
 		static void OpenFromMap(GameRun run, BaseQuest quest)
 		{
-			Pin(quest).OnClick();
+			Pin(quest).GetComponent<PointerClickListener>().OnPointerClick(null);
 			Assert.True(run.Until(() => Window != null, 20), "the quest window did not open");
 		}
 
@@ -79,6 +79,10 @@ namespace Game.Tests
 				boost.OnUnselectButtonPressed();
 			Press(run, QuestButtonType.Green);                // start
 			Assert.Equal(QuestState.LockedProgress, race.state);
+			// the racers' tiles name each racer, the player's own as the player
+			var tiles = Window.GetComponentsInChildren<QuestRaceTile>();
+			Assert.Contains(tiles, t => Scenes.Get<UILocale>(t, "name").CachedText.text == "Player");
+			Assert.DoesNotContain(tiles, t => string.IsNullOrEmpty(Scenes.Get<UILocale>(t, "name").CachedText.text));
 			if (restart)
 			{
 				run.Restart();
@@ -102,13 +106,14 @@ namespace Game.Tests
 			return run;
 		}
 
-		// the main screen's tap button and quest map, as the bottom panel's player item opens them
+		// the main screen's tap button and quest map, back with the camera at the start view (the bottom panel's player item)
 		static void MainScreen(GameRun run)
 		{
-			WindowManager.Open(WindowId.TapButtonWindow);
-			WindowManager.Open(WindowId.QuestPanelWindow);
-			run.Frames(3);
+			UnityEngine.Object.FindObjectsOfType<Assets.Scripts.UI.BottomPanel.AnimatorItem>().First(i => i.Type == Assets.Scripts.Game.CameraController.ViewPathType.ToPlayer).OnClick();
+			Assert.True(run.Until(() => WindowManager.Instance.IsOpenUnmodalWindow(WindowId.QuestPanelWindow), 200, 0.2f));
 		}
+
+		static string Text(Component owner, string label) { return Scenes.Get<UILocale>(owner, label).CachedText.text; }
 
 		static void Taps(GameRun run, int count)
 		{
@@ -146,6 +151,12 @@ namespace Game.Tests
 			using (var run = Start())
 			{
 				Assert.True(Pin(Quest(TutorialRaceId)).gameObject.activeInHierarchy);
+				// the race's info: the places of each award
+				OpenFromMap(run, Quest(TutorialRaceId));
+				var info = Window.GetComponentInChildren<Assets.Scripts.UI.Windows.Quests.Races.FirstStepRaceContainer>();
+				var award = ((SimpleRaceQuest)Quest(TutorialRaceId)).raceTemplate.rewards[0];
+				Assert.Equal("Places " + award.minPlace + "-" + award.maxPlace, Scenes.Get<List<UILocale>>(info, "placeInfos")[0].CachedText.text);
+				WindowManager.Instance.Close(WindowId.QuestWindow);
 				GameController.ShopCarsController.AddCarsFromPackage(1);
 				var money = Money;
 
@@ -173,7 +184,13 @@ namespace Game.Tests
 				Assert.Matches("^00:(09:5.|10:00)$", Scenes.Get<UILocale>(pin, "timeLabel").CachedText.text);   // waits 600 s
 
 				OpenFromMap(run, quest);
-				Assert.True(Scenes.Get<List<BaseQuestContainer>>(Window, "questContainers").OfType<TargetsQuestContainer>().Single().gameObject.activeSelf);
+				var targets = Scenes.Get<List<BaseQuestContainer>>(Window, "questContainers").OfType<TargetsQuestContainer>().Single();
+				Assert.True(targets.gameObject.activeSelf);
+				// the window shows the award and the target: 10 details needed
+				Assert.Equal("30", Text(Scenes.Get<ResourceDrawer>(targets, "award"), "label"));
+				var tile = targets.GetComponentsInChildren<QuestTile>().Single();
+				Assert.Equal("Needed:", Text(tile, "leftAmountLabel"));
+				Assert.Equal("10", Text(tile, "leftAmount"));
 				Press(run, QuestButtonType.Blue);                 // accept
 				Assert.Equal(QuestState.InProgress, quest.state);
 				WindowManager.Instance.Close(WindowId.QuestWindow);

@@ -42,7 +42,7 @@ namespace Game.Tests
 		// a tap on the step's target through the hole: what the page does once its raycast hits the target
 		static void TapTarget(GameRun run)
 		{
-			Tutor.uiElements[Tutor.stepConfig.blackHoleIdentifier].GetComponent<QuestPin>().OnClick();
+			Tutor.uiElements[Tutor.stepConfig.blackHoleIdentifier].TargetGameObject.GetComponent<PointerClickListener>().OnPointerClick(null);
 			Tutor.OnBlackHoleElemClick();
 			run.Frames(2);
 		}
@@ -89,7 +89,7 @@ namespace Game.Tests
 
 				// the window's accept button, then its close button
 				var window = WindowManager.Instance.GetOpenWindow();
-				Get<List<QuestButton>>(window, "buttons").Single(b => b.gameObject.activeSelf && b.Type == QuestButtonType.Blue).OnButtonClick();
+				Get<List<QuestButton>>(window, "buttons").Single(b => b.gameObject.activeSelf && b.Type == QuestButtonType.Blue).GetComponent<Button>().onClick.Invoke();
 				Assert.True(run.Until(() => Tutor.stepConfig.id == 4, 20));
 
 				window.Close();

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.UI.Components;
@@ -202,6 +203,8 @@ namespace Game.Tests
 				var box = (MessageBox)Top;
 				var reward = Host.Scenes.Get<MessageBoxWindowData>(box, "messageBoxData").reward.count;
 				Assert.InRange(reward, 90, 110);
+				Assert.Equal("Your workers produced details:", Host.Scenes.Get<UILocale>(box, "body").CachedText.text);
+				Assert.Equal(reward.ToString(), Host.Scenes.Get<Component>(box, "rewardResource").GetComponentInChildren<UILocale>().CachedText.text);
 				int details = Details;
 				box.OnOKClick();
 				run.Frames(5);
@@ -295,6 +298,7 @@ namespace Game.Tests
 				var store = Opened<DecorStoreWindow>(run);
 				var items = Host.Scenes.Get<List<Button>>(store, "items");
 				Assert.Single(items);
+				Assert.Equal("Garage flag", items[0].GetComponentInChildren<UILocale>().CachedText.text);
 
 				GameController.ResourceController.SetResource(TypeResources.Money, 5);
 				items[0].onClick.Invoke();

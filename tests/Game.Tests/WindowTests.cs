@@ -104,6 +104,7 @@ namespace Game.Tests
 				Assert.True(run.Until(() => !views.IsMoving && views.GetCurrentViewPathType() == next, 200, 0.2f));
 				Assert.Equal(Camera.main.transform.position, views.GetViewPathByType(next).transform.position);
 				Assert.False(Window<TapButtonWindow>().IsOpen());
+				Assert.False(Window<QuestPanelWindow>().IsOpen());
 				Assert.Equal(0.4f, All<Assets.Scripts.Game.Sounds.SoundCameraLerp>().Single().GetComponent<AudioSource>().volume, 2);
 
 				// a bottom-panel tab back to the player
@@ -113,6 +114,10 @@ namespace Game.Tests
 				Assert.Equal(views.GetViewPathByType(ViewPathType.ToPlayer).transform.position, Camera.main.transform.position);
 				run.Frames(10);
 				Assert.True(Window<TapButtonWindow>().IsOpen());
+				// the main screen's HUD is back: the quest map and the boss panels
+				Assert.True(Window<QuestPanelWindow>().IsOpen());
+				Assert.True(Windows.IsOpenUnmodalWindow(WindowId.RightBossWindow));
+				Assert.True(Windows.IsOpenUnmodalWindow(WindowId.LeftBossWindow));
 				Assert.Equal(1f, All<Assets.Scripts.Game.Sounds.SoundCameraLerp>().Single().GetComponent<AudioSource>().volume, 2);
 
 				// the car view's HUD opens beside the others when the camera arrives there
@@ -129,7 +134,8 @@ namespace Game.Tests
 		{
 			using (var run = Boot())
 			{
-				WindowManager.Open(WindowId.Settings);
+				// the main screen's left panel: its settings button
+				Object.FindObjectOfType<Assets.Scripts.UI.Components.LeftButtons.LeftButton>().GetComponent<Button>().onClick.Invoke();
 				run.Frames(20);
 				var settings = Window<SettingsWindow>();
 				Assert.True(settings.IsOpen());

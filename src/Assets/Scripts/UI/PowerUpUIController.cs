@@ -22,12 +22,15 @@ namespace Assets.Scripts.UI
 
         [SerializeField]
         private PowerUpType type;
+        [SerializeField]
+        private PowerUpUIDescriptionSmall description;
        
         private IPowerUp powerUp;
 
         private void Start()
         {
             powerUp = GameController.PowerUpsController.GetPowerUpByType(type);
+            description.Init(powerUp, type);
             GameController.GradeController.OnInvalidate += OnGradeInvalidateCallback;
         }
 

@@ -12,10 +12,10 @@ namespace Assets.Scripts.Game.CameraController
 		ToUnit,
 		ToCustomizePlace,
 		CollectionPlace,
-		Left,
-		Main,
 		Office = ToPlayer,   // the player's office: the tap window shows there (TapButtonWindow), the bottom panel goes there (AnimatorItem)
+		Main = ToPlayer,     // the main screen's HUD shows there: the quest map (QuestPanelWindow) and the boss panels
+		Left = ToPlayer,
 		MainMenu1 = 10,
-		FromMain0ToShop1
+		FromMain0ToShop1 = ToPlayer
 	}
 }

@@ -51,7 +51,7 @@ namespace Assets.Scripts.UI.Windows
 				item.gameObject.SetActive(true);
 				item.onClick.AddListener(() => OnItemClick(id));
 
-				UILocale label = item.GetComponentInChildren<UILocale>();
+				UILocale label = item.GetComponentInChildren<UILocale>(true);
 				if (label != null)
 				{
 					label.SetNewToken(decorItems[i].name);

@@ -6,6 +6,7 @@ using Assets.Scripts.Game.Logic.Modify;
 using Assets.Scripts.Game.Logic.PowerUps;
 using Assets.Scripts.Game.Logic.Quests;
 using Assets.Scripts.Game.UserData;
+using Assets.Scripts.UI.WindowManager;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -161,7 +162,10 @@ namespace Assets.Scripts.Game.Logic
 
         private void TapOnObject(Collider obj, bool isForceTouch)
         {
-
+            if (tapAreaColliders.Contains(obj))
+            {
+                WindowManager.Open(WindowId.PlayerWindow);
+            }
         }
 
         void OnDownCallback()
