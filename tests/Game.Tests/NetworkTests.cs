@@ -344,9 +344,24 @@ namespace Game.Tests
 				Assert.True(Online.Until(run, () => online.Server.Requests.Count(r => r == "ping/ping") > pings));
 				Assert.Null(OpenMessage());
 
+				// two uploads queued together: each goes out with the session the one before brought back
+				var version = GameController.UserData.generalData.userDataVersion;
+				var sent = online.Server.Requests.Length;
+				GameController.ProfileController.ForceSync();
+				run.Frames(1);
+				GameController.ProfileController.ForceSync();
+				// a ping after them shows that the game has read both answers
+				Assert.True(Online.Until(run, () =>
+				{
+					var since = online.Server.Requests.Skip(sent).ToList();
+					return since.Count(r => r == "data/set") == 2 && since.LastIndexOf("ping/ping") > since.LastIndexOf("data/set");
+				}));
+				Assert.Null(OpenMessage());
+				Assert.Equal(version + 2, GameController.UserData.generalData.userDataVersion);
+
 				// a login elsewhere: the next upload is refused, its version taken back, and the session dialog opens
 				Post(online.Server, "auth/auth", new JObject { { "platformUserId", "fb-4" }, { "platformToken", "token-4" } });
-				var version = GameController.UserData.generalData.userDataVersion;
+				version = GameController.UserData.generalData.userDataVersion;
 				var stored = online.Server.GetProfile("fb-4");
 				GameController.ProfileController.ForceSync();
 				Assert.True(Online.Until(run, () => OpenMessage() != null && OpenMessage().headerKey == "SESSION_TITLE"

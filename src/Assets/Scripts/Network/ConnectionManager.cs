@@ -80,6 +80,8 @@ namespace  Assets.Scripts.Network
         IEnumerator SendConnection(Request request)
         {
             processConnection = true;
+            foreach (string token in new[] { WebNames.ACCESS_TOKEN, WebNames.SESSION_TOKEN })
+                if (request.Params.ContainsKey(token)) request.Params[token] = WebConfig.Instance.GetParam(token);
             request = request.GetSignRequest();
             string requestUrl = WebConfig.Instance.GetParam("proto") + "://" + WebConfig.Instance.GetParam("serverHost") + "/" + request.Controller + "/" + request.Action;
             if (Debug.isDebugBuild)
