@@ -171,8 +171,9 @@ namespace GameServer
 		#endregion
 
 		#region Actions
-		// social login (platformUserId + platformToken): a new access token; start check (platformUserId +
-		// accessToken): the stored one must match. Either way a new session, which ends the one before.
+		// social login (platformUserId + platformToken): the user's access token, made at the first one; start
+		// check (platformUserId + accessToken): the stored one must match. Either way a new session, which ends
+		// the one before: another device's upload with it is ERROR_SESSION_NOT_MATCH.
 		string Auth(JObject p)
 		{
 			string userId = Text(p, "platformUserId");
@@ -183,7 +184,7 @@ namespace GameServer
 			{
 				if (string.IsNullOrEmpty(Text(p, "platformToken"))) return Error("ERROR_PLATFORM_TOKEN");
 				if (account == null) accounts[userId] = account = new Account { UserId = userId };
-				account.AccessToken = NewToken();
+				if (account.AccessToken == null) account.AccessToken = NewToken();
 			}
 			else if (account == null || account.AccessToken != Text(p, "accessToken"))
 			{

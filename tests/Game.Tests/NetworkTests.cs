@@ -359,13 +359,17 @@ namespace Game.Tests
 				Assert.Null(OpenMessage());
 				Assert.Equal(version + 2, GameController.UserData.generalData.userDataVersion);
 
-				// a login elsewhere: the next upload is refused, its version taken back, and the session dialog opens
+				// a login elsewhere: the next ping opens the session dialog and the heartbeat stops
 				Post(online.Server, "auth/auth", new JObject { { "platformUserId", "fb-4" }, { "platformToken", "token-4" } });
-				version = GameController.UserData.generalData.userDataVersion;
+				Assert.True(Online.Until(run, () => OpenMessage() != null && OpenMessage().headerKey == "SESSION_TITLE"));
+				Online.Until(run, () => false, 60);
+				// the next upload is refused as a lost session too: its version taken back, the dialog opened again
+				var shown = OpenMessage();
+				Assert.Equal("SESSION_TITLE", shown.headerKey);
 				var stored = online.Server.GetProfile("fb-4");
 				GameController.ProfileController.ForceSync();
-				Assert.True(Online.Until(run, () => OpenMessage() != null && OpenMessage().headerKey == "SESSION_TITLE"
-					&& GameController.UserData.generalData.userDataVersion == version));
+				Assert.True(Online.Until(run, () => OpenMessage() != null && OpenMessage() != shown && OpenMessage().headerKey == "SESSION_TITLE"
+					&& GameController.UserData.generalData.userDataVersion == version + 2));
 				Assert.Same(stored, online.Server.GetProfile("fb-4"));
 			}
 		}
