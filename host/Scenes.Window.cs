@@ -1,6 +1,7 @@
 // The core window part of the scenes: the garage ambience that follows the camera's view; in the UI scene the
 // settings window's language toggles and switches, bound to their handlers as the inspector binds them, the
-// build label and badge texts, and the UI sound source that plays the sound events of the windows.
+// build label and badge texts, the UI sound source that plays the sound events of the windows and the game
+// sound source that plays the rest.
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts;
@@ -84,6 +85,19 @@ namespace Host
 			Set(mapper, "baseEvent", SoundEvent.clickMainButton);
 			Set(mapper, "mappedEvents", new List<SoundEvent> { SoundEvent.buttonClick });
 			Set(source, "mappers", new List<SoundMapper> { mapper });
+
+			// the game sound source: every other event that the game plays (the craft places' three states of each detail type)
+			var gameSounds = Child(root, "GameSounds");
+			var gameEvents = new List<SoundEvent> { SoundEvent.startChime, SoundEvent.ambient, SoundEvent.clickCraft, SoundEvent.startCraft, SoundEvent.upgrade, SoundEvent.buy,
+				SoundEvent.applyCustom, SoundEvent.applyColor, SoundEvent.finishCustomize, SoundEvent.moveToStorage, SoundEvent.hireManager, SoundEvent.hireUnit,
+				SoundEvent.collectionReward, SoundEvent.questComplete, SoundEvent.questFail, SoundEvent.emmiterMainButton, SoundEvent.locationUpgrade, SoundEvent.sellDetail,
+				SoundEvent.sellCar, SoundEvent.timer, SoundEvent.platformHide, SoundEvent.platformShow, SoundEvent.platformRotate, SoundEvent.carCraftProgress, SoundEvent.carCraftFinish };
+			foreach (var idle in new[] { SoundEvent.bodyCraftIdle, SoundEvent.chassiCraftIdle, SoundEvent.engineCraftIdle })
+				gameEvents.AddRange(new[] { idle, idle + 1, idle + 2 });
+			var game = gameSounds.AddComponent<SoundSource>();
+			Set(game, "events", gameEvents);
+			Set(game, "clips", gameEvents.Select(e => Resources.Load<AudioClip>(e.ToString())).ToList());
+			Set(game, "source", gameSounds.AddComponent<AudioSource>());
 		}
 	}
 }

@@ -52,7 +52,7 @@ namespace Assets.Scripts.Game.Sounds
 
 		void Update()
 		{
-			if (this.lerpTime > this.currentTime) {
+			if (this.lerpTime >= this.currentTime) {
 				this.currentTime += Time.deltaTime;
 
 				var factor = this.currentTime / this.lerpTime;
