@@ -31,7 +31,7 @@ namespace UnityEngine
 			PlayerPrefs.Save();
 		}
 
-		// destroys every object and forgets scenes, builders, time, loaded assets and unsaved prefs
+		// destroys every object and forgets scenes, builders, time, loaded assets, unsaved prefs, touches and the quality level
 		public static void Reset()
 		{
 			if (Resetting != null) Resetting();
@@ -41,6 +41,8 @@ namespace UnityEngine
 			Time.Reset();
 			PlayerPrefs.Forget();
 			RenderTexture.active = null;
+			Input.Reset();
+			QualitySettings.Reset();
 			QuitRequested = false;
 		}
 

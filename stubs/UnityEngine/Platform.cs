@@ -127,13 +127,31 @@ namespace UnityEngine
 		public float maximumPossiblePressure { get; set; }
 	}
 
-	// nobody touches this device: no touches, keys or clicks
+	// no keys or clicks; a finger is on the screen only where the host or a test presses a UI object (the
+	// EventSystem's Select): down for the coming frame, lifted the frame after
 	public static class Input
 	{
+		static readonly List<Touch> touches = new List<Touch>();
+		static readonly List<Touch> pressed = new List<Touch>();
+
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool touchPressureSupported { get { return false; } }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		public static int touchCount { get { return touches.Count; } }
+		public static Touch GetTouch(int index)
+		{
+			if (index < 0 || index >= touches.Count) throw new ArgumentException("Index out of bounds.");
+			return touches[index];
+		}
+		internal static void Press(Vector2 position) { pressed.Add(new Touch { position = position, phase = TouchPhase.Began }); }
+		// each frame the lifted touches go, the ones down lift and the new presses come down
+		internal static void NextFrame()
+		{
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+			for (int i = 0; i < touches.Count; i++) touches[i] = new Touch { position = touches[i].position, phase = TouchPhase.Ended };
+			touches.AddRange(pressed);
+			pressed.Clear();
+		}
+		internal static void Reset() { touches.Clear(); pressed.Clear(); }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
@@ -147,11 +165,15 @@ namespace UnityEngine
 		public static string operatingSystem { get { return System.Runtime.InteropServices.RuntimeInformation.OSDescription; } }
 	}
 
+	// the project's quality levels; a new process starts at the highest
 	public static class QualitySettings
 	{
-		public static string[] names { get { return new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" }; } }
+		static int level = names.Length - 1;
+		public static string[] names { get { return new[] { "LOW", "MID", "HIGH" }; } }
 		public static int vSyncCount { get; set; } = 1;
-		public static void SetQualityLevel(int index) { Debug.Log("Quality level: " + names[index]); }
+		public static int GetQualityLevel() { return level; }
+		public static void SetQualityLevel(int index) { level = index; Debug.Log("Quality level: " + names[index]); }
+		internal static void Reset() { level = names.Length - 1; }
 	}
 
 	public static class AndroidJNIHelper

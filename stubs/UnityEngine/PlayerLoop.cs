@@ -164,6 +164,7 @@ namespace UnityEngine
 		internal static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
+			Input.NextFrame();
 			phase = Phase.Update;
 			foreach (var mb in behaviours.ToList())
 			{

@@ -7,7 +7,10 @@ using Assets.Scripts.Game.CameraController;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UI;
+using Assets.Scripts.Game.UserResources;
+using Assets.Scripts.Game.Sounds;
 using Assets.Scripts.UI.Components;
+using Assets.Scripts.UI.Components.Bank;
 using Assets.Scripts.UI.Components.LanguageToggle;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows;
@@ -27,6 +30,7 @@ namespace Game.Tests
 		static T Window<T>() where T : BaseWindow { return All<T>().First(); }
 		static T[] All<T>() where T : Object { return Resources.FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray(); }
 		static string Text(UILocale locale) { return locale.GetComponent<Text>().text; }
+		static Assets.Scripts.UI.BottomPanel.AnimatorItem Tab(ViewPathType type) { return All<Assets.Scripts.UI.BottomPanel.AnimatorItem>().First(i => i.Type == type && i.transform.parent != null); }
 
 		static GameRun Boot()
 		{
@@ -107,8 +111,7 @@ namespace Game.Tests
 				Assert.Equal(0.4f, All<Assets.Scripts.Game.Sounds.SoundCameraLerp>().Single().GetComponent<AudioSource>().volume, 2);
 
 				// a bottom-panel tab back to the player
-				var tab = All<Assets.Scripts.UI.BottomPanel.AnimatorItem>().First(i => i.Type == ViewPathType.ToPlayer && i.transform.parent != null);
-				tab.OnClick();
+				Tab(ViewPathType.ToPlayer).OnClick();
 				Assert.True(run.Until(() => !views.IsMoving && views.GetCurrentViewPathType() == ViewPathType.ToPlayer, 200, 0.2f));
 				Assert.Equal(views.GetViewPathByType(ViewPathType.ToPlayer).transform.position, Camera.main.transform.position);
 				run.Frames(10);
@@ -121,6 +124,14 @@ namespace Game.Tests
 				run.Frames(10);
 				Assert.True(Windows.IsOpenUnmodalWindow(WindowId.CarCraftBottomHUD));
 				Assert.False(Window<TapButtonWindow>().IsOpen());
+
+				// the moves to and from the collection take no time: the workers' view still has its ambience after a visit
+				Tab(ViewPathType.CollectionPlace).OnClick();
+				Assert.True(run.Until(() => !views.IsMoving && views.GetCurrentViewPathType() == ViewPathType.CollectionPlace, 200, 0.2f));
+				Tab(ViewPathType.ToUnit).OnClick();
+				Assert.True(run.Until(() => !views.IsMoving && views.GetCurrentViewPathType() == ViewPathType.ToUnit, 200, 0.2f));
+				run.Frames(5);
+				Assert.Equal(0.4f, All<Assets.Scripts.Game.Sounds.SoundCameraLerp>().Single().GetComponent<AudioSource>().volume, 2);
 			}
 		}
 
@@ -161,11 +172,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SoundEventsPlayThroughTheMapper()
+		public void SoundEventsPlayThroughTheMapperAndAPressPlaysTheClick()
 		{
 			using (var run = Boot())
 			{
 				var audio = Object.FindObjectOfType<SoundSource>().GetComponent<AudioSource>();
+				var game = GameObject.Find("GameSounds").GetComponent<AudioSource>();
 				WindowManager.Open(WindowId.Settings);
 				run.Frames(5);
 				Assert.Equal("popupShow", audio.clip.name);
@@ -176,6 +188,34 @@ namespace Game.Tests
 				Assert.Equal("buttonClick", audio.clip.name);
 				run.Frames(10, 0.2f);
 				Assert.Equal("popupHide", audio.clip.name);
+
+				// a press on the music switch turns it off silently while it blocks the button sound, then back on with the click
+				var music = Get<Toggle>(Get<SoundComponent>(Window<SettingsWindow>(), "musiComponent"), "toggle");
+				var block = music.gameObject.AddComponent<BlockButtonSound>();
+				UnityEngine.EventSystems.EventSystem.current.Select(music.gameObject);
+				run.Frames(3);
+				Assert.True(GameController.UserData.soundData.MusicMute);
+				Assert.Equal("popupHide", audio.clip.name);
+				Object.DestroyImmediate(block);
+				UnityEngine.EventSystems.EventSystem.current.Select(music.gameObject);
+				run.Frames(3);
+				Assert.False(GameController.UserData.soundData.MusicMute);
+				Assert.Equal("buttonClick", audio.clip.name);
+				Windows.Close(WindowId.Settings);
+				run.Frames(20);
+
+				// a hire and a purchase play their own events
+				GameController.InputController.TutorialSceneClickSimulate(GameObject.Find("UnitWorkplace 0").GetComponent<Collider>());
+				Assert.True(run.Until(() => Windows.GetOpenWindow() is UnitStoreWindow, 50));
+				run.Frames(3);
+				var grid = Get<RectTransform>(Windows.GetOpenWindow(), "Grid");
+				Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).GetComponent<UnitPreviewPanel>()).First(p => p != null && p.UnitId == 1).TapOnHireButton();
+				Assert.Equal("hireUnit", game.clip.name);
+				Object.FindObjectsOfType<TopCounter>().First(c => Get<TypeResources>(c, "type") == TypeResources.Details).OnAddButtonClick();
+				Assert.True(run.Until(() => Window<BankWindow>().IsOpen(), 50));
+				var content = Get<Transform>(Window<BankWindow>(), "contentContainer");
+				Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<GearsBankPlate>()).First(p => p != null && p.gameObject.activeSelf).BuyButtonListener();
+				Assert.Equal("buy", game.clip.name);
 			}
 		}
 
@@ -333,8 +373,10 @@ namespace Game.Tests
 				run.Frames(200, 0.05f);
 				Assert.Equal(RenderType.LOW, PerfomanceController.Instance.RenderType);
 				Assert.Equal((int)RenderType.LOW, PlayerPrefs.GetInt("RenderType"));
+				Assert.Equal("LOW", QualitySettings.names[QualitySettings.GetQualityLevel()]);
 				run.Restart();
 				Assert.Equal(RenderType.LOW, PerfomanceController.Instance.RenderType);
+				Assert.Equal("LOW", QualitySettings.names[QualitySettings.GetQualityLevel()]);
 			}
 		}
 	}
