@@ -44,8 +44,8 @@ namespace Game.Tests
 			}
 		}
 
-		// the craft window's empty slot, a tier (the first by default), the params window's sliders at their first place and its craft button
-		static void CraftInWindows(GameRun run, int tier = 0)
+		// the craft window's empty slot and a tier (the first by default) open the params window
+		static CraftParamsWindow OpenParams(GameRun run, int tier = 0)
 		{
 			CloseAll(run);
 			ToPlace(run, ViewPathType.ToCrafting2);
@@ -56,7 +56,13 @@ namespace Game.Tests
 			run.Frames(5);
 			Window<BaseWindow>(WindowId.CarCraftTierWIndow).GetComponentsInChildren<CarTierItem>(true).ElementAt(tier).OnClickItem();
 			run.Frames(5);
-			var parameters = Window<CraftParamsWindow>(WindowId.DetailCarWindow);
+			return Window<CraftParamsWindow>(WindowId.DetailCarWindow);
+		}
+
+		// the params window's sliders at their first place and its craft button
+		static void CraftInWindows(GameRun run, int tier = 0)
+		{
+			var parameters = OpenParams(run, tier);
 			foreach (var slider in parameters.GetComponentsInChildren<Slider>(true)) slider.value = 0f;
 			parameters.CraftButtonListener();
 			run.Frames(5);
@@ -108,6 +114,76 @@ namespace Game.Tests
 				run.Restart();
 				Assert.True(GameController.UserData.carCraftData.craftData[0].isCompleteCraft);
 				Assert.Equal(finished, GameController.UserData.purchaseData.activeData.count);
+			}
+		}
+
+		[Fact]
+		public void EverySliderSettingShowsItsCarOrNoneAndASettingWithNoCarAnswersWithTheGamesMessage()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				GameController.UserData.collections.AddCar(1);
+				var thrown = new List<string>();
+				Application.LogCallback log = (text, stack, type) => { if (text.Contains("Exception")) thrown.Add(text); };
+				Application.logMessageReceived += log;
+				try
+				{
+					Take(TypeResources.Details);
+					var parameters = OpenParams(run);
+					var sliders = parameters.GetComponentsInChildren<Slider>(true);
+					var title = Host.Scenes.Get<Assets.Scripts.Game.Locale.UILocale>(parameters, "Title").GetComponent<Text>();
+					var cars = new List<int>();
+					for (int s = 0; s < 125; s++)
+					{
+						sliders[0].value = s / 25 / 4f;
+						sliders[1].value = s / 5 % 5 / 4f;
+						sliders[2].value = s % 5 / 4f;
+						var car = parameters.GetCarForCraft();
+						cars.Add(car == null ? -1 : car.ID);
+						Assert.Equal(car != null && car.ID == 1 ? "Car T1-1" : "Unknown car", title.text);
+					}
+					Assert.Equal(new[] { -1, 1, 2 }, cars.Distinct().OrderBy(c => c));
+					Assert.Empty(thrown);
+
+					// 3-1-1 holds no car: its craft button says so, short of details too, and the window comes back
+					sliders[0].value = 0.5f;
+					sliders[1].value = 0f;
+					sliders[2].value = 0f;
+					parameters.CraftButtonListener();
+					run.Frames(3);
+					Assert.Equal("Craft resource  not found", ((MessageBoxWindowData)WindowManager.Instance.GetOpenWindow().WindowData).bodyKey);
+					WindowManager.Instance.CloseTopWindow();
+					run.Frames(3);
+					Assert.True(IsOpen(WindowId.DetailCarWindow));
+					Assert.Empty(thrown);
+					Assert.True(GameController.CarCraftController.IsSlotFree(0));
+				}
+				finally
+				{
+					Application.logMessageReceived -= log;
+				}
+			}
+		}
+
+		[Fact]
+		public void TwoCarsEndingInTheSameSecondAreBothBuiltOnThePodium()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				Give(TypeResources.Details, 20);
+				CraftInWindows(run);
+				CraftInWindows(run);
+				CloseAll(run);
+				var slots = GameController.UserData.carCraftData.craftData;
+				foreach (var slot in slots) slot.targetCraftTime = GameController.CurrentUnixTime - 1;
+				run.Frames(3);
+				Assert.True(slots[0].isCompleteCraft && slots[1].isCompleteCraft);
+				var place = Object.FindObjectOfType<CarCraftPlace>();
+				Assert.Equal(1, Host.Scenes.Get<int>(place, "slotID"));
+				Assert.NotNull(Host.Scenes.Get<GameObject>(place, "carModel"));
+				Assert.Null(Object.FindObjectOfType<CarKit>());
 			}
 		}
 

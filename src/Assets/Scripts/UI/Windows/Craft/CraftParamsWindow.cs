@@ -114,6 +114,12 @@ namespace Assets.Scripts.UI.Windows
                     icon.DrawCarIcon(currentCar.GetIcon());
                 }
             }
+            else
+            {
+                Title.SetNewToken(EMPTY_TOKEN);
+                icon.DrawEmpty();
+                FillEmpty();
+            }
             InitCraftButton();
             FillTtx(currentCar);
         }
@@ -158,7 +164,12 @@ namespace Assets.Scripts.UI.Windows
             {
                 OneCar car = GetCarForCraft();
 
-                if (car.craftPrice != null)
+                if (car == null)
+                {
+                    priceContainer.Init(new Game.UserResources.UseResource());
+                    isCanCraft = true;
+                }
+                else if (car.craftPrice != null)
                 {
                     priceContainer.Init(car.craftPrice);
                     if (GameController.ResourceController.CanUseResource(car.craftPrice))

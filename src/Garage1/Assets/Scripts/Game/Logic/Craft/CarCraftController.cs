@@ -118,7 +118,7 @@ namespace Assets.Scripts.Game.Logic
 
         private void CheckTime()
         {
-            for (var i = 0; i < slotInProgress.Count; i++)
+            for (var i = slotInProgress.Count - 1; i >= 0; i--)
             {
                 var slot = slotInProgress[i];
                 if (data.craftData[slot].targetCraftTime <= GameController.CurrentUnixTime && data.craftData[slot].carID != -1)
