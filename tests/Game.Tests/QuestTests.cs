@@ -73,10 +73,7 @@ namespace Game.Tests
 				Press(run, QuestButtonType.Blue);             // accept
 			Assert.Equal(QuestState.InProgress, race.state);
 			Press(run, QuestButtonType.Green);                // this car
-			var step = Scenes.Get<List<Assets.Scripts.UI.Windows.Quests.Races.BaseRaceContainer>>(
-				Scenes.Get<List<BaseQuestContainer>>(Window, "questContainers").OfType<RaceQuestContainer>().Single(), "raceContainers")[2];
-			foreach (var boost in Scenes.Get<Transform>(step, "root").GetComponentsInChildren<Assets.Scripts.UI.Windows.Quests.Races.OneBoosterComponent>().Take(boosts))
-				boost.OnUnselectButtonPressed();
+			ChooseBoosts(boosts);
 			Press(run, QuestButtonType.Green);                // start
 			Assert.Equal(QuestState.LockedProgress, race.state);
 			if (restart)
@@ -92,6 +89,15 @@ namespace Game.Tests
 			run.Frames(3);
 			Press(run, QuestButtonType.Green);                // collect
 			return race;
+		}
+
+		// the boost step's first boosts, as their buttons select them
+		static void ChooseBoosts(int boosts)
+		{
+			var step = Scenes.Get<List<Assets.Scripts.UI.Windows.Quests.Races.BaseRaceContainer>>(
+				Scenes.Get<List<BaseQuestContainer>>(Window, "questContainers").OfType<RaceQuestContainer>().Single(), "raceContainers")[2];
+			foreach (var boost in Scenes.Get<Transform>(step, "root").GetComponentsInChildren<Assets.Scripts.UI.Windows.Quests.Races.OneBoosterComponent>().Take(boosts))
+				boost.OnUnselectButtonPressed();
 		}
 
 		static GameRun Start()
@@ -325,6 +331,23 @@ namespace Game.Tests
 
 				GameController.ShopCarsController.AddCarsFromPackage(1);
 				var money = Money;
+
+				// 5 money for boosts of 10: the start opens the mini bank, takes nothing and applies no boost
+				OpenFromMap(run, race);
+				Press(run, QuestButtonType.Green);                // this car
+				ChooseBoosts(2);
+				GameController.ResourceController.SetResource(TypeResources.Money, 5);
+				Press(run, QuestButtonType.Green);                // start
+				Assert.Equal(WindowId.MiniBank, WindowManager.Instance.GetOpenWindow().WindowId);
+				Assert.Equal(5, Money);
+				Assert.Equal(QuestState.InProgress, race.state);
+				Assert.Empty(race.activeBoosters);
+				WindowManager.Instance.CloseTopWindow();
+				run.Frames(3);
+				Window.Close();
+				GameController.ResourceController.SetResource(TypeResources.Money, money);
+				MainScreen(run);
+
 				RunRace(run, TutorialRaceId, 2);                            // speedUp and revardX2, 5 each
 				Assert.Equal(new[] { BoostType.speedUp, BoostType.revardX2 }, race.activeBoosters);
 				Assert.Equal(2 * race.raceTemplate.GetRewardByPlace(race.resultPlace).count, Money - money + 10);

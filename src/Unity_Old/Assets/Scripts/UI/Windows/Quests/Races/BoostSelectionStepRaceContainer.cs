@@ -97,6 +97,14 @@ namespace Assets.Scripts.UI.Windows.Quests.Races
 
         public override bool OnProgress(WorkshopButton workshopButton, int num)
         {
+            UseResource price = new UseResource(quest.raceTemplate.price);
+            price.count += GetCurrentPrice().count;
+            if (!Game.Logic.GameController.ResourceController.CanUseResource(price))
+            {
+                utils.ShowMiniBank(price, "StartRace");
+                return false;
+            }
+
             quest.wasCarDeployed = true;
             quest.ApplyBoosters(selectedBoosts);
 
