@@ -110,6 +110,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WhileTheTutorialRunsTheHiresItsDataNamesAreFree()
+		{
+			using (var run = new GameRun())
+			{
+				Assert.True(run.Until(() => GameController.TutorialController.isTutorStarted, 40));
+				GameController.ResourceController.SetResource(TypeResources.Money, 100);
+				Hire(run, 3);
+				Assert.True(GameController.UnitController.IsUnitHired(3));
+				Assert.Equal(85, Money);
+				Close(run);
+				Hire(run, 1);
+				Assert.True(GameController.UnitController.IsUnitHired(1));
+				Assert.Equal(85, Money);
+				Close(run);
+
+				Tap(run, "ManagerPlace");
+				Host.Scenes.Get<List<OneManagerPrefab>>(Opened<ManagersWindow>(run), "managerPrefabs")[0].OnBuyButtonClick();
+				run.Frames(3);
+				Assert.Equal(1, GameController.ManagerController.CurrentManagerID);
+				Assert.Equal(85, Money);
+				Assert.True(GameController.TutorialController.isTutorStarted);
+			}
+		}
+
+		[Fact]
 		public void HiringPaysTheConfigPriceAndAsksForMoneyOrAFreeWorkplace()
 		{
 			using (var run = Start())
