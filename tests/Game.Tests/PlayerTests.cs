@@ -326,7 +326,7 @@ namespace Game.Tests
 
 				run.Restart();
 				Assert.Equal(2, GameController.UserData.locationData.gradeLevel);
-				Assert.True(GameController.GradeController.IsUnlock(locks[0]));
+				Assert.True(GameController.GradeController.IsUnlockAll(locks));   // the garage is all that grade needs
 			}
 		}
 
@@ -349,18 +349,7 @@ namespace Game.Tests
 				var balloon = Object.FindObjectOfType<Balloon>();
 				Assert.Equal("You need to upgrade", Text(balloon, "Title"));
 				var rows = balloon.GetComponentsInChildren<LockUiDescription>().Select(r => Text(r, "label"));
-				Assert.Equal(new[] { "Garage level 2 needed", "Workers capacity level 3 needed" }, rows);
-
-				// once the workers capacity is met, the balloon names only what is still missing
-				GameController.ResourceController.SetResource(TypeResources.Money, 20);
-				GameController.instance.GradeUpUnitCounts();
-				WindowManager.Instance.GetWindow(WindowId.PlayerWindow).Close();
-				WindowManager.Open(WindowId.PlayerWindow);
-				run.Frames(2);
-				Assert.True(Scenes.Get<GameObject>(details, "lockButton").activeSelf);
-				details.LockButtonClick();
-				run.Frames(4);
-				Assert.Equal(new[] { "Garage level 2 needed" }, Object.FindObjectsOfType<Balloon>().Last().GetComponentsInChildren<LockUiDescription>().Select(r => Text(r, "label")));
+				Assert.Equal(new[] { "Garage level 2 needed" }, rows);
 			}
 		}
 
