@@ -113,16 +113,13 @@ namespace Game.Tests
 				Assert.Equal("PlayerDetailsGrade", ((MiniBankData)WindowManager.Instance.GetOpenWindow().WindowData).place);
 				WindowManager.Instance.GetOpenWindow().Close();
 
-				GameController.ResourceController.AddResource(TypeResources.Money, 30);
+				GameController.ResourceController.AddResource(TypeResources.Money, 10);
 				Scenes.Get<GradeComponent>(window, "garageReplacer").OnButtonClick();   // 30
-				GameController.instance.GradeUpUnitCounts();   // 20
 				Assert.Equal(2, GameController.UserData.carShop.currentCapacityGrade);
-				Assert.Equal(3, player.UnitsCounts.GetValue());
 				Assert.Equal(0, Count(TypeResources.Money));
 
 				run.Restart();
 				Assert.Equal(3, GameController.Player.DetailGrade.GetLevel());
-				Assert.Equal(2, GameController.Player.UnitsCounts.GetLevel());
 				Assert.Equal(2, GameController.UserData.carShop.currentCapacityGrade);
 				Assert.Equal(0, Count(TypeResources.Money));
 			}
@@ -332,7 +329,7 @@ namespace Game.Tests
 
 				run.Restart();
 				Assert.Equal(2, GameController.UserData.locationData.gradeLevel);
-				Assert.True(GameController.GradeController.IsUnlock(locks[0]));
+				Assert.True(GameController.GradeController.IsUnlockAll(locks));   // the garage is all that grade needs
 			}
 		}
 
@@ -354,17 +351,7 @@ namespace Game.Tests
 				var balloon = Object.FindObjectOfType<Balloon>();
 				Assert.Equal("You need to upgrade", Text(balloon, "Title"));
 				var rows = balloon.GetComponentsInChildren<LockUiDescription>().Select(r => Text(r, "label"));
-				Assert.Equal(new[] { "Garage level 2 needed", "Workers capacity level 3 needed" }, rows);
-
-				// once the workers capacity is met, the balloon names only what is still missing
-				GameController.ResourceController.SetResource(TypeResources.Money, 20);
-				GameController.instance.GradeUpUnitCounts();
-				WindowManager.Instance.GetWindow(WindowId.PlayerWindow).Close();
-				TapOnPlayer(run);
-				Assert.True(Scenes.Get<GameObject>(details, "lockButton").activeSelf);
-				details.LockButtonClick();
-				run.Frames(4);
-				Assert.Equal(new[] { "Garage level 2 needed" }, Object.FindObjectsOfType<Balloon>().Last().GetComponentsInChildren<LockUiDescription>().Select(r => Text(r, "label")));
+				Assert.Equal(new[] { "Garage level 2 needed" }, rows);
 			}
 		}
 
