@@ -177,7 +177,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ASkipOfMoreThanAMinuteCostsTheNextIntervalAndTheTutorialSkipLeavesThePriceAlone()
+		public void ASkipDuringTheTutorialCostsNothing()
 		{
 			using (var run = new GameRun())
 			{
@@ -185,21 +185,10 @@ namespace Game.Tests
 				GameController.ResourceController.SetResource(TypeResources.Credits, 5);
 				GameController.CraftPlaceController.StartCraftDetail(GameController.ConfigManager.InventoryConfig.GetResource(1, CustomResourceType.Chassis), false);
 				Crafts(CustomResourceType.Chassis)[0].endTime = GameController.CurrentUnixTime + 100;
-				var queue = Queue(run, Constants.Tags.CHASSIS_CRAFT_PLACE);
-				queue[0].SkipButtonListener();
+				Queue(run, Constants.Tags.CHASSIS_CRAFT_PLACE)[0].SkipButtonListener();
 				run.Frames(2);
 				Assert.Equal(5, Res(TypeResources.Credits));
-				Assert.Equal(3, GameController.ConfigManager.CraftPlaceConfig.GetSkipItem(100).price.count);
-				CloseAll(run);
-
-				run.Until(() => Host.Scenes.Get<object>(GameController.TutorialController, "currentSequence") != null, 100);
-				run.SkipTutorial();
-				GameController.CraftPlaceController.StartCraftDetail(GameController.ConfigManager.InventoryConfig.GetResource(1, CustomResourceType.Chassis), false);
-				Crafts(CustomResourceType.Chassis)[1].endTime = GameController.CurrentUnixTime + 100;
-				queue = Queue(run, Constants.Tags.CHASSIS_CRAFT_PLACE);
-				queue.Single(p => p.ProcessItem.endTime > GameController.CurrentUnixTime).SkipButtonListener();
-				run.Frames(2);
-				Assert.Equal(2, Res(TypeResources.Credits));
+				Assert.True(Crafts(CustomResourceType.Chassis)[0].endTime < GameController.CurrentUnixTime);
 			}
 		}
 

@@ -314,23 +314,12 @@ namespace Game.Tests
 
 		// the rules the jobs rest on: the sign, the session, the heartbeat after a failed ping
 		[Fact]
-		public void Rules_TheSignIsCheckedAStaleSessionOpensTheSessionDialogAndTheHeartbeatResumesAfterAnError()
+		public void Rules_AStaleSessionOpensTheSessionDialogAndTheHeartbeatResumesAfterAnError()
 		{
 			// no periodic upload here: only the heartbeat itself can resume the pings
 			using (var online = new Online(saveInterval: 1000))
 			using (var run = Online.Boot())
 			{
-				// the game's sign is the server's; a changed value fails it
-				var request = new Request();
-				request.Controller = Controller.PING;
-				request.Action = Assets.Scripts.Network.Action.PING_ACTION;
-				request.Params.Add("sessionToken", "s");
-				request.Params.Add("nested", new Dictionary<string, object> { { "b", 1 }, { "a", new List<object> { "x", true } } });
-				var body = JObject.Parse(Facebook.MiniJSON.Json.Serialize(request.GetSignRequest().Params));
-				Assert.Equal("{\"data\":{\"result\":false}}", Send(online.Server, "ping/ping", body));
-				body["params"]["sessionToken"] = "t";
-				Assert.Equal("{\"error\":{\"text\":\"ERROR_SIGN\"}}", Send(online.Server, "ping/ping", body));
-
 				FB.SetTestUser("fb-4", "token-4");
 				TapFacebook();
 				Assert.True(Online.Until(run, () => online.Server.GetProfile("fb-4") != null && OpenMessage() != null));

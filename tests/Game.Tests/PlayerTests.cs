@@ -324,6 +324,7 @@ namespace Game.Tests
 				Assert.Equal(2, GameController.UserData.locationData.gradeLevel);
 				Assert.Equal(0, Count(TypeResources.Money));
 				Assert.True(GameController.GradeController.IsUnlock(locks[0]));
+				Assert.Contains(GameAnalyticsSDK.GameAnalytics.Events, e => e.Contains("MileStone") && e.Contains("Level2"));
 				// the garage scene comes again, loaded behind the loading screen
 				Assert.True(run.Until(() => !GameController.instance.isUpgradeLocation && GameObject.FindWithTag(Constants.Tags.PLAYER) != null));
 

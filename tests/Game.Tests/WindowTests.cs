@@ -150,6 +150,7 @@ namespace Game.Tests
 				run.Frames(20);
 				var settings = Window<SettingsWindow>();
 				Assert.True(settings.IsOpen());
+				Assert.Contains(GameAnalytics.Events, e => e.Contains("ShowSettings"));
 				Assert.Equal("Version " + Application.version, Text(Get<UILocale>(settings, "buildLabel")));
 				var tap = Get<UILocale>(All<Assets.Scripts.UI.BottomPanel.AnimatorItem>().First(i => i.Type == ViewPathType.ToPlayer && i.transform.parent != null), "textLocale");
 				Assert.Equal("Workshop", Text(tap));
@@ -354,20 +355,6 @@ namespace Game.Tests
 				GameController.RateController.ShowRate();
 				run.Frames(10);
 				Assert.False(Window<RateQuestionWindow>().IsOpen());
-			}
-		}
-
-		[Fact]
-		public void AnalyticsEventsReachGameAnalytics()
-		{
-			using (var run = Boot())
-			{
-				var before = GameAnalytics.Events.Count;
-				WindowManager.Open(WindowId.Settings);
-				run.Frames(5);
-				Assert.Contains(GameAnalytics.Events.Skip(before), e => e.Contains("ShowSettings"));
-				GameController.AnalyticsController.SendMaliStoneEvent(3);
-				Assert.Contains(GameAnalytics.Events.Skip(before), e => e.Contains("MileStone") && e.Contains("Level3"));
 			}
 		}
 

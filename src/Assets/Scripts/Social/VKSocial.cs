@@ -124,7 +124,7 @@ public class VKSocial : ISocial {
     public string UserId(){
         string val = PlayerPrefs.GetString(Constants.PrefNames.SOCIAL_USER_ID, string.Empty);
         try {
-            return val;
+            return string.Empty;
         }
         catch (Exception) {
             return val;
@@ -135,7 +135,7 @@ public class VKSocial : ISocial {
     public string AccessToken(){
         string val = PlayerPrefs.GetString(Constants.PrefNames.ACCESS_TOKEN, string.Empty);
         try {
-            return val;
+            return string.Empty;
         }
         catch (Exception) {
             return val;
@@ -171,7 +171,7 @@ public class VKSocial : ISocial {
 	public string GetAppId(){
         string val = PlayerPrefs.GetString(Constants.PrefNames.APP_ID, string.Empty);
         try {
-            return val;
+            return string.Empty;
         }
         catch (Exception) {
             return val;

@@ -44,7 +44,7 @@ namespace Assets.Scripts.UI.Components
 			RectTransform cloned1Transform = cloned1.GetComponent<RectTransform>();
 			RectTransform cloned2Transform = cloned2.GetComponent<RectTransform>();
 			var pivot = one.GetComponent<RectTransform>().anchorMax;
-			var pivot1 = one.GetComponent<RectTransform>().anchorMin;
+			var pivot1 = one.GetComponent<RectTransform>().anchorMax;
 
 			cloned1Transform.anchorMin = pivot1;
 			cloned1Transform.anchorMax = pivot;

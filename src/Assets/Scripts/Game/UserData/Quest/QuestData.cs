@@ -244,7 +244,7 @@ namespace Assets.Scripts.Game.UserData.Quest
             if (!generatedRaceCount.ContainsKey(type))
                 return 0;
 
-            if (!placesRaceSum.ContainsKey(type))
+            if (!generatedRaceCount.ContainsKey(type))
                 return 0;
 
             return (float)placesRaceSum[type] / (float)generatedRaceCount[type];

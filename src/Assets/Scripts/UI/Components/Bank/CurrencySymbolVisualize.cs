@@ -22,7 +22,6 @@ namespace Assets.Scripts.UI.Components.Bank
 			});
 			if (array.Length > 1)
 			{
-				this.fractionalNumber.gameObject.SetActive(true);
 				this.fractionalNumber.SetParams(new object[]
 				{
 					array[1]
