@@ -1,11 +1,14 @@
 // Stand-in for Prime31's Google Play billing plug-in (GoogleIAB), only the members the game calls.
 // No store here. init answers "billing supported"; queryInventory answers with no owned purchases and one
-// sku per asked product id (price from PriceMicros, currency from CurrencyCode). A purchase fails (unpaid,
+// sku per asked product id that the store's catalogue holds, at its catalogue price in USD: the catalogue of
+// this game's store is its pack list (Configs/IAP.json, each pack's price by its bundleId). A purchase fails (unpaid,
 // purchaseFailedEvent) unless a test's own call sets it to answer paid with GoogleIAB.SetAnswerPaid(true).
 // Answers come as the plug-in's do: on a later frame, through the GoogleIABManager events.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Prime31
@@ -19,11 +22,7 @@ namespace Prime31
 		/// <summary>Test hook: purchases succeed (paid) when true, fail when false (the default).</summary>
 		public static void SetAnswerPaid(bool paid) { answerPaid = paid; }
 
-		/// <summary>Test hook: the price every sku reports, in micros (default 0.99).</summary>
-		public static long PriceMicros = 990000;
-
-		/// <summary>Test hook: the currency code every sku reports.</summary>
-		public static string CurrencyCode = "USD";
+		private const string CurrencyCode = "USD";
 
 		/// <summary>Keys the game initialised billing with (for tests).</summary>
 		public static string PublicKey { get; private set; }
@@ -44,17 +43,22 @@ namespace Prime31
 		{
 			Log("queryInventory " + string.Join(",", skus ?? new string[0]));
 			var infos = new List<GoogleSkuInfo>();
+			var catalogue = (JArray)JObject.Parse(Resources.Load<TextAsset>("Configs/IAP").text)["PackList"];
 			if (skus != null)
 			{
 				foreach (var sku in skus)
 				{
+					var product = catalogue.FirstOrDefault(p => (string)p["bundleId"] == sku);
+					if (product == null)
+						continue;
+					long priceMicros = (long)Math.Round((double)product["price"] * 1000000);
 					infos.Add(new GoogleSkuInfo
 					{
 						productId = sku,
 						title = sku,
 						priceCurrencyCode = CurrencyCode,
-						priceAmountMicros = PriceMicros,
-						price = (PriceMicros / 1000000.0).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " " + CurrencyCode
+						priceAmountMicros = priceMicros,
+						price = (priceMicros / 1000000.0).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " " + CurrencyCode
 					});
 				}
 			}

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.UserResources;
@@ -43,6 +44,15 @@ namespace Game.Tests
 			return Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<T>()).Where(p => p != null && p.gameObject.activeSelf).ToList();
 		}
 
+		static string Label(Component owner, string field) { return Host.Scenes.Get<UILocale>(owner, field).CachedText.text; }
+
+		// the store price a plate's buy button shows: the currency symbol, the whole and the fractional number
+		static string Price(Component plate)
+		{
+			var shown = Host.Scenes.Get<CurrencySymbolVisualize>(Host.Scenes.Get<BucksByButton>(plate, "bucksButton"), "symbolVisualize");
+			return Label(shown, "symbol") + Label(shown, "totalNumber") + "." + Label(shown, "fractionalNumber");
+		}
+
 		// "+" on the top counter of a resource, as the player taps it
 		static BankWindow Plus(GameRun run, TypeResources type)
 		{
@@ -80,7 +90,9 @@ namespace Game.Tests
 				Assert.True(MonetizationManager.Instance.ProductIsExists("com.garage.bucks1"));
 				var bank = Plus(run, TypeResources.Money);
 				var plates = Plates<BucksBankPlate>(bank);
-				Assert.Equal(4, plates.Count);
+				// each plate: its pack's count and its own price in the store
+				Assert.Equal(new[] { "100", "300", "700", "1500" }, plates.Select(p => Label(p, "countLabel")));
+				Assert.Equal(new[] { "$0.99", "$2.99", "$5.99", "$9.99" }, plates.Select(Price));
 
 				int money = Count(TypeResources.Money);
 				Assert.False(Buy(run, plates[1]));
@@ -183,6 +195,7 @@ namespace Game.Tests
 				var plates = Host.Scenes.Get<List<MiniBankPlate>>(mini, "bankPlates");
 				var ids = plates.Select(p => Host.Scenes.Get<IapPlateData>(p, "data").id).ToList();
 				Assert.Equal(new List<int> { 2, 3 }, ids);
+				Assert.Equal(new[] { "$2.99", "$5.99" }, plates.Select(Price));
 				WindowManager.Instance.Close(WindowId.MiniBank);
 				run.Frames(3);
 
