@@ -268,8 +268,8 @@ namespace Game.Tests
 				Assert.False(WindowManager.Instance.GetWindow(WindowId.DailyBonus).IsOpen());
 				Assert.Equal(money + 50, Count(TypeResources.Money));
 
-				// the next day (the config's period): the second card
-				Thread.Sleep(2100);
+				// the next day: the saved time of the next card moved back, as the clock would move on
+				MoveBonusTime(GameController.CurrentUnixTime);
 				run.Restart();
 				window = (DailyBonusWindow)Shown(run, WindowId.DailyBonus);
 				Assert.Equal(2, ((DailyBonusWindowData)window.WindowData).Day);
@@ -277,7 +277,20 @@ namespace Game.Tests
 				window.GetAward();
 				Assert.True(run.Until(() => Count(TypeResources.Details) > details, 100));
 				Assert.Equal(details + 50, Count(TypeResources.Details));
+
+				// a day missed: the cards start over at day 1
+				MoveBonusTime(GameController.CurrentUnixTime - GameController.ConfigManager.DailyBonusConfig.bonusPeriod - 1);
+				run.Restart();
+				window = (DailyBonusWindow)Shown(run, WindowId.DailyBonus);
+				Assert.Equal(1, ((DailyBonusWindowData)window.WindowData).Day);
 			}
+		}
+
+		static void MoveBonusTime(int time)
+		{
+			var saved = GameController.UserData.dailybonusData;
+			saved.FromJson("{\"CurrentBonusIndex\":" + saved.CurrentBonusIndex + ",\"LastBonusTime\":" + time + "}");
+			saved.Invalidate();
 		}
 
 		[Fact]
