@@ -9,6 +9,7 @@ using Assets.Scripts.Game.UI;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Bank;
 using Assets.Scripts.UI.Components.BossWindow;
+using Assets.Scripts.UI.Components.LeftButtons;
 using Assets.Scripts.UI.Windows;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,6 +46,8 @@ namespace Host
 			};
 			Set(rotation, "panels", panels);
 			Deep(rotation, 3);
+			// the offer panel's price: its currency symbol and its store price
+			Set(Get<UILocale>(panels[1], "price"), "Token", "OfferPanel_Price");
 			Get<Transform>(bank, "contentContainer").gameObject.AddComponent<VerticalLayoutGroup>();
 			Set(bank, "moneyPrefab", BankPrefab<BucksBankPlate>("BucksBankPlate"));
 			Set(bank, "resourcePrefab", BankPrefab<GearsBankPlate>("GearsBankPlate"));
@@ -63,6 +66,7 @@ namespace Host
 			// the purchase preloader over the whole UI
 			BankPart<PaymentScreen>(root.GetComponent<Canvas>(), "PaymentScreen");
 			Deep(Object.FindObjectOfType<OfferWindow>(), 3);
+			Set(Get<UILocale>(Get<OfferPanel>(Object.FindObjectOfType<OfferWindow>(), "offerPanel"), "price"), "Token", "OfferPanel_Price");
 			// the boss window's video offer
 			var boss = Object.FindObjectOfType<LeftBossWindow>();
 			Set(Get<BossWindowItem>(boss, "gradeItem"), "_type", BossItemType.Grade);
@@ -71,8 +75,11 @@ namespace Host
 			foreach (var item in new[] { "gradeItem", "videoItem" })
 				Set(Get<BossWindowItem>(boss, item), "_sourceIcons", new[] { "action", "grade", "video", "social" }.Select(n => Resources.Load<Sprite>("boss_" + n)).ToArray());
 
-			// the offer's HUD timer and left button
-			Deep(BankPart<OfferTimer>(root.GetComponent<Canvas>(), "OfferTimer"), 3);
+			// the offer's HUD timer and its left button, which sits in the timer object that the timer hides while no offer runs
+			var offerTimer = Deep(BankPart<OfferTimer>(root.GetComponent<Canvas>(), "OfferTimer"), 3);
+			var offerButton = Get<OfferLeftButton>(offerTimer, "button");
+			offerButton.transform.SetParent(Get<GameObject>(offerTimer, "timerObject").transform, false);
+			offerButton.gameObject.AddComponent<Button>().onClick.AddListener(offerTimer.ShowOfferWindowByTouch);
 
 			// each scratch card: the images its scratch controller fades, one a stage
 			var daily = Object.FindObjectOfType<DailyBonusWindow>();

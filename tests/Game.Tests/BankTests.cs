@@ -10,11 +10,13 @@ using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.IAP;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Bank;
+using Assets.Scripts.UI.Components.LeftButtons;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows;
 using Assets.Scripts.UI.Windows.WindowData;
 using Prime31;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -213,19 +215,28 @@ namespace Game.Tests
 			}
 		}
 
+		// the offer's end time, saved as if the clock had moved on (the game compares it with the clock), from the next start
+		static void OfferEndsIn(GameRun run, int seconds)
+		{
+			GameController.UserData.offersData.CurrentOfferEndTime = GameController.CurrentUnixTime + seconds;
+			GameController.UserData.offersData.Invalidate();
+			run.Restart();
+		}
+
 		[Fact]
-		public void OfferStartsOnItsTriggerShowsBuysThroughTheStoreAndTimesOut()
+		public void OfferStartsOnItsTriggerShowsItsOneTimeOfferInItsLastTimeAndEndsByTimeEvenAcrossTheGamesRestart()
 		{
 			using (var run = Start())
 			{
 				var offers = GameController.OfferController;
 				Assert.True(offers.OfferIsActive);
 				Assert.Equal(1, offers.CurrentOffer.Id);
-				Assert.Equal(10, offers.GetPackage(1).id);
 
-				Object.FindObjectOfType<OfferTimer>().ShowOfferWindowByTouch();
+				// the offer's button in the HUD timer opens it at its store price; unpaid, nothing is granted
+				Object.FindObjectOfType<OfferLeftButton>().GetComponent<Button>().onClick.Invoke();
 				var window = Shown(run, WindowId.OfferWindow);
 				var panel = Host.Scenes.Get<OfferPanel>(window, "offerPanel");
+				Assert.Equal("$1.99", Label(panel, "price"));
 				int money = Count(TypeResources.Money);
 				bool? result = null;
 				PaymentHelper.Instance.OnCompletePayment += (paid, bundle) => result = paid;
@@ -235,10 +246,32 @@ namespace Game.Tests
 				Assert.Equal(money, Count(TypeResources.Money));
 				Assert.True(offers.OfferIsActive);
 
-				// its life time over, the offer ends and its window closes, for good
-				Assert.True(run.Until(() => { Thread.Sleep(10); return !offers.OfferIsActive; }, 600));
-				run.Frames(3);
-				Assert.False(window.IsOpen());
+				// in its last minutes the one-time offer shows by itself, at its own price
+				OfferEndsIn(run, 600);
+				window = Shown(run, WindowId.OfferWindow);
+				Assert.True(((OfferWindowData)window.WindowData).OneTime);
+				Assert.Equal("$2.99", Label(Host.Scenes.Get<OfferPanel>(window, "offerPanel"), "price"));
+
+				// the game's own restart (a profile reset) while the offer's time runs out: the next run's offer ends it, the last run's is silent
+				OfferEndsIn(run, 2);
+				Object.FindObjectOfType<OfferLeftButton>().GetComponent<Button>().onClick.Invoke();
+				Shown(run, WindowId.OfferWindow);
+				var last = GameController.OfferController;
+				var errors = new List<string>();
+				Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+				Application.logMessageReceived += log;
+				GameController.instance.RESTART();
+				run.Frames(1);   // the last run's last frame
+				while (GameController.utils.ConvertToUnixTime(System.DateTime.Now) < last.EndTime)
+					Thread.Sleep(20);
+				Assert.True(run.Until(() => GameController.OfferController != last && GameController.instance.isStartApplication));
+				run.Frames(5);
+				Application.logMessageReceived -= log;
+				Assert.Empty(errors);
+
+				// its life time over, the offer has ended, for good
+				Assert.False(GameController.OfferController.OfferIsActive);
+				Assert.False(Host.Scenes.Get<GameObject>(Object.FindObjectOfType<OfferTimer>(), "timerObject").activeSelf);
 				run.Restart();
 				run.Frames(5);
 				Assert.False(GameController.OfferController.OfferIsActive);

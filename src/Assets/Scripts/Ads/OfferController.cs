@@ -26,6 +26,7 @@ namespace Assets.Scripts.Ads
 
 		#region Fields
 
+		private readonly GameController game;
 		private readonly IAPConfig config;
 		private readonly OffersData data;
 		private readonly Dictionary<int, TriggerController> initTriggers = new Dictionary<int, TriggerController>();
@@ -59,6 +60,7 @@ namespace Assets.Scripts.Ads
 
 		public OfferController()
 		{
+			game = GameController.instance;
 			config = GameController.ConfigManager.IAPConfig;
 			data = GameController.UserData.offersData;
 
@@ -88,7 +90,8 @@ namespace Assets.Scripts.Ads
 		/// <summary>Ends the running offer if its time (or its packages) ran out.</summary>
 		public void EndOfferByTime()
 		{
-			if (!OfferIsActive)
+			// a controller of the last run (before GameController.RESTART) no longer answers
+			if (!OfferIsActive || game != GameController.instance)
 				return;
 			if (GameController.CurrentUnixTime < EndTime && (CurrentOffer.byTime || PackageCount > 1))
 				return;
