@@ -166,7 +166,20 @@ namespace Game.Tests
 		{
 			using (var run = Start())
 			{
-				var bank = Plus(run, TypeResources.Credits);
+				// the fuel counter: its count of its max and the time to its next unit; its "+" opens the fuel bank
+				var fuel = Object.FindObjectOfType<RestoreCounter>();
+				int energy = Count(TypeResources.Energy);
+				GameController.ResourceController.UseResource(TypeResources.Energy, energy);
+				run.Frames(2);
+				Assert.Equal("0/5", Label(fuel, "_counter"));
+				Assert.Matches("^00:0[12]$", Label(fuel, "_timeLocale"));
+				fuel.transform.Find("AddButton").GetComponent<Button>().onClick.Invoke();
+				var bank = (BankWindow)Shown(run, WindowId.BankWindow);
+				Assert.Equal(new[] { 301, 302 }, Plates<GearsBankPlate>(bank).Select(p => Host.Scenes.Get<SoftPlateData>(p, "data").id));
+				bank.CloseWindow();
+				run.Frames(3);
+
+				bank = Plus(run, TypeResources.Credits);
 				Assert.Equal(new[] { 201, 202 }, Plates<GearsBankPlate>(bank).Select(p => Host.Scenes.Get<SoftPlateData>(p, "data").id));
 				// "+" of another resource while the bank is open: its tab
 				Assert.Same(bank, Plus(run, TypeResources.Details));

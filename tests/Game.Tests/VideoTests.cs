@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
+using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Bank;
 using Assets.Scripts.UI.Components.BossWindow;
 using Assets.Scripts.UI.Windows;
@@ -60,8 +61,9 @@ namespace Game.Tests
 					Assert.Equal(money + 20, BankTests.Count(TypeResources.Money));
 					Assert.Equal(1, GameController.VideoController.Data.countViews);
 
-					// the fuel bank's video panel pays the video resource's reward
-					var bank = BankTests.Open(run, WindowId.BankWindow, new BankWindowData(TypeResources.Energy, "energy panel"));
+					// the fuel bank, from the fuel counter's "+": its video panel pays the video resource's reward
+					Object.FindObjectOfType<RestoreCounter>().transform.Find("AddButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+					var bank = BankTests.Shown(run, WindowId.BankWindow);
 					var rotation = Host.Scenes.Get<BankRotationController>(bank, "rotationController");
 					var energy = Host.Scenes.Get<System.Collections.Generic.List<BasePromoBankPanel>>(rotation, "panels").OfType<EnergyVideoPanel>().First();
 					Assert.True(energy.gameObject.activeSelf);
