@@ -1,7 +1,9 @@
 using System.Linq;
 using System.Threading;
+using Assets.Scripts.Game.CameraController;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
+using Assets.Scripts.UI.BubbleManager;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Bank;
 using Assets.Scripts.UI.Components.BossWindow;
@@ -151,23 +153,29 @@ namespace Game.Tests
 			{
 				using (var run = BankTests.Start())
 				{
-					System.Action openBank = () =>
+					var shop = GameController.ShopCarsController;
+					for (int i = 0; i < 4; i++)
+						shop.AddCarsFromPackage(1);
+					GameController.ViewPathController.StartMovement(ViewPathType.Shop1);
+					Assert.True(run.Until(() => WindowManager.Instance.IsOpenUnmodalWindow(WindowId.CarShopHUD), 200, 0.2f));
+					// a car sold from the showroom's sell window, as the player sells it
+					System.Func<int> sell = () =>
 					{
-						WindowManager.Open(WindowId.BankWindow, new BankWindowData(TypeResources.Money, "test"));
+						shop.VewCar(GameController.UserData.inventoryData.cars[0].placeNum, true);
 						run.Frames(3);
-						WindowManager.Instance.Close(WindowId.BankWindow);
+						((ManagerBubble1)WindowManager.Instance.GetWindow(WindowId.CarShopHUD)).SellClick();
 						run.Frames(3);
+						((SellCarWindow)WindowManager.Instance.GetWindow(WindowId.SellCarWindow)).SellButtonListener();
+						run.Frames(3);
+						return Advertisement.Shown.Count(p => p == "video");
 					};
 					int shown = Advertisement.Shown.Count(p => p == "video");
 					Thread.Sleep(1100);
 					run.Frames(2);
-					openBank();
-					Assert.Equal(shown, Advertisement.Shown.Count(p => p == "video"));
-					openBank();
-					Assert.Equal(shown + 1, Advertisement.Shown.Count(p => p == "video"));
-					openBank();
-					openBank();
-					Assert.Equal(shown + 1, Advertisement.Shown.Count(p => p == "video"));
+					Assert.Equal(shown, sell());
+					Assert.Equal(shown + 1, sell());
+					sell();
+					Assert.Equal(shown + 1, sell());
 				}
 			}
 			finally
