@@ -3,17 +3,20 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.IAP;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.Bank;
+using Assets.Scripts.UI.Components.LeftButtons;
 using Assets.Scripts.UI.WindowManager;
 using Assets.Scripts.UI.Windows;
 using Assets.Scripts.UI.Windows.WindowData;
 using Prime31;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -41,6 +44,15 @@ namespace Game.Tests
 		{
 			var content = Host.Scenes.Get<Transform>(bank, "contentContainer");
 			return Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<T>()).Where(p => p != null && p.gameObject.activeSelf).ToList();
+		}
+
+		static string Label(Component owner, string field) { return Host.Scenes.Get<UILocale>(owner, field).CachedText.text; }
+
+		// the store price a plate's buy button shows: the currency symbol, the whole and the fractional number
+		static string Price(Component plate)
+		{
+			var shown = Host.Scenes.Get<CurrencySymbolVisualize>(Host.Scenes.Get<BucksByButton>(plate, "bucksButton"), "symbolVisualize");
+			return Label(shown, "symbol") + Label(shown, "totalNumber") + "." + Label(shown, "fractionalNumber");
 		}
 
 		// "+" on the top counter of a resource, as the player taps it
@@ -80,7 +92,9 @@ namespace Game.Tests
 				Assert.True(MonetizationManager.Instance.ProductIsExists("com.garage.bucks1"));
 				var bank = Plus(run, TypeResources.Money);
 				var plates = Plates<BucksBankPlate>(bank);
-				Assert.Equal(4, plates.Count);
+				// each plate: its pack's count and its own price in the store
+				Assert.Equal(new[] { "100", "300", "700", "1500" }, plates.Select(p => Label(p, "countLabel")));
+				Assert.Equal(new[] { "$0.99", "$2.99", "$5.99", "$9.99" }, plates.Select(Price));
 
 				int money = Count(TypeResources.Money);
 				Assert.False(Buy(run, plates[1]));
@@ -152,7 +166,20 @@ namespace Game.Tests
 		{
 			using (var run = Start())
 			{
-				var bank = Plus(run, TypeResources.Credits);
+				// the fuel counter: its count of its max and the time to its next unit; its "+" opens the fuel bank
+				var fuel = Object.FindObjectOfType<RestoreCounter>();
+				int energy = Count(TypeResources.Energy);
+				GameController.ResourceController.UseResource(TypeResources.Energy, energy);
+				run.Frames(2);
+				Assert.Equal("0/5", Label(fuel, "_counter"));
+				Assert.Matches("^00:0[12]$", Label(fuel, "_timeLocale"));
+				fuel.transform.Find("AddButton").GetComponent<Button>().onClick.Invoke();
+				var bank = (BankWindow)Shown(run, WindowId.BankWindow);
+				Assert.Equal(new[] { 301, 302 }, Plates<GearsBankPlate>(bank).Select(p => Host.Scenes.Get<SoftPlateData>(p, "data").id));
+				bank.CloseWindow();
+				run.Frames(3);
+
+				bank = Plus(run, TypeResources.Credits);
 				Assert.Equal(new[] { 201, 202 }, Plates<GearsBankPlate>(bank).Select(p => Host.Scenes.Get<SoftPlateData>(p, "data").id));
 				// "+" of another resource while the bank is open: its tab
 				Assert.Same(bank, Plus(run, TypeResources.Details));
@@ -183,6 +210,7 @@ namespace Game.Tests
 				var plates = Host.Scenes.Get<List<MiniBankPlate>>(mini, "bankPlates");
 				var ids = plates.Select(p => Host.Scenes.Get<IapPlateData>(p, "data").id).ToList();
 				Assert.Equal(new List<int> { 2, 3 }, ids);
+				Assert.Equal(new[] { "$2.99", "$5.99" }, plates.Select(Price));
 				WindowManager.Instance.Close(WindowId.MiniBank);
 				run.Frames(3);
 
@@ -200,19 +228,28 @@ namespace Game.Tests
 			}
 		}
 
+		// the offer's end time, saved as if the clock had moved on (the game compares it with the clock), from the next start
+		static void OfferEndsIn(GameRun run, int seconds)
+		{
+			GameController.UserData.offersData.CurrentOfferEndTime = GameController.CurrentUnixTime + seconds;
+			GameController.UserData.offersData.Invalidate();
+			run.Restart();
+		}
+
 		[Fact]
-		public void OfferStartsOnItsTriggerShowsBuysThroughTheStoreAndTimesOut()
+		public void OfferStartsOnItsTriggerShowsItsOneTimeOfferInItsLastTimeAndEndsByTimeEvenAcrossTheGamesRestart()
 		{
 			using (var run = Start())
 			{
 				var offers = GameController.OfferController;
 				Assert.True(offers.OfferIsActive);
 				Assert.Equal(1, offers.CurrentOffer.Id);
-				Assert.Equal(10, offers.GetPackage(1).id);
 
-				Object.FindObjectOfType<OfferTimer>().ShowOfferWindowByTouch();
+				// the offer's button in the HUD timer opens it at its store price; unpaid, nothing is granted
+				Object.FindObjectOfType<OfferLeftButton>().GetComponent<Button>().onClick.Invoke();
 				var window = Shown(run, WindowId.OfferWindow);
 				var panel = Host.Scenes.Get<OfferPanel>(window, "offerPanel");
+				Assert.Equal("$1.99", Label(panel, "price"));
 				int money = Count(TypeResources.Money);
 				bool? result = null;
 				PaymentHelper.Instance.OnCompletePayment += (paid, bundle) => result = paid;
@@ -222,10 +259,32 @@ namespace Game.Tests
 				Assert.Equal(money, Count(TypeResources.Money));
 				Assert.True(offers.OfferIsActive);
 
-				// its life time over, the offer ends and its window closes, for good
-				Assert.True(run.Until(() => { Thread.Sleep(10); return !offers.OfferIsActive; }, 600));
-				run.Frames(3);
-				Assert.False(window.IsOpen());
+				// in its last minutes the one-time offer shows by itself, at its own price
+				OfferEndsIn(run, 600);
+				window = Shown(run, WindowId.OfferWindow);
+				Assert.True(((OfferWindowData)window.WindowData).OneTime);
+				Assert.Equal("$2.99", Label(Host.Scenes.Get<OfferPanel>(window, "offerPanel"), "price"));
+
+				// the game's own restart (a profile reset) while the offer's time runs out: the next run's offer ends it, the last run's is silent
+				OfferEndsIn(run, 2);
+				Object.FindObjectOfType<OfferLeftButton>().GetComponent<Button>().onClick.Invoke();
+				Shown(run, WindowId.OfferWindow);
+				var last = GameController.OfferController;
+				var errors = new List<string>();
+				Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+				Application.logMessageReceived += log;
+				GameController.instance.RESTART();
+				run.Frames(1);   // the last run's last frame
+				while (GameController.utils.ConvertToUnixTime(System.DateTime.Now) < last.EndTime)
+					Thread.Sleep(20);
+				Assert.True(run.Until(() => GameController.OfferController != last && GameController.instance.isStartApplication));
+				run.Frames(5);
+				Application.logMessageReceived -= log;
+				Assert.Empty(errors);
+
+				// its life time over, the offer has ended, for good
+				Assert.False(GameController.OfferController.OfferIsActive);
+				Assert.False(Host.Scenes.Get<GameObject>(Object.FindObjectOfType<OfferTimer>(), "timerObject").activeSelf);
 				run.Restart();
 				run.Frames(5);
 				Assert.False(GameController.OfferController.OfferIsActive);
@@ -255,8 +314,8 @@ namespace Game.Tests
 				Assert.False(WindowManager.Instance.GetWindow(WindowId.DailyBonus).IsOpen());
 				Assert.Equal(money + 50, Count(TypeResources.Money));
 
-				// the next day (the config's period): the second card
-				Thread.Sleep(2100);
+				// the next day: the saved time of the next card moved back, as the clock would move on
+				MoveBonusTime(GameController.CurrentUnixTime);
 				run.Restart();
 				window = (DailyBonusWindow)Shown(run, WindowId.DailyBonus);
 				Assert.Equal(2, ((DailyBonusWindowData)window.WindowData).Day);
@@ -264,7 +323,20 @@ namespace Game.Tests
 				window.GetAward();
 				Assert.True(run.Until(() => Count(TypeResources.Details) > details, 100));
 				Assert.Equal(details + 50, Count(TypeResources.Details));
+
+				// a day missed: the cards start over at day 1
+				MoveBonusTime(GameController.CurrentUnixTime - GameController.ConfigManager.DailyBonusConfig.bonusPeriod - 1);
+				run.Restart();
+				window = (DailyBonusWindow)Shown(run, WindowId.DailyBonus);
+				Assert.Equal(1, ((DailyBonusWindowData)window.WindowData).Day);
 			}
+		}
+
+		static void MoveBonusTime(int time)
+		{
+			var saved = GameController.UserData.dailybonusData;
+			saved.FromJson("{\"CurrentBonusIndex\":" + saved.CurrentBonusIndex + ",\"LastBonusTime\":" + time + "}");
+			saved.Invalidate();
 		}
 
 		[Fact]
