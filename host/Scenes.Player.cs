@@ -65,15 +65,6 @@ namespace Host
 				Set(counter, "type", type);
 				Set(Get<UILocale>(counter, "counterLabel"), "Token", "TOP_COUNTER_VALUE");
 			}
-			// the fuel's restore counter: count of max, time to the next unit, its "+" opens the fuel bank
-			var fuel = Child(top, "RestoreCounter Energy").AddComponent<RestoreCounter>();
-			Set(fuel, "type", TypeResources.Energy);
-			Set(fuel, "NormalToken", "ENERGY_COUNTER_VALUE");
-			Set(fuel, "OvercapToken", "ENERGY_COUNTER_VALUE");
-			Set(fuel, "timeToken", "ENERGY_COUNTER_TIME");
-			Set(fuel, "maxToken", "ENERGY_COUNTER_FULL");
-			PlayerWhole(fuel, false);
-			Child(fuel.gameObject, "AddButton").AddComponent<Button>().onClick.AddListener(fuel.OnButtonClick);
 
 			// one HUD button per power-up, with its small description (grade up)
 			var powerUps = Child(root, "PowerUps");
@@ -90,6 +81,16 @@ namespace Host
 				Object.DestroyImmediate(Get<PowerUpUIDescriptionSmall>(controller, "description").gameObject);
 				Set(controller, "description", description);
 			}
+
+			// the fuel's restore counter: count of max, time to the next unit, its "+" opens the fuel bank
+			var fuel = Child(top, "RestoreCounter Energy").AddComponent<RestoreCounter>();
+			Set(fuel, "type", TypeResources.Energy);
+			Set(fuel, "NormalToken", "ENERGY_COUNTER_VALUE");
+			Set(fuel, "OvercapToken", "ENERGY_COUNTER_VALUE");
+			Set(fuel, "timeToken", "ENERGY_COUNTER_TIME");
+			Set(fuel, "maxToken", "ENERGY_COUNTER_FULL");
+			PlayerWhole(fuel, false);
+			Child(fuel.gameObject, "AddButton").AddComponent<Button>().onClick.AddListener(fuel.OnButtonClick);
 
 			// the garage level window: its grade button and the prefab of its rows
 			var upgrade = root.GetComponentInChildren<UpgradeLocationWindow>(true);
