@@ -39,7 +39,7 @@ namespace Host
 			var clock = Stopwatch.StartNew();
 			var last = 0.0;
 			var onMainScreen = false;
-			while (clock.Elapsed.TotalSeconds < seconds && !EngineHost.QuitRequested)
+			while (clock.Elapsed.TotalSeconds < seconds)
 			{
 				Thread.Sleep(15);
 				var now = clock.Elapsed.TotalSeconds;
@@ -52,7 +52,7 @@ namespace Host
 				}
 			}
 
-			Console.WriteLine("host: stopped after {0:0.0} s{1}", clock.Elapsed.TotalSeconds, EngineHost.QuitRequested ? ", the game quit" : "");
+			Console.WriteLine("host: stopped after {0:0.0} s", clock.Elapsed.TotalSeconds);
 			EngineHost.Focus(false);
 			EngineHost.Quit();
 			return 0;

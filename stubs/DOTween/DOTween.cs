@@ -1,4 +1,4 @@
-// Stand-in for DOTween's static entry point (DOTween.To, DOTween.Sequence, DOTween.Kill), written for this
+// Stand-in for DOTween's static entry point (DOTween.To, DOTween.Kill), written for this
 // project: every tween made here is handed to TweenManager and starts playing on the next frame.
 using DG.Tweening.Core;
 using UnityEngine;
@@ -45,13 +45,6 @@ namespace DG.Tweening
 		}
 
 		#endregion
-
-		public static Sequence Sequence()
-		{
-			var sequence = new Sequence();
-			TweenManager.Add(sequence);
-			return sequence;
-		}
 
 		// kills the tweens started on target (completing them first if asked); answers how many
 		public static int Kill(object target, bool complete = false)

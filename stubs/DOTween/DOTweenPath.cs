@@ -79,7 +79,7 @@ namespace DG.Tweening
 				}
 			}
 
-			protected override void ApplyAt(float loopPosition, float previousFullPosition)
+			protected override void ApplyAt(float loopPosition)
 			{
 				float t = duration > 0f ? loopPosition / duration : 1f;
 				owner.transform.position = PointAt(EaseManager.Evaluate(ease, t) * length);

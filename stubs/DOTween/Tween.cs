@@ -1,9 +1,8 @@
-// Stand-in for DOTween's Tween, Tweener and Sequence, written for this project. A tween really moves its value
-// over the frames: it starts up (reads its start value) after its delay, eases each loop from start to end,
-// calls OnStart/OnUpdate/OnComplete/OnRewind/OnKill as DOTween does, and by default is killed on completion.
+// Stand-in for DOTween's Tween and Tweener, written for this project. A tween really moves its value over the
+// frames: it starts up (reads its start value) when it first plays, eases from start to end, calls
+// OnComplete/OnRewind as DOTween does, and by default is killed on completion.
 // Tweens are driven by TweenManager from the hidden "[DOTween]" object (DOTweenComponent.cs).
 using System;
-using System.Collections.Generic;
 
 namespace DG.Tweening
 {
@@ -14,9 +13,6 @@ namespace DG.Tweening
 		#region Callbacks
 
 		public TweenCallback onComplete;
-		internal TweenCallback onStart;
-		internal TweenCallback onUpdate;
-		internal TweenCallback onKill;
 		internal TweenCallback onRewind;
 
 		#endregion
@@ -25,31 +21,20 @@ namespace DG.Tweening
 
 		internal object target;
 		internal float duration;
-		internal float delay;
-		internal int loops = 1;
 		internal Ease ease = Ease.OutQuad;
 		internal bool autoKill = true;
 		internal bool active = true;
 		internal bool isPlaying = true;
 		internal bool isBackwards;
-		internal bool isSequenced;
 		internal bool startupDone;
 		internal bool playedOnce;
-		internal float elapsedDelay;
 		internal float fullPosition;
 
 		#endregion
 
 		internal float FullDuration
 		{
-			get
-			{
-				if (loops < 0 && !isSequenced)
-				{
-					return float.PositiveInfinity;
-				}
-				return duration * Math.Max(1, loops);
-			}
+			get { return duration; }
 		}
 
 		internal bool IsComplete
@@ -57,11 +42,11 @@ namespace DG.Tweening
 			get { return fullPosition >= FullDuration; }
 		}
 
-		// reads the start values; called once, when the tween first plays after its delay
+		// reads the start values; called once, when the tween first plays
 		protected abstract void Startup();
 
-		// applies the tween at a position inside one loop (0..duration), going forward or not
-		protected abstract void ApplyAt(float loopPosition, float previousFullPosition);
+		// applies the tween at a position (0..duration), going forward or not
+		protected abstract void ApplyAt(float loopPosition);
 
 		internal bool TargetDestroyed()
 		{
@@ -81,20 +66,10 @@ namespace DG.Tweening
 				isPlaying = false;
 				return;
 			}
-			if (!isBackwards && elapsedDelay < delay)
-			{
-				elapsedDelay += deltaTime;
-				if (elapsedDelay < delay)
-				{
-					return;
-				}
-				deltaTime = elapsedDelay - delay;
-				elapsedDelay = delay;
-			}
 			Goto(fullPosition + (isBackwards ? -deltaTime : deltaTime), true);
 		}
 
-		// moves the tween to a position over all its loops, firing the callbacks that this crosses
+		// moves the tween to a position, firing the callbacks that this crosses
 		internal void Goto(float newFullPosition, bool fromUpdate)
 		{
 			if (!active)
@@ -115,11 +90,6 @@ namespace DG.Tweening
 			if (fromUpdate && !playedOnce)
 			{
 				playedOnce = true;
-				Invoke(onStart);
-				if (!active)
-				{
-					return;
-				}
 			}
 
 			float previous = fullPosition;
@@ -139,14 +109,10 @@ namespace DG.Tweening
 			{
 				loopPosition = fullPosition % duration;
 			}
-			ApplyAt(loopPosition, previous);
+			ApplyAt(loopPosition);
 			if (!active)
 			{
 				return;
-			}
-			if (previous != fullPosition || fromUpdate)
-			{
-				Invoke(onUpdate);
 			}
 
 			bool reachedEnd = fullPosition >= full && (previous < full || full <= 0f && fromUpdate && !isBackwards);
@@ -154,7 +120,7 @@ namespace DG.Tweening
 			{
 				isPlaying = false;
 				Invoke(onComplete);
-				if (autoKill && !isSequenced)
+				if (autoKill)
 				{
 					DoKill(false);
 				}
@@ -170,7 +136,6 @@ namespace DG.Tweening
 		{
 			bool moved = fullPosition > 0f || !startupDone;
 			isPlaying = false;
-			elapsedDelay = 0f;
 			if (!moved)
 			{
 				return;
@@ -181,7 +146,7 @@ namespace DG.Tweening
 				Startup();
 			}
 			fullPosition = 0f;
-			ApplyAt(0f, 0f);
+			ApplyAt(0f);
 			Invoke(onRewind);
 		}
 
@@ -191,18 +156,14 @@ namespace DG.Tweening
 			{
 				return;
 			}
-			if (complete && !IsComplete && FullDuration < float.PositiveInfinity)
+			if (complete && !IsComplete)
 			{
 				// DOTween's Kill(true): complete first (calling OnComplete), then kill
-				bool wasSequenced = isSequenced;
-				isSequenced = true;
 				Goto(FullDuration, false);
-				isSequenced = wasSequenced;
 			}
 			active = false;
 			isPlaying = false;
 			TweenManager.Remove(this);
-			Invoke(onKill);
 		}
 
 		internal static void Invoke(TweenCallback callback)
@@ -249,62 +210,10 @@ namespace DG.Tweening
 			startValue = getter();
 		}
 
-		protected override void ApplyAt(float loopPosition, float previousFullPosition)
+		protected override void ApplyAt(float loopPosition)
 		{
 			float t = duration > 0f ? loopPosition / duration : 1f;
 			setter(lerp(startValue, endValue, EaseManager.Evaluate(ease, t)));
-		}
-	}
-
-	public sealed class Sequence : Tween
-	{
-		private sealed class Item
-		{
-			internal float at;
-			internal Tween tween;
-		}
-
-		private readonly List<Item> items = new List<Item>();
-		internal float lastInsertTime;
-
-		internal Sequence()
-		{
-			ease = Ease.Linear;
-		}
-
-		internal void Add(float at, Tween tween)
-		{
-			TweenManager.Remove(tween);
-			tween.isSequenced = true;
-			tween.isPlaying = false;
-			items.Add(new Item { at = at, tween = tween });
-			duration = Math.Max(duration, at + tween.delay + tween.FullDuration);
-		}
-
-		protected override void Startup()
-		{
-		}
-
-		// a sequence runs linearly: each nested tween is moved to the sequence time minus its insert time
-		protected override void ApplyAt(float loopPosition, float previousFullPosition)
-		{
-			float previous = previousFullPosition >= FullDuration || duration <= 0f ? duration : previousFullPosition % duration;
-			bool forward = loopPosition >= previous;
-			foreach (Item item in items.ToArray())
-			{
-				if (!active)
-				{
-					return;
-				}
-				Tween tween = item.tween;
-				float local = loopPosition - item.at - tween.delay;
-				if (local < 0f && !tween.startupDone)
-				{
-					continue;
-				}
-				tween.isBackwards = !forward;
-				tween.Goto(Math.Max(0f, Math.Min(tween.FullDuration, local)), forward && !tween.playedOnce);
-			}
 		}
 	}
 }

@@ -77,7 +77,6 @@ namespace DG.Tweening.Core
 
 	public delegate void DOSetter<in T>(T pNewValue);
 
-	[AddComponentMenu("")]
 	public class DOTweenComponent : MonoBehaviour
 	{
 		private void Update()

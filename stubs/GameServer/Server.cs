@@ -53,8 +53,6 @@ namespace GameServer
 			Port = port > 0 ? port : FreePort();
 		}
 
-		public bool IsRunning { get { return listener != null; } }
-
 		public Server Start()
 		{
 			listener = new HttpListener();

@@ -32,11 +32,6 @@ namespace LitJson
 
 		#region Export
 
-		public static string ToJson(object obj)
-		{
-			return JsonConvert.SerializeObject(obj, Formatting.None, settings);
-		}
-
 		public static void ToJson(object obj, JsonWriter writer)
 		{
 			writer.WriteRaw(JsonConvert.SerializeObject(obj, writer.PrettyPrint ? Formatting.Indented : Formatting.None, settings));

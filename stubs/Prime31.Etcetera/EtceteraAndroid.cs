@@ -13,7 +13,6 @@ namespace Prime31
 		public long secondsFromNow;
 		public string title;
 		public string subtitle;
-		public string tickerText;
 		public string extraData;
 		public string smallIcon;
 		public string largeIcon;
@@ -24,7 +23,6 @@ namespace Prime31
 			this.secondsFromNow = secondsFromNow;
 			this.title = title;
 			this.subtitle = subtitle;
-			this.tickerText = tickerText;
 		}
 	}
 

@@ -18,17 +18,12 @@ namespace UnityEngine.Advertisements
 	public class ShowOptions
 	{
 		public Action<ShowResult> resultCallback { get; set; }
-		public string gamerSid { get; set; }
 	}
 
 	public static class Advertisement
 	{
 		private static readonly HashSet<string> readyPlacements = new HashSet<string>();
 		private static ShowResult showResult = ShowResult.Finished;
-
-		public static bool isInitialized { get; private set; }
-		public static bool testMode { get; private set; }
-		public static string gameId { get; private set; }
 
 		/// <summary>Videos shown so far, by placement (for tests).</summary>
 		public static readonly List<string> Shown = new List<string>();
@@ -50,9 +45,6 @@ namespace UnityEngine.Advertisements
 
 		public static void Initialize(string appId, bool testModeEnabled)
 		{
-			gameId = appId;
-			testMode = testModeEnabled;
-			isInitialized = true;
 			Debug.Log("[Advertisement stand-in] initialized " + appId + (testModeEnabled ? " (test mode)" : ""));
 		}
 

@@ -163,16 +163,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public float maxValue
-		{
-			get { return m_MaxValue; }
-			set
-			{
-				m_MaxValue = value;
-				Set(m_Value);
-			}
-		}
-
 		public virtual float value
 		{
 			get { return m_Value; }

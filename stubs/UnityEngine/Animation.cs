@@ -45,16 +45,13 @@ namespace UnityEngine
 
 	public sealed class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public bool Play() { isPlaying = true; return true; }
+		public bool Play() { return true; }
 	}
 
 	[Serializable]
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
 	[Serializable]
@@ -81,15 +78,12 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		bool playing;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		// a blank clip has no length, so only a looping source keeps playing
-		public bool isPlaying { get { return playing && loop && clip != null && isActiveAndEnabled; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public sealed class ParticleSystem : Component

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] content) { this.content = content; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(content).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return content; } }
 	}
 
 	// blank art has no pixels: a blank sprite has an empty rect
@@ -48,7 +47,6 @@ namespace UnityEngine
 		public void SetInt(string name, int value) { properties[name] = value; }
 	}
 	public class AudioClip : Object { }
-	public class Mesh : Object { }
 	public class Font : Object { }
 
 	public sealed class Shader : Object
@@ -70,7 +68,6 @@ namespace UnityEngine
 		static readonly string[] textExtensions = { ".json", ".csv", ".txt", ".bytes" };
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type type)
 		{
 			var key = type.FullName + ":" + path;

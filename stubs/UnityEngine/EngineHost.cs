@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, written for this project: what the host (and the tests) use to play Unity's
-// part — register the scenes' builders, run frames, send focus/pause/quit, and start over.
+// part — register the scenes' builders, run frames, send focus and quit, and start over.
 using System;
 using System.IO;
 using UnityEngine.SceneManagement;
@@ -12,8 +12,6 @@ namespace UnityEngine
 		public static string PersistentDataPath { get; set; } = Path.GetFullPath("save");
 		// the folder Resources.Load reads: the nearest src/Assets/Resources above the working or program folder
 		public static string ResourcesRoot { get; set; } = FindResourcesRoot();
-		// set by Application.Quit(); the host then calls Quit() and stops
-		public static bool QuitRequested { get; internal set; }
 
 		// gives a nested object's empty serialized fields their blanks too, as a prefab placed in the scene is wired
 		public static void FillBlanks(Component component) { SerializedFields.FillBlanks(component); }
@@ -24,7 +22,6 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { SceneManager.builders[name] = build; }
 		public static void Step(float deltaTime) { PlayerLoop.Step(deltaTime); }
 		public static void Focus(bool hasFocus) { PlayerLoop.Broadcast("OnApplicationFocus", hasFocus); }
-		public static void Pause(bool paused) { PlayerLoop.Broadcast("OnApplicationPause", paused); }
 		public static void Quit()
 		{
 			PlayerLoop.Broadcast("OnApplicationQuit");
@@ -43,7 +40,6 @@ namespace UnityEngine
 			RenderTexture.active = null;
 			Input.Reset();
 			QualitySettings.Reset();
-			QuitRequested = false;
 		}
 
 		static string FindResourcesRoot()

@@ -138,7 +138,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] ownMaterials;
-		public bool enabled { get; set; } = true;
 		public Material[] sharedMaterials { get; set; } = new Material[1];
 		public Material sharedMaterial
 		{
@@ -171,8 +170,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshRenderer : Renderer { }
-
 	public struct Ray
 	{
 		public Vector3 origin, direction;
@@ -184,8 +181,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public float distance { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Collider : Component
@@ -235,7 +230,7 @@ namespace UnityEngine
 			{
 				var distance = c.enabled ? c.Intersect(ray) : null;
 				if (distance.HasValue && distance.Value <= maxDistance)
-					hits.Add(new RaycastHit { collider = c, distance = distance.Value, point = ray.GetPoint(distance.Value) });
+					hits.Add(new RaycastHit { collider = c, distance = distance.Value });
 			}
 			return hits.ToArray();
 		}

@@ -26,7 +26,6 @@ namespace UnityEngine
 			return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 
 		#region Destroy
 		public static void Destroy(Object obj, float t = 0f) { if (obj != null) PlayerLoop.ScheduleDestroy(obj, t); }
@@ -39,12 +38,9 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 		public static Object Instantiate(Object original) { return SerializedFields.Instantiate(original, null, false, null); }
-		public static Object Instantiate(Object original, Transform parent) { return SerializedFields.Instantiate(original, parent, false, null); }
 		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return SerializedFields.Instantiate(original, parent, worldPositionStays, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return SerializedFields.Instantiate(original, null, true, Tuple.Create(position, rotation)); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return SerializedFields.Instantiate(original, parent, true, Tuple.Create(position, rotation)); }
 		internal Object CloneAsset() { var copy = (Object)MemberwiseClone(); copy.id = ++lastId; copy.destroyed = false; copy.name = name + "(Clone)"; return copy; }
 		#endregion
 

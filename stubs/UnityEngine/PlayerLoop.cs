@@ -46,8 +46,7 @@ namespace UnityEngine
 		{
 			if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
 			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-					if (needed != null && go.GetComponent(needed) == null) AddComponent(go, needed);
+				if (go.GetComponent(require.m_Type0) == null) AddComponent(go, require.m_Type0);
 			var component = NewComponent(go, type);
 			if (component == null) return null;
 			var art = SceneManager.IsBuilding || go.isAsset;
