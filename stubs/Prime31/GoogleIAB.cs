@@ -88,8 +88,6 @@ namespace Prime31
 			{
 				productId = sku,
 				orderId = "TEST." + orderCounter,
-				developerPayload = developerPayload,
-				purchaseToken = "test-token-" + orderCounter,
 				originalJson = JsonConvert.SerializeObject(order),
 				signature = "test-signature"
 			};

@@ -3,11 +3,8 @@ namespace Prime31
 {
 	public class GooglePurchase
 	{
-		public string packageName;
 		public string orderId;
 		public string productId;
-		public string developerPayload;
-		public string purchaseToken;
 		public string originalJson;
 		public string signature;
 
