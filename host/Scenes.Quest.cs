@@ -73,6 +73,10 @@ namespace Host
 			Set(first, "tierIcons", Enumerable.Range(1, 4).Select(i => Resources.Load<Sprite>("tier_" + i)).ToList());
 
 			var car = QuestChild<CarSelectionStepRaceContainer>(race.gameObject, "RaceCar");
+			// the arrows beside the car: the next and the previous free showroom car
+			var carBlock = Get<GameObject>(car, "carBlock");
+			Child(carBlock, "NextCarButton").AddComponent<Button>().onClick.AddListener(car.OnNextCarClick);
+			Child(carBlock, "PreviousCarButton").AddComponent<Button>().onClick.AddListener(car.OnPreviousCarClick);
 
 			var boosts = QuestChild<BoostSelectionStepRaceContainer>(race.gameObject, "RaceBoosts");
 			Set(boosts, "buttonToken", "RACE_START");

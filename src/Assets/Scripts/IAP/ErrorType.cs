@@ -3,7 +3,6 @@ namespace Assets.Scripts.IAP
 	public enum ErrorType
 	{
 		ValidationError,
-		ServerError,
-		ERROR
+		ServerError
 	}
 }

@@ -7,13 +7,9 @@ namespace Assets.Scripts.Push
 	{
 		void ClearLocalNotifications();
 
-		void FireSheduleNotification(string message, int addSeconds);
-
 		void CheckNotifications();
 
 		void CancelNotification(int notificationId);
-
-		int FireNotification(string title, string subtitle, string tickerText, int secondsFromNow);
 
 		int FireNotification(string title, string subtitle, string tickerText, int secondsFromNow, ExtraNotificationData data);
 

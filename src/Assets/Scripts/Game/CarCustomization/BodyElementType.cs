@@ -5,11 +5,6 @@ namespace Assets.Scripts.Game.CarCustomization
 	/// </summary>
 	public enum BodyElementType
 	{
-		bumper,
-		head,
-		hood,
-		spoiler,
-		wheel,
-		wing
+		spoiler
 	}
 }

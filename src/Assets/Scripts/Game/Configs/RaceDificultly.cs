@@ -5,8 +5,6 @@ namespace Assets.Scripts.Game.Configs
 	/// </summary>
 	public enum RaceDificultly
 	{
-		Easy,
-		Normal,
-		Hard
+		Easy
 	}
 }

@@ -5,7 +5,6 @@ namespace Assets.Scripts.Game.Logic
 	{
 		size,
 		tier,
-		speed,
-		Grade
+		speed
 	}
 }

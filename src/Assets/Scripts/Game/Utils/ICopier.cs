@@ -5,6 +5,5 @@ namespace Game.Utils
 	/// </summary>
 	public interface ICopier
 	{
-		void Copy(ICopier source);
 	}
 }

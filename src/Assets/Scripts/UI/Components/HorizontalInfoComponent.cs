@@ -4,7 +4,6 @@ using Assets.Scripts.Game.Configs.Craft;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.UI.Components.Collection;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +11,7 @@ namespace Assets.Scripts.UI.Components
 {
 	/// <summary>
 	/// The info strip of a list item (a detail in the storage or the craft queue, a car in a craft slot):
-	/// the name, the tier and a collapsible panel with the characteristics.
+	/// the name, the tier and a panel with the characteristics.
 	/// </summary>
 	public class HorizontalInfoComponent : MonoBehaviour
 	{
@@ -25,11 +24,6 @@ namespace Assets.Scripts.UI.Components
 		[SerializeField] private List<CarTtxGridItem> carTtxList;
 		[SerializeField] private LayoutElement ttxLayout;
 		[SerializeField] private float minHeight;
-		[SerializeField] private float openHeight;
-		[SerializeField] [Range(0f, 1f)] private float animationTime = 0.3f;
-
-		private IScrollItem scrollItem;
-		private bool isOpenState;
 
 		#endregion
 
@@ -37,7 +31,7 @@ namespace Assets.Scripts.UI.Components
 
 		public void InitComponent(OneCustomResourceConfig resource, int index, IScrollItem item)
 		{
-			Prepare(item, resource.GetName(), resource.tier);
+			Prepare(resource.GetName(), resource.tier);
 
 			int i = 0;
 			foreach (KeyValuePair<DetailTTXType, float> ttx in resource.GetTTXList())
@@ -61,7 +55,7 @@ namespace Assets.Scripts.UI.Components
 
 		public void InitComponent(OneCar car, int slotId, IScrollItem item)
 		{
-			Prepare(item, car.GetNameKey(), car.tier);
+			Prepare(car.GetNameKey(), car.tier);
 
 			var config = GameController.ConfigManager.CarCraftConfig;
 			foreach (KeyValuePair<CarCraftTTXType, float> ttx in car.GetTtxList())
@@ -79,32 +73,12 @@ namespace Assets.Scripts.UI.Components
 			SetActiveAll(detailTtxList, false);
 		}
 
-		/// <summary>
-		/// Opens or closes the characteristics panel; the list content grows or shrinks with the item.
-		/// </summary>
-		public void OpenButtonClick()
-		{
-			isOpenState = !isOpenState;
-			float from = ttxLayout.preferredHeight;
-			float to = isOpenState ? openHeight : minHeight;
-			ttxLayout.DOPreferredSize(new Vector2(ttxLayout.preferredWidth, to), animationTime)
-				.OnComplete(delegate
-				{
-					if (scrollItem != null)
-					{
-						scrollItem.ResizeParent(to - from);
-					}
-				});
-		}
-
 		#endregion
 
 		#region Private methods
 
-		private void Prepare(IScrollItem item, string nameToken, int tier)
+		private void Prepare(string nameToken, int tier)
 		{
-			scrollItem = item;
-			isOpenState = false;
 			ttxLayout.preferredHeight = minHeight;
 			nameLabel.SetNewToken(nameToken);
 

@@ -121,12 +121,6 @@ namespace Assets.Scripts.UI.Windows
 			Close();
 		}
 
-		public void CloseButtonListener()
-		{
-			GAHelper.Instance.DesignEvent("CraftPopupClosed");
-			Close();
-		}
-
 		private void OnResourceChanged(Game.UserResources.TypeResources resource)
 		{
 			UpdatePrice();
