@@ -74,7 +74,7 @@ namespace Facebook.Unity
 
 		public static bool IsInitialized { get; private set; }
 
-		/// <summary>Stand-in only: the links shared (ShareLink, FeedShare) while logged in, in order.</summary>
+		// Stand-in only: the links shared (ShareLink, FeedShare) while logged in, in order.
 		public static readonly List<string> Posts = new List<string>();
 
 		public static bool IsLoggedIn
@@ -87,7 +87,7 @@ namespace Facebook.Unity
 			get { return "stand-in-app"; }
 		}
 
-		/// <summary>Stand-in only: the account a later login signs in as (null: logins are cancelled).</summary>
+		// Stand-in only: the account a later login signs in as (null: logins are cancelled).
 		public static void SetTestUser(string userId, string tokenString, string firstName = "Test")
 		{
 			testUserId = userId;

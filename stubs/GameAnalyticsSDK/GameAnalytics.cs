@@ -34,7 +34,7 @@ namespace GameAnalyticsSDK
 	{
 		private static readonly List<string> events = new List<string>();
 
-		/// <summary>Stand-in only: the events sent so far, as "kind:field:field...".</summary>
+		// Stand-in only: the events sent so far, as "kind:field:field...".
 		public static List<string> Events
 		{
 			get { return events; }

@@ -272,11 +272,9 @@ namespace GameServer
 		#endregion
 
 		#region Sign
-		/// <summary>
-		/// The sign GenerateSign.getSign makes: the request's params merged with the common params (the body less
-		/// sign and params) and the controller and action of the url, keys sorted as ArrayList.Sort does,
-		/// "k=v" joined by '&amp;' (a nested object or list by its own sign), MD5 of the UTF-8 text, lowercase hex.
-		/// </summary>
+		// The sign GenerateSign.getSign makes: the request's params merged with the common params (the body less sign
+		// and params) and the controller and action of the url, keys sorted as ArrayList.Sort does, "k=v" joined by
+		// '&' (a nested object or list by its own sign), MD5 of the UTF-8 text, lowercase hex.
 		public static string Sign(JObject body, string controller, string action)
 		{
 			var all = new JObject();

@@ -46,10 +46,10 @@ namespace Prime31
 	{
 		private static int lastRequestCode;
 
-		/// <summary>Stand-in only: the notifications scheduled and not cancelled.</summary>
+		// Stand-in only: the notifications scheduled and not cancelled.
 		public static readonly List<AndroidNotificationConfiguration> ScheduledNotifications = new List<AndroidNotificationConfiguration>();
 
-		/// <summary>Stand-in only: extra data of the notification the app was opened from (null: none).</summary>
+		// Stand-in only: extra data of the notification the app was opened from (null: none).
 		public static string LaunchNotificationData;
 
 		public static int scheduleNotification(AndroidNotificationConfiguration config)

@@ -19,15 +19,15 @@ namespace Prime31
 		private static bool logging;
 		private static int orderCounter;
 
-		/// <summary>Test hook: purchases succeed (paid) when true, fail when false (the default).</summary>
+		// Test hook: purchases succeed (paid) when true, fail when false (the default).
 		public static void SetAnswerPaid(bool paid) { answerPaid = paid; }
 
 		private const string CurrencyCode = "USD";
 
-		/// <summary>Keys the game initialised billing with (for tests).</summary>
+		// Keys the game initialised billing with (for tests).
 		public static string PublicKey { get; private set; }
 
-		/// <summary>Products consumed so far (for tests).</summary>
+		// Products consumed so far (for tests).
 		public static readonly List<string> ConsumedProducts = new List<string>();
 
 		public static void init(string publicKey)

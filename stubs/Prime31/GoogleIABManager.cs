@@ -33,7 +33,7 @@ namespace Prime31
 			}
 		}
 
-		/// <summary>Raises every queued answer now (tests without a player loop).</summary>
+		// Raises every queued answer now (tests without a player loop).
 		public static void DispatchPending()
 		{
 			while (true)

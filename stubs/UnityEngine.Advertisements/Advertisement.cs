@@ -25,10 +25,10 @@ namespace UnityEngine.Advertisements
 		private static readonly HashSet<string> readyPlacements = new HashSet<string>();
 		private static ShowResult showResult = ShowResult.Finished;
 
-		/// <summary>Videos shown so far, by placement (for tests).</summary>
+		// Videos shown so far, by placement (for tests).
 		public static readonly List<string> Shown = new List<string>();
 
-		/// <summary>Test hook: makes a video ready (or not) for a placement.</summary>
+		// Test hook: makes a video ready (or not) for a placement.
 		public static void SetReady(string placementId, bool ready)
 		{
 			if (ready)
@@ -37,7 +37,7 @@ namespace UnityEngine.Advertisements
 				readyPlacements.Remove(placementId);
 		}
 
-		/// <summary>Test hook: the result that showing a ready video answers.</summary>
+		// Test hook: the result that showing a ready video answers.
 		public static void SetShowResult(ShowResult result)
 		{
 			showResult = result;

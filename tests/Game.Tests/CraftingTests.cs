@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Detail crafting at the craft machines, skipping, the storage and the craft-place upgrades (issue 7).</summary>
+	// Detail crafting at the craft machines, skipping, the storage and the craft-place upgrades (issue 7).
 	public class CraftingTests
 	{
 		#region Player's actions

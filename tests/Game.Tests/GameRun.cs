@@ -9,10 +9,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>
-	/// Boots the game through the host's scene builders into a save folder of its own and steps its frames
-	/// without sleeping; a test then acts as the player and reads the result.
-	/// </summary>
+	// Boots the game through the host's scene builders into a save folder of its own and steps its frames without
+	// sleeping; a test then acts as the player and reads the result.
 	public sealed class GameRun : IDisposable
 	{
 		public readonly string SaveFolder;

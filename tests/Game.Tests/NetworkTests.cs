@@ -27,11 +27,9 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-	/// <summary>
-	/// The game server stand-in on a free loopback port, named by the game's own config: a copy of the Resources
-	/// whose GeneralConfig points devServer/prodServer and checkConnectionUrl at it, with intervals of a second,
-	/// read by the game from its boot scene on (Host.Scenes.NetworkResourcesRoot).
-	/// </summary>
+	// The game server stand-in on a free loopback port, named by the game's own config: a copy of the Resources whose
+	// GeneralConfig points devServer/prodServer and checkConnectionUrl at it, with intervals of a second, read by the
+	// game from its boot scene on (Host.Scenes.NetworkResourcesRoot).
 	sealed class Online : IDisposable
 	{
 		public readonly Server Server = new Server();

@@ -1,7 +1,3 @@
-/// <summary>
-/// Names shared by the code, the scenes and the data: tags, PlayerPrefs keys, bundle and config paths.
-/// Config paths are relative to the Resources folder, without extension (see JsonHelper.LoadJson).
-/// </summary>
 public static class Constants
 {
 	#region Tags
@@ -42,7 +38,6 @@ public static class Constants
 
 	public static class ResourceName
 	{
-		/// <summary>Garage level bundle prefix: bundle (and its main asset) LEVEL + level number.</summary>
 		public const string LEVEL = "level";
 	}
 
@@ -57,7 +52,6 @@ public static class Constants
 
 	public static class Quests
 	{
-		/// <summary>Version of the quest tree; saved quests of an older tree are dropped.</summary>
 		public const int CurrentTreeVersion = 1;
 	}
 

@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace Assets.Scripts
 {
-	/// <summary>
-	/// Reads and writes the game's JSON data (configs, autotests) with LitJson.
-	/// A path is relative to the Resources folder, with or without the ".json" extension.
-	/// </summary>
 	public static class JsonHelper
 	{
 		#region Fields
@@ -19,12 +15,6 @@ namespace Assets.Scripts
 
 		#region Public
 
-		/// <summary>
-		/// Loads an object from JSON.
-		/// fromResources: true - the file shipped in Resources;
-		/// false - a copy saved on the device (WriteJson(..., false): tuned power-ups, autotests put on the device)
-		/// is preferred when it exists, else the shipped file.
-		/// </summary>
 		public static T LoadJson<T>(string path, bool fromResources = true)
 		{
 			string json = null;
@@ -52,11 +42,6 @@ namespace Assets.Scripts
 			return JsonMapper.ToObject<T>(json);
 		}
 
-		/// <summary>
-		/// Writes an object as JSON.
-		/// toResources: true - into the project's Resources folder (editor); false - on the device, where
-		/// LoadJson(path, false) finds it first.
-		/// </summary>
 		public static void WriteJson(object data, string path, bool toResources = true)
 		{
 			string root = toResources ? GetProjectResourcesFolder() : Application.persistentDataPath;
@@ -77,7 +62,6 @@ namespace Assets.Scripts
 
 		#region Private
 
-		/// <summary>The project's Resources folder: beside StreamingAssets, in the Assets folder.</summary>
 		private static string GetProjectResourcesFolder()
 		{
 			return Path.Combine(Path.GetDirectoryName(Application.streamingAssetsPath), ResourcesFolder);

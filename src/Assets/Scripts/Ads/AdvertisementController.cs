@@ -6,10 +6,6 @@ using UnityEngine.Advertisements;
 
 namespace Assets.Scripts.Ads
 {
-	/// <summary>
-	/// Unity Ads: initialises the ads service with the game id of the advertisement config and shows the
-	/// videos of a placement, telling whether the player watched one to the end or skipped it.
-	/// </summary>
 	public class AdvertisementController : MonoBehaviour
 	{
 		#region Events

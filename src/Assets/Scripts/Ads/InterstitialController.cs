@@ -6,11 +6,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Ads
 {
-	/// <summary>
-	/// Interstitial ads: once the start cool-down has passed, the interstitial timer of the current play time
-	/// (the interstitial config) names the force points on which an interstitial video is shown, at most once
-	/// per global time interval, never during the tutorial and never for a player who bought no-ads.
-	/// </summary>
 	public class InterstitialController
 	{
 		private const string PLACEMENT = "video";

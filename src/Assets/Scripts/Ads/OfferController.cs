@@ -8,12 +8,6 @@ using Assets.Scripts.IAP;
 
 namespace Assets.Scripts.Ads
 {
-	/// <summary>
-	/// Offers of the IAP config: an offer is triggered by its initialize triggers (force points), waits in the
-	/// queue of the offers data, then runs for its life time (or while its fake count of packages lasts), can be
-	/// bought (its pack, or its one-time offer's) and ends by time, after which the next queued offer starts.
-	/// A cyclic offer can be triggered again; the others are done once ended or bought. The zero offer is free.
-	/// </summary>
 	public class OfferController
 	{
 		#region Events
@@ -41,7 +35,6 @@ namespace Assets.Scripts.Ads
 		public bool OfferIsActive { get; private set; }
 		public bool OneTimeOfferOpen { get; set; }
 
-		/// <summary>Packages "left" of an offer sold by count: one less every decrement seconds, at least one.</summary>
 		public int PackageCount
 		{
 			get
@@ -87,7 +80,6 @@ namespace Assets.Scripts.Ads
 			return EndTime;
 		}
 
-		/// <summary>Ends the running offer if its time (or its packages) ran out.</summary>
 		public void EndOfferByTime()
 		{
 			// a controller of the last run (before GameController.RESTART) no longer answers

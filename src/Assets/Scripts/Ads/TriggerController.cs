@@ -7,12 +7,6 @@ using Assets.Scripts.Game.Tutorial;
 
 namespace Assets.Scripts.Ads
 {
-	/// <summary>
-	/// Watches the game for the force points of a list of trigger configs (camera moved, car sold, coins
-	/// bought, bank opened, offer bought or ended, tutorial ended, game started, time passed) and calls back
-	/// with the index of the config and its trigger type once a config has counted its triggerCount events.
-	/// After a call it keeps quiet for the cool-down and starts counting anew.
-	/// </summary>
 	public class TriggerController
 	{
 		#region Fields

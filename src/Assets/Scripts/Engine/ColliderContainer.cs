@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Engine
 {
-	/// <summary>On a unit or manager model: the colliders a tap on the model hits (set in the prefab, else the model's own).</summary>
 	public class ColliderContainer : MonoBehaviour
 	{
 		[SerializeField]

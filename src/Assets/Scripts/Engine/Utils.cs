@@ -16,10 +16,6 @@ using Object = UnityEngine.Object;
 
 namespace Assets.Scripts.Engine
 {
-	/// <summary>
-	/// Helpers shared by the game (GameController.utils): time conversion, the mini bank and bundle dialogs,
-	/// social authorisation, award packs, UI list helpers.
-	/// </summary>
 	public class Utils
 	{
 		#region Fields
@@ -36,19 +32,16 @@ namespace Assets.Scripts.Engine
 
 		#region Time
 
-		/// <summary>Seconds since 1970-01-01 UTC for a (local or UTC) date.</summary>
 		public int ConvertToUnixTime(DateTime date)
 		{
 			return (int)(date.ToUniversalTime() - UnixEpoch).TotalSeconds;
 		}
 
-		/// <summary>Local date of a unix time in seconds.</summary>
 		public DateTime ConvertFromUnixTimestamp(int timestamp)
 		{
 			return UnixEpoch.AddSeconds(timestamp).ToLocalTime();
 		}
 
-		/// <summary>The first date on or after <paramref name="from"/> that falls on <paramref name="day"/>.</summary>
 		public DateTime GetNextWeekDay(DateTime from, DayOfWeek day)
 		{
 			int daysToAdd = ((int)day - (int)from.DayOfWeek + 7) % 7;
@@ -59,7 +52,6 @@ namespace Assets.Scripts.Engine
 
 		#region Device
 
-		/// <summary>Android API level read from the OS description ("Android OS 9 / API-28 (...)"), 0 elsewhere.</summary>
 		public int GetSDKLevel()
 		{
 			string os = SystemInfo.operatingSystem;
@@ -89,7 +81,6 @@ namespace Assets.Scripts.Engine
 
 		#region Windows
 
-		/// <summary>Opens the mini bank offering the resource the player lacks for <paramref name="place"/>.</summary>
 		public void ShowMiniBank(UseResource resource, string place, bool isReset = false, Action onStartRace = null)
 		{
 			MiniBankData data = new MiniBankData
@@ -101,16 +92,11 @@ namespace Assets.Scripts.Engine
 			WindowManager.Open(WindowId.MiniBank, data, isReset);
 		}
 
-		/// <summary>True while the current version's asset bundles are not on the device.</summary>
 		public bool IsNeeedLoadingAssets()
 		{
 			return !GameController.AssetBundleController.IsHaveCurrentVersionAssets();
 		}
 
-		/// <summary>
-		/// Asks the player to download the game's assets. OK: the bundles load behind the loading screen, then
-		/// <paramref name="onComplete"/> runs; Cancel runs <paramref name="onCancel"/>.
-		/// </summary>
 		public void ShowLoadingBundleDialog(Action onComplete, Action onCancel = null)
 		{
 			MessageBoxWindowData data = new MessageBoxWindowData();
@@ -142,7 +128,6 @@ namespace Assets.Scripts.Engine
 
 		#region Social
 
-		/// <summary>Logs in to the social network; without a connection only <paramref name="noInternet"/> runs.</summary>
 		public void SocialAuth(string socialName, Action<bool> callback, Action noInternet)
 		{
 			if (!GameController.ConnectionChecker.IsConnected)
@@ -159,7 +144,6 @@ namespace Assets.Scripts.Engine
 			SocialHelper.Instance.Init(socialName, () => SocialHelper.Instance.Login(callback));
 		}
 
-		/// <summary>Authorises on the game server with the social network's user id and token.</summary>
 		public void CallMobileAuth(Action<bool> callback)
 		{
 			ProfileNetwork network = new ProfileNetwork();
@@ -168,7 +152,6 @@ namespace Assets.Scripts.Engine
 			network.SocialMobileAuth();
 		}
 
-		/// <summary>Refreshes the list of friends who play the game.</summary>
 		public void GetAppFriendsData()
 		{
 			SocialHelper.Instance.GetAppFriends();
@@ -178,13 +161,11 @@ namespace Assets.Scripts.Engine
 
 		#region Resources
 
-		/// <summary>Price after a discount in percent, rounded up.</summary>
 		public int GetPriceWithDiscount(int price, int discount)
 		{
 			return Mathf.CeilToInt(price * (100 - discount) / 100f);
 		}
 
-		/// <summary>Gives the player an award pack, every count multiplied (collection rewards, doubled by video).</summary>
 		public void ApplyAwardPack(List<PackContent> awards, float multiplier)
 		{
 			List<PackContent> pack = new List<PackContent>(awards.Count);
@@ -205,7 +186,6 @@ namespace Assets.Scripts.Engine
 
 		#region UI
 
-		/// <summary>Removes every child of <paramref name="parent"/>; pooled ones go back to the ObjectPool.</summary>
 		public void ClearChildren(Transform parent, bool pooled = false)
 		{
 			for (int i = parent.childCount - 1; i >= 0; i--)
@@ -223,7 +203,6 @@ namespace Assets.Scripts.Engine
 			}
 		}
 
-		/// <summary>Shows a detail's characteristics in the given slots; slots left over are hidden.</summary>
 		public void InitTTXList(List<TTxReplacer> ttxList, OneCustomResourceConfig resource)
 		{
 			int index = 0;

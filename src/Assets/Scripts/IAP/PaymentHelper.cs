@@ -8,11 +8,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.IAP
 {
-	/// <summary>
-	/// Links the bank to the store: buys a pack of the IAP config through the store and its validation
-	/// (MonetizationHelper), and once the purchase is validated gives the player the pack's content, counts
-	/// the payment in the purchase data and tells the buyer the result.
-	/// </summary>
 	public class PaymentHelper
 	{
 		#region Singleton
@@ -33,10 +28,8 @@ namespace Assets.Scripts.IAP
 
 		#region Events
 
-		/// <summary>Result of a purchase and the store bundle it was for.</summary>
 		public event Action<bool, string> OnCompletePayment;
 
-		/// <summary>Raised by the bank plates when soft resources were bought for bucks.</summary>
 		public Action BuyGears;
 
 		#endregion
@@ -69,7 +62,6 @@ namespace Assets.Scripts.IAP
 			MonetizationHelper.PurchaseItemWithPreloader(pack.bundleId, info ?? new AdditionalPaymentInfo());
 		}
 
-		/// <summary>Gives the player the content of a pack: resources, cars and race boosts.</summary>
 		public void ApplyPack(List<PackContent> content)
 		{
 			if (content == null)

@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Network
 {
-	/// <summary>
-	/// Action names of the game server requests: the last part of the url (controller/action).
-	/// </summary>
 	public class Action
 	{
 		public static string AUTH_ACTION = "auth";

@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Push
 {
-	/// <summary>
-	/// Адаптер локальных push-уведомлений платформы
-	/// </summary>
 	public interface IPushAdapter
 	{
 		void ClearLocalNotifications();

@@ -10,9 +10,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Social
 {
-	/// <summary>
-	/// Класс по работе с Facebook
-	/// </summary>
 	public class FBSocial : ISocial
 	{
 		#region Constants

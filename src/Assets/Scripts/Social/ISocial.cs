@@ -3,9 +3,6 @@ using System.Collections.Generic;
 
 namespace Assets.Scripts.Social
 {
-	/// <summary>
-	/// Сервис соц. сети (создаётся SocialFactory, вызывается через Social)
-	/// </summary>
 	public interface ISocial
 	{
 		void Init(Action<string> initAction);

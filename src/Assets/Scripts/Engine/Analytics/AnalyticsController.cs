@@ -9,11 +9,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Engine.Analytics
 {
-	/// <summary>
-	/// Рассылка событий аналитики по сетям из AnalyticsConfig:
-	/// событие из eventsList идёт в свои сети (или в сети своей группы), остальные - во все включённые сети.
-	/// Сети: "GameAnalytics" (GameAnalytics SDK) и "DumpAdapter" (только лог).
-	/// </summary>
 	public class AnalyticsController : IAnalytics
 	{
 		#region Constants
@@ -142,9 +137,6 @@ namespace Assets.Scripts.Engine.Analytics
 			}
 		}
 
-		/// <summary>
-		/// Сети события: свои из eventsList, иначе сети его группы, иначе все включённые; выключенные (use = false) пропускаются
-		/// </summary>
 		private List<string> GetNetworks(string eventName)
 		{
 			List<LinkNetwork> links = null;

@@ -8,18 +8,12 @@ using UnityEngine;
 
 namespace Assets.Scripts.Engine.AssetBundleManager
 {
-	/// <summary>
-	/// Downloads the game's asset bundles of the current app version from GeneralSettings.baseBundleUrl into the
-	/// device's storage (when GeneralSettings.useAssetBudles; else the bundles ship in StreamingAssets), and tells
-	/// where a bundle is read from: the downloaded copy, else the one shipped in StreamingAssets.
-	/// </summary>
 	public class AssetBundleController : MonoBehaviour
 	{
 		#region Fields
 
 		private const string BUNDLES_FOLDER = "AssetBundles";
 
-		/// <summary>The bundles that make the full game (the build's bundle manifest).</summary>
 		[SerializeField] private List<string> bundleNames = new List<string>();
 
 		private string versionFolder;
@@ -33,7 +27,6 @@ namespace Assets.Scripts.Engine.AssetBundleManager
 
 		#region Public
 
-		/// <summary>Prepares the folder of the current version's bundles and drops those of older versions.</summary>
 		public void InitManifest()
 		{
 			string root = Path.Combine(Application.persistentDataPath, BUNDLES_FOLDER);
@@ -49,7 +42,6 @@ namespace Assets.Scripts.Engine.AssetBundleManager
 			}
 		}
 
-		/// <summary>True when every bundle of the current version is on the device (always, when bundles ship with the app).</summary>
 		public bool IsHaveCurrentVersionAssets()
 		{
 			if (!Settings.useAssetBudles)
@@ -66,7 +58,6 @@ namespace Assets.Scripts.Engine.AssetBundleManager
 			return true;
 		}
 
-		/// <summary>Downloads the missing bundles: OnProgress (0..1) after each, then OnComplete, or OnErrorLoading.</summary>
 		public void LoadAllAssets()
 		{
 			if (isLoading)
@@ -76,7 +67,6 @@ namespace Assets.Scripts.Engine.AssetBundleManager
 			StartCoroutine(LoadAll());
 		}
 
-		/// <summary>Where the bundle is read from: the downloaded copy if any, else StreamingAssets.</summary>
 		public string GetBundlePath(string bundleName)
 		{
 			string downloaded = GetDownloadedPath(bundleName);

@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Engine.ListPool
 {
-	/// <summary>
-	/// Hides a released list item, or destroys it when the pool is full.
-	/// </summary>
 	public class ItemDestroyer<T> : IDestoy<T> where T : Component
 	{
 		public void Destroy(T item)

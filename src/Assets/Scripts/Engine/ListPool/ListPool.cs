@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Engine.ListPool
 {
-	/// <summary>
-	/// Pool of the items of a UI list: keeps up to MaxInstances released items for reuse,
-	/// makes new ones through its creator and hides or destroys released ones through its destroyer.
-	/// </summary>
 	public class ListPool<T> where T : Component
 	{
 		#region Fields

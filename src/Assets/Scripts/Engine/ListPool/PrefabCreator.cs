@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Engine.ListPool
 {
-	/// <summary>
-	/// Makes list items from a prefab: a hidden instance carrying the item component.
-	/// </summary>
 	public class PrefabCreator<T> : ICreation<T> where T : Component
 	{
 		private readonly GameObject prefab;

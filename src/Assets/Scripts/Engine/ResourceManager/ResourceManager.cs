@@ -6,11 +6,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Engine.ResourceManager
 {
-	/// <summary>
-	/// Loads asset bundles (garage levels, units, managers, decor, icons...) and the assets in them.
-	/// A bundle is read from the path AssetBundleController gives (downloaded copy or StreamingAssets);
-	/// asynchronous loads finish on a later frame and call back with (success, bundle name).
-	/// </summary>
 	public class ResourceManager : MonoBehaviour
 	{
 		#region Fields
@@ -40,7 +35,6 @@ namespace Assets.Scripts.Engine.ResourceManager
 			return bundle;
 		}
 
-		/// <summary>Loads a bundle over the next frame; callers of a bundle already loading wait for the same load.</summary>
 		public void LoadBundle(string bundleName, Action<bool, string> onComplete)
 		{
 			if (IsLoadedBundle(bundleName))
@@ -60,14 +54,12 @@ namespace Assets.Scripts.Engine.ResourceManager
 			StartCoroutine(LoadBundleAsync(bundleName));
 		}
 
-		/// <summary>Loads a bundle at once and calls back before returning.</summary>
 		public void LoadBundleSync(string bundleName, Action<bool, string> onComplete)
 		{
 			bool result = IsLoadedBundle(bundleName) || LoadFromFile(bundleName);
 			onComplete.SafeInvoke(result, bundleName);
 		}
 
-		/// <summary>An asset of a loaded bundle, null if the bundle is not loaded.</summary>
 		public T GetSyncResources<T>(string bundleName, string assetName) where T : UnityEngine.Object
 		{
 			AssetBundle bundle = GetBundle(bundleName);
@@ -79,7 +71,6 @@ namespace Assets.Scripts.Engine.ResourceManager
 			return bundle.LoadAsset<T>(assetName);
 		}
 
-		/// <summary>Loads an asset of a loaded bundle over the next frame.</summary>
 		public void GetAsyncResource<T>(string bundleName, string assetName, Action<T> onComplete) where T : UnityEngine.Object
 		{
 			StartCoroutine(LoadAssetAsync(bundleName, assetName, onComplete));

@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Game.CameraController
 {
-	/// <summary>
-	/// Camera view points of the garage (ViewPath components register under these).
-	/// </summary>
 	public enum ViewPathType
 	{
 		ToPlayer,

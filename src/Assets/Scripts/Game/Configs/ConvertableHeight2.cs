@@ -2,9 +2,6 @@ using System;
 
 namespace Assets.Scripts.Game.Configs
 {
-	/// <summary>
-	/// Marks a vertical screen coordinate of a config (MaskedArea) that is converted with the screen size.
-	/// </summary>
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 	public class ConvertableHeight2 : Attribute
 	{

@@ -1,9 +1,5 @@
 namespace Assets.Scripts.Game.Configs
 {
-	/// <summary>
-	/// Every upgradable parameter that an upgrade can depend on. The names form locale keys and icon names
-	/// ("{type}_NAME", "{type}_DESC", "{type}_EXTERNAL", "{type}_icon").
-	/// </summary>
 	public enum GradeLockType
 	{
 		Location,

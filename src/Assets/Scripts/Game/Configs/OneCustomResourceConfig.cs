@@ -3,10 +3,6 @@ using Assets.Scripts.Game.Configs.Craft;
 
 namespace Assets.Scripts.Game.Configs
 {
-	/// <summary>
-	/// The per-kind half of a detail config: each kind (chassis, engine, body) has its own id,
-	/// icon and name templates and its own characteristics.
-	/// </summary>
 	public abstract partial class OneCustomResourceConfig
 	{
 		public abstract int GetID();

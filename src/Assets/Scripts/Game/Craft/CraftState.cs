@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Game.Craft
 {
-	/// <summary>
-	/// State of a detail craft machine. The order follows the sounds: Idle, Stop, Progress.
-	/// </summary>
 	public enum CraftState
 	{
 		Ready,

@@ -5,10 +5,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.ImageLoader
 {
-	/// <summary>
-	/// Downloads pictures by URL (race opponents' avatars) once, keeps them as sprites and tells every
-	/// listener of the URL when the picture is there or failed.
-	/// </summary>
 	public class ImageLoader : MonoBehaviour
 	{
 		#region Fields

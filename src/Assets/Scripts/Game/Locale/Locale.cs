@@ -9,11 +9,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.Locale
 {
-	/// <summary>
-	/// Локализация: таблица CSV из Resources (первая строка - "KEY,язык1,язык2...", далее ключ и переводы).
-	/// Колонки переводов идут в порядке LocalizationConfig.languages (коды языков: "en", "ru"...).
-	/// Выбранный язык хранится в PlayerPrefs (CURRENT_LOCALE).
-	/// </summary>
 	public class Locale
 	{
 		#region Singleton

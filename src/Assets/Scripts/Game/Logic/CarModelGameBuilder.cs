@@ -8,14 +8,6 @@ using Object = UnityEngine.Object;
 
 namespace Assets.Scripts.Game.Logic
 {
-	/// <summary>
-	/// Builds car models at run time (craft podium, showroom, customization place), the game form of the
-	/// editor's CarModelBuilder: the body from its own bundle, head, bumper, hood, spoiler and wing from the
-	/// tier's detail bundle and the wheels from "universal", placed under the body's template children
-	/// (Mirror X/Y/Z, wheel scale, offset and angle), then the default color/texture and the applied
-	/// customization. Bundles are loaded first through CarResourceManager; bodies and elements are reused
-	/// through GameController.CarPool.
-	/// </summary>
 	public class CarModelGameBuilder
 	{
 		#region Constants
@@ -66,9 +58,6 @@ namespace Assets.Scripts.Game.Logic
 			resourceManager.PreloadBundles(car, null);
 		}
 
-		/// <summary>
-		/// Loads the car's bundles, then builds the model and calls onBuilt(model, slotId).
-		/// </summary>
 		public void BuildCar(OneCar car, List<CanCustomizeElement> elements, int slotId, Action<GameObject, int> onBuilt)
 		{
 			var loader = new DelayLoader

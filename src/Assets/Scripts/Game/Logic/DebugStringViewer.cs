@@ -5,10 +5,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.Game.Logic
 {
-	/// <summary>
-	/// Debug overlay: named lines of text (e.g. touch pressure readings) shown in one label; a line is replaced
-	/// when its key is written again.
-	/// </summary>
 	public class DebugStringViewer : MonoBehaviour
 	{
 		#region Fields

@@ -2,14 +2,8 @@ using System.Collections.Generic;
 
 namespace Assets.Scripts.Game.Logic
 {
-	/// <summary>Picks from a config list of grade-dependent entries (custom resource drops) those that apply at a grade level.</summary>
 	public static class GradeDependencyExtensions
 	{
-		/// <summary>
-		/// The entries of the highest gradeLevel not above level (the grade's own set), or with accumulate
-		/// every entry whose gradeLevel is not above level. The result is written into previous when given,
-		/// so the owner keeps one list.
-		/// </summary>
 		public static List<T> GetValueByGrade<T>(this List<T> source, int level, List<T> previous, bool accumulate = false)
 			where T : GradeDependency
 		{

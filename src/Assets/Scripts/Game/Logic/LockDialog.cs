@@ -4,10 +4,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.Game.Logic
 {
-	/// <summary>
-	/// Блокирующий диалог поверх игры: нет соединения (повторная проверка по кнопке и по таймеру)
-	/// или устаревшая версия (кнопка ведёт в магазин, игра остаётся заблокированной).
-	/// </summary>
 	public class LockDialog : MonoBehaviour
 	{
 		#region Constants
@@ -72,9 +68,6 @@ namespace Assets.Scripts.Game.Logic
 			Instance.Close();
 		}
 
-		/// <summary>
-		/// Кнопка диалога: обновить приложение или проверить соединение ещё раз
-		/// </summary>
 		public void ButtonListener()
 		{
 			if (isUpdate)
@@ -110,9 +103,6 @@ namespace Assets.Scripts.Game.Logic
 			}
 		}
 
-		/// <summary>
-		/// Диалог, созданный из кода (без префаба сцены): подписям нужен Text, который показывает UILocale
-		/// </summary>
 		private void BuildDefaultView()
 		{
 			AddText(messageLabel);

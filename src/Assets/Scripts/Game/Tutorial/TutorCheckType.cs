@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Game.Tutorial
 {
-	/// <summary>
-	/// What completes a tutorial step (OneTutorialStep.checker) or starts a sequence (TutorSequence.checker).
-	/// </summary>
 	public enum TutorCheckType
 	{
 		None,

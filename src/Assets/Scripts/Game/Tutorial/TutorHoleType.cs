@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Game.Tutorial
 {
-	/// <summary>
-	/// Shape of the black hole; the number is fed to the mask shader's _type.
-	/// </summary>
 	public enum TutorHoleType
 	{
 		Rect = 0,

@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.Tutorial
 {
-	/// <summary>
-	/// A scene object that a tutorial step can point its black hole at (the scene twin of TutorTargetButton).
-	/// A click on targetCollider is handed to the game as a tap on simulateCollider.
-	/// </summary>
 	class TutorSceneElement : MonoBehaviour
 	{
 		[SerializeField]

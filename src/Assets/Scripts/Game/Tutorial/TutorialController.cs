@@ -13,13 +13,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.Tutorial
 {
-	/// <summary>
-	/// Runs the sequences of TutorialConfig. The main sequences (isMainSequence) run one after another from
-	/// the first start of the game; a step marked needSave is remembered in TutorialData, so a restart resumes
-	/// there. The other sequences start in game when their checker fires (a quest complete, a car in the shop,
-	/// an offer) and run once. Each step is announced with OnNewStep(step, sequenceID) and is completed by its
-	/// checker; the end or a skip of the main tutorial raises OnNewStep(null, 0).
-	/// </summary>
 	internal class TutorialController
 	{
 		#region Fields

@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Game.Tutorial
 {
-	/// <summary>
-	/// Where the tutorial finger points (TutorialFingerController).
-	/// </summary>
 	public enum TutorialFingerType
 	{
 		NONE,

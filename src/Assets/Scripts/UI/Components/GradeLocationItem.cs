@@ -8,11 +8,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Components
 {
-	/// <summary>
-	/// One row of the location upgrade window: a param the next location level requires (the lock that
-	/// LocationController.GetLock gives), its current value and the value it needs. Its grade button raises the
-	/// param to the required level (GradeParam.GradeTolevel, paid by the param's owner) and raises gradeClickAction.
-	/// </summary>
 	public class GradeLocationItem : MonoBehaviour
 	{
 		#region Events

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Components
 {
-	/// <summary>A price drawn twice, in the normal and in the grayed-out cost label; the owner shows one of the two.</summary>
 	public class GrayUiResource : MonoBehaviour
 	{
 		[SerializeField]

@@ -3,9 +3,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Components
 {
-	/// <summary>
-	/// Shows an image in grey (a thing that can't be used now, e.g. no video ready) or in its own colours.
-	/// </summary>
 	public class GrayscaleImage : MonoBehaviour
 	{
 		#region Fields

@@ -9,10 +9,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Components
 {
-	/// <summary>
-	/// The info strip of a list item (a detail in the storage or the craft queue, a car in a craft slot):
-	/// the name, the tier and a panel with the characteristics.
-	/// </summary>
 	public class HorizontalInfoComponent : MonoBehaviour
 	{
 		#region Fields

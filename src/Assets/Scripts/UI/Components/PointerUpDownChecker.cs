@@ -3,9 +3,6 @@ using UnityEngine.EventSystems;
 
 namespace Assets.Scripts.UI.Components
 {
-	/// <summary>
-	/// Tells whether the pointer is held down on this object and for how long (long press).
-	/// </summary>
 	public class PointerUpDownChecker : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		private bool isPointerDown;

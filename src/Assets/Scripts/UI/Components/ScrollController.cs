@@ -7,10 +7,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Components
 {
-	/// <summary>
-	/// The collection's car list: one plate per tier heading and plates of up to countItemInStep cars
-	/// of that tier (CollectionGridPanel), in a scrolled row. Choosing a car on a plate raises OnDrawCollectionCar.
-	/// </summary>
 	public class ScrollController : MonoBehaviour
 	{
 		#region Fields
@@ -27,9 +23,6 @@ namespace Assets.Scripts.UI.Components
 
 		#region Public methods
 
-		/// <summary>
-		/// Builds the plates from the car config: for each tier a heading plate, then its cars in steps.
-		/// </summary>
 		public void FillPages()
 		{
 			ClearPanels();
@@ -74,9 +67,6 @@ namespace Assets.Scripts.UI.Components
 			}
 		}
 
-		/// <summary>
-		/// Fills the plates (owned and new cars may have changed) and selects a car: the first new one, else the first owned one.
-		/// </summary>
 		public void DrawScroll()
 		{
 			for (int i = 0; i < panels.Count; i++)

@@ -6,12 +6,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Components
 {
-	/// <summary>
-	/// Drags a detail out of the detail list onto a car craft socket (DropSlot / CarDropSlot).
-	/// A drag that starts after a long press takes a copy of the item into the drag area and moves it;
-	/// a drag that starts sooner moves the list content (IsMoveList). The slot that takes the copy calls
-	/// CallClickClonedItem, which selects the original item.
-	/// </summary>
 	public class UIDragComponent : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		#region Fields
@@ -93,9 +87,6 @@ namespace Assets.Scripts.UI.Components
 			this.startDragAction = startDragAction;
 		}
 
-		/// <summary>
-		/// Called on the dragged copy when a slot took it: the original item becomes selected.
-		/// </summary>
 		public void CallClickClonedItem()
 		{
 			UIDragComponent source = original != null ? original : this;
@@ -169,9 +160,6 @@ namespace Assets.Scripts.UI.Components
 			}
 		}
 
-		/// <summary>
-		/// A short-press drag moves the list content along the axis on which it overflows its view.
-		/// </summary>
 		private void ScrollList(Vector2 delta)
 		{
 			RectTransform view = itemsContainer != null ? itemsContainer.parent as RectTransform : null;

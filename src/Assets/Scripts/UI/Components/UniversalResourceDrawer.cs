@@ -7,10 +7,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Components
 {
-	/// <summary>
-	/// A price label (resource icon and count) for buttons: it can show the count in red while the player
-	/// cannot pay it (red check), and can be greyed out.
-	/// </summary>
 	public class UniversalResourceDrawer : BaseResourceDrawer
 	{
 		#region Fields

@@ -1,8 +1,5 @@
 namespace Assets.Scripts.UI.TransitionManager
 {
-	/// <summary>
-	/// The side of the screen a window transition comes from or goes to.
-	/// </summary>
 	public enum Direction
 	{
 		Center,

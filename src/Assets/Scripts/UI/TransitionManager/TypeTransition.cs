@@ -1,8 +1,5 @@
 namespace Assets.Scripts.UI.TransitionManager
 {
-	/// <summary>
-	/// The animation TransitionManager plays when a window opens or hides.
-	/// </summary>
 	public enum TypeTransition
 	{
 		None,

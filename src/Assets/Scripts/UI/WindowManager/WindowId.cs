@@ -1,9 +1,5 @@
 namespace Assets.Scripts.UI.WindowManager
 {
-	/// <summary>
-	/// Id under which each window registers in WindowManager and is opened.
-	/// Stored as int by callers (serialized windows, push payloads, DailyBonusWindow opens 13 = MessageBox).
-	/// </summary>
 	public enum WindowId
 	{
 		BottomPanel = 0,

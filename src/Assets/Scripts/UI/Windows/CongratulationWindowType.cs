@@ -1,8 +1,5 @@
 namespace Assets.Scripts.UI.Windows
 {
-	/// <summary>
-	/// What the congratulation window congratulates on.
-	/// </summary>
 	public enum CongratulationWindowType
 	{
 		GradeLocation,

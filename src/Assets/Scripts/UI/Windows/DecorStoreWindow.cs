@@ -9,11 +9,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Windows
 {
-	/// <summary>
-	/// The decor store (WindowId.DecorStore), opened by DecorController.OpenDecorStore for the tapped decor place:
-	/// one button per DecorSettings item. A tap takes off a decor that stands on the scene, puts a bought one
-	/// on the place, or buys one for its price in money and puts it there.
-	/// </summary>
 	public class DecorStoreWindow : BaseWindow
 	{
 		#region Serialized fields

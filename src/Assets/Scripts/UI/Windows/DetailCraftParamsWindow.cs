@@ -13,12 +13,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Windows
 {
-	/// <summary>
-	/// The detail craft window (WindowId.CraftParamWindow, data CraftParamData): three sliders choose the
-	/// craft params of a detail of the place's kind and tier; the window shows the detail it gives
-	/// (name, icon, characteristics), the price and the time, and its craft button starts the craft
-	/// at the craft place (CraftPlaceController.StartCraftDetail).
-	/// </summary>
 	public class DetailCraftParamsWindow : BaseWindow
 	{
 		#region Fields
@@ -130,9 +124,6 @@ namespace Assets.Scripts.UI.Windows
 
 		#region Drawing
 
-		/// <summary>
-		/// Slider values 0..1 give the craft params 1..5, as in the car craft window.
-		/// </summary>
 		private CustomParams GetParams()
 		{
 			return new CustomParams

@@ -4,9 +4,6 @@ using Assets.Scripts.UI.WindowManager;
 
 namespace Assets.Scripts.UI.Windows
 {
-	/// <summary>
-	/// Окно "Оцените игру" (WindowId.RateQuestion), открывает RateController.ShowRate
-	/// </summary>
 	public class RateQuestionWindow : BaseWindow
 	{
 		public override void CreateWindow()

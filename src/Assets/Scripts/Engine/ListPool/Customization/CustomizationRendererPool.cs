@@ -2,7 +2,6 @@ using Assets.Scripts.UI.Components;
 
 namespace Assets.Scripts.Engine.ListPool.Customization
 {
-	/// <summary>Pool of the customize window's element items.</summary>
 	public class CustomizationRendererPool : ListPool<CustomizationRenderer>
 	{
 		public CustomizationRendererPool(ICreation<CustomizationRenderer> creator, IDestoy<CustomizationRenderer> destroyer, int maxInstances)

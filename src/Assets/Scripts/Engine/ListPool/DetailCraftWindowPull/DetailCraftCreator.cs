@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Engine.ListPool.DetailCraftWindowPull
 {
-	/// <summary>Makes the detail craft window's progress items from the window's item prefab.</summary>
 	public class DetailCraftCreator : PrefabCreator<TierProgress>
 	{
 		public DetailCraftCreator(GameObject prefab)

@@ -2,7 +2,6 @@ using Assets.Scripts.UI.Components;
 
 namespace Assets.Scripts.Engine.ListPool.StorageWindowPull
 {
-	/// <summary>Pool of the storage window's detail items.</summary>
 	public class StorageListPool : ListPool<StorageItem>
 	{
 		public StorageListPool(ICreation<StorageItem> creator, IDestoy<StorageItem> destroyer, int maxInstances)

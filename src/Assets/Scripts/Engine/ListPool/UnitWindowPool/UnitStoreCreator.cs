@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Engine.ListPool.UnitWindowPool
 {
-	/// <summary>Makes the unit store's preview panels from the window's panel prefab.</summary>
 	internal class UnitStoreCreator : ICreation<UnitPreviewPanel>
 	{
 		private readonly GameObject prefab;

@@ -2,7 +2,6 @@ using Assets.Scripts.UI.Windows;
 
 namespace Assets.Scripts.Engine.ListPool.UnitWindowPool
 {
-	/// <summary>Releases a unit store preview panel back to the pool (hidden, unsubscribed) or destroys it.</summary>
 	internal class UnitStoreDestroyer : IDestoy<UnitPreviewPanel>
 	{
 		public void Destroy(UnitPreviewPanel item)

@@ -3,7 +3,6 @@ using Assets.Scripts.UI.Windows;
 
 namespace Assets.Scripts.Engine.ListPool.UnitWindowPool
 {
-	/// <summary>Pool of the unit store's preview panels: keeps up to maxCount released panels for reuse.</summary>
 	internal class UnitStorePool
 	{
 		private readonly ICreation<UnitPreviewPanel> creator;

@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Game.Configs.Craft
 {
-	/// <summary>
-	/// A car's performance characteristics (TTX).
-	/// </summary>
 	public enum CarCraftTTXType
 	{
 		MAX_SPEED,

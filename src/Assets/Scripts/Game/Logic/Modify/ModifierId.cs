@@ -1,6 +1,5 @@
 namespace Assets.Scripts.Game.Logic.Modify
 {
-	/// <summary>The param a decor modifier (ModifierConfig.type) changes.</summary>
 	public enum ModifierId
 	{
 		DetailsPerPlayerModifier,

@@ -1,6 +1,5 @@
 namespace Assets.Scripts.Game.Logic.PowerUps
 {
-	/// <summary>A power-up as the HUD sees it (PowerUpUIController, PowerUpUIDescriptionSmall), ticked by PowerUpsController.</summary>
 	public interface IPowerUp
 	{
 		void Activate();

@@ -7,9 +7,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.Logic.Quests
 {
-	/// <summary>
-	/// Builds a ClickResource quest (produce N details by taps, with or without the units' work).
-	/// </summary>
 	public class ClickQuestGenerator
 	{
 		public bool GenerateQuest(QuestController controller, QuestFactory factory, ClicksQuestQueueParams queueParams)
@@ -41,9 +38,6 @@ namespace Assets.Scripts.Game.Logic.Quests
 			return true;
 		}
 
-		/// <summary>
-		/// The value of the interval that holds the count, times the coefficient.
-		/// </summary>
 		private UseResource GetMoneyForCount(MoneyConfig<ClickIntervalParam> money, int count)
 		{
 			if (money == null || money.awardPerEssense == null || money.awardPerEssense.Count == 0)

@@ -6,9 +6,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.Logic.Quests
 {
-	/// <summary>
-	/// Builds a CraftDetails quest from one entry of the quest tree (the detail twin of CarsQuestGenerator).
-	/// </summary>
 	public class DetailsQuestGenerator
 	{
 		public bool GenerateQuest(QuestController controller, QuestFactory factory, DetailsQuestQueueParams queueParams)

@@ -6,14 +6,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.Logic.Quests
 {
-	/// <summary>
-	/// Hands out the quests. The first quest of the game is the tutorial race (TutorialConfig.questForTutorial),
-	/// given when the tutorial reaches StepForQuestsID or at once without the tutorial. Once it is collected,
-	/// every quest tree of the current location runs: each tree has one current quest, and when that quest
-	/// is finalized, failed, discarded or ignored, the tree goes on along CompleteTree, FailTree or IgnoreTree;
-	/// a tree whose branch ends starts again from its root. Quests refused by a user story wait in
-	/// QuestData.queue and are tried again whenever the generator runs.
-	/// </summary>
 	public class QuestGenerator
 	{
 		#region Fields

@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Game.Logic.Quests
 {
-	/// <summary>
-	/// Life cycle of a quest. The numbers are compared with config values (TutorQuestCustomLogic).
-	/// </summary>
 	public enum QuestState
 	{
 		Waiting = 0,

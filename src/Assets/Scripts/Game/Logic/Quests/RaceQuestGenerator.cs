@@ -7,9 +7,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.Logic.Quests
 {
-	/// <summary>
-	/// Builds a SimpleRace quest from a race entry of the quest tree (also the tutorial race).
-	/// </summary>
 	public class RaceQuestGenerator
 	{
 		public bool GenerateQuest(QuestController controller, QuestFactory factory, RaceQuestQueueParams queueParams)
@@ -64,9 +61,6 @@ namespace Assets.Scripts.Game.Logic.Quests
 			return true;
 		}
 
-		/// <summary>
-		/// A garage holds at most maxQuestsPerGarage[location grade] quests at once.
-		/// </summary>
 		public static bool HasFreeQuestPlace(QuestController controller)
 		{
 			var maxQuests = GameController.ConfigManager.QuestGeneratorConfig.maxQuestsPerGarage;

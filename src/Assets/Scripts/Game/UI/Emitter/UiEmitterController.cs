@@ -5,10 +5,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.Game.UI.Emitter
 {
-	/// <summary>
-	/// Shows produced amounts as "+N" labels that rise and fade: over 3D objects (units at work) on a world-space
-	/// canvas, or over the UI (the produce button) on the screen canvas. Timings come from CanvasConfig.
-	/// </summary>
 	public class UiEmitterController : MonoBehaviour
 	{
 		#region Types
@@ -37,7 +33,6 @@ namespace Assets.Scripts.Game.UI.Emitter
 
 		#region Public
 
-		/// <summary>Emits a label at a point of the 3D scene.</summary>
 		public void Emit(EmitterType type, int count, Vector3 worldPosition, bool scatter)
 		{
 			FlyingItem flying = Spawn(type, count, worldCanvas, worldPosition);
@@ -45,7 +40,6 @@ namespace Assets.Scripts.Game.UI.Emitter
 			Launch(flying, scatter);
 		}
 
-		/// <summary>Emits a label at a point of the UI canvas.</summary>
 		public void EmitUiCanvas(EmitterType type, int count, Vector3 position, bool scatter)
 		{
 			FlyingItem flying = Spawn(type, count, uiCanvas, position);

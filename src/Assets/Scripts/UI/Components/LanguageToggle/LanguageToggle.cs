@@ -3,9 +3,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Components.LanguageToggle
 {
-	/// <summary>
-	/// Переключатель одного языка в окне настроек (код языка как в LocalizationConfig.languages)
-	/// </summary>
 	public class LanguageToggle : MonoBehaviour
 	{
 		[SerializeField]

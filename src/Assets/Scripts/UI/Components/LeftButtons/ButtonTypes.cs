@@ -1,8 +1,5 @@
 namespace Assets.Scripts.UI.Components.LeftButtons
 {
-	/// <summary>
-	/// Buttons of the left rotation panel.
-	/// </summary>
 	public enum ButtonTypes
 	{
 		Settings

@@ -9,7 +9,6 @@ namespace Assets.Scripts.UI.Components.Scratch
 	{
 		#region Fade
 
-		/// <summary>Fades the scratched image out over time, hides it and then calls onComplete.</summary>
 		private void FadeImage(Image image, float time, Action onComplete)
 		{
 			StartCoroutine(Fade(image, time, onComplete));

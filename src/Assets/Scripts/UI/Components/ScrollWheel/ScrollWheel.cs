@@ -5,10 +5,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Components.ScrollWheel
 {
-	/// <summary>
-	/// The vertical wheel of places on the right HUDs (unit floors, car-craft slots, garage places):
-	/// one button per place, one of them selected; a tap selects the place and raises OnSelectPlace.
-	/// </summary>
 	public class ScrollWheel : MonoBehaviour
 	{
 		#region Events

@@ -11,11 +11,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Windows.Quests
 {
-	/// <summary>
-	/// The quest window's panel for the quests with targets: craft details, craft cars and click resources.
-	/// One QuestTile per target; the buttons follow the quest's state: accept a waiting quest, go to work on
-	/// it or discard it, collect the award of a complete one, accept the penalty of a failed one.
-	/// </summary>
 	internal class TargetsQuestContainer : BaseQuestContainer
 	{
 		#region Fields

@@ -4,9 +4,6 @@ using LitJson;
 
 namespace Assets.Scripts.Game.Logic.Quests.Templates
 {
-	/// <summary>
-	/// Car quest target: a given car (by its config id).
-	/// </summary>
 	public class CarCraftTemplateDataByID : CarCraftTemplateData
 	{
 		[JsonInclude] private string dataType = "CarCraftTemplateDataByID";

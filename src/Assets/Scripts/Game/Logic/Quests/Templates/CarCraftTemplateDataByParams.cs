@@ -7,9 +7,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.Logic.Quests.Templates
 {
-	/// <summary>
-	/// Car quest target: any car of a tier whose characteristics lie in the given ranges.
-	/// </summary>
 	public class CarCraftTemplateDataByParams : CarCraftTemplateData
 	{
 		[JsonInclude] private string dataType = "CarCraftTemplateDataByParams";
@@ -63,9 +60,6 @@ namespace Assets.Scripts.Game.Logic.Quests.Templates
 			return award.awardPerEssense[tier - 1];
 		}
 
-		/// <summary>
-		/// Takes a random car the player may craft and asks for its characteristics, each widened by ttxCoeff.
-		/// </summary>
 		public override void Generate(BaseQuestTypeParams<int, CarsQuestParams> config, int duration, bool isBlocked)
 		{
 			int maxTargetTier;

@@ -3,9 +3,6 @@ using LitJson;
 
 namespace Assets.Scripts.Game.Logic.Quests.Templates
 {
-	/// <summary>
-	/// Detail quest target: any detail of a kind and tier crafted with the given three craft params.
-	/// </summary>
 	public class CraftDetailsByCraftParamsTemplateData : CraftDetailsTemplateData
 	{
 		[JsonInclude] private string dataType = "CraftDetailsByCraftParamsTemplateData";

@@ -3,9 +3,6 @@ using LitJson;
 
 namespace Assets.Scripts.Game.Logic.Quests.Templates
 {
-	/// <summary>
-	/// Detail quest target: a given detail (kind and id).
-	/// </summary>
 	public class CraftDetailsByIdTemplateData : CraftDetailsTemplateData
 	{
 		[JsonInclude] private string dataType = "CraftDetailsByIdTemplateData";

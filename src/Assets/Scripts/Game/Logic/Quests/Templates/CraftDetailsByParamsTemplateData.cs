@@ -4,9 +4,6 @@ using LitJson;
 
 namespace Assets.Scripts.Game.Logic.Quests.Templates
 {
-	/// <summary>
-	/// Detail quest target: any detail of a kind and tier whose characteristics lie in the given ranges.
-	/// </summary>
 	public class CraftDetailsByParamsTemplateData : CraftDetailsTemplateData
 	{
 		[JsonInclude] private string dataType = "CraftDetailsByParamsTemplateData";

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 
 namespace Assets.Scripts.Game.Logic.Quests.Templates
 {
-	/// <summary>
-	/// Craft the listed details (each entry: type, tier, count and what the details must be).
-	/// </summary>
 	public class CraftDetailsTemplate : BaseTemplate
 	{
 		public List<CraftDetailsTemplateData> data = new List<CraftDetailsTemplateData>();

@@ -2,11 +2,6 @@ using Assets.Scripts.Game.Configs;
 
 namespace Assets.Scripts.Game.Logic.Quests.Templates
 {
-	/// <summary>
-	/// One target of a detail quest: how many details of a kind and tier the player must hold,
-	/// and which details count (by id, by characteristics or by craft params). The subclasses are
-	/// read back from JSON by the importer that GameController registers on their "dataType".
-	/// </summary>
 	public abstract class CraftDetailsTemplateData
 	{
 		public int count = 1;

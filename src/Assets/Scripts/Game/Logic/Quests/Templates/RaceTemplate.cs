@@ -4,9 +4,6 @@ using Assets.Scripts.Game.UserResources;
 
 namespace Assets.Scripts.Game.Logic.Quests.Templates
 {
-	/// <summary>
-	/// A race: the entry price, how long it runs, which car TTX give which place, and the reward per place.
-	/// </summary>
 	public class RaceTemplate : BaseTemplate
 	{
 		public RaceType raceType;
@@ -17,9 +14,6 @@ namespace Assets.Scripts.Game.Logic.Quests.Templates
 		public List<OneRacePlace> places = new List<OneRacePlace>();
 		public List<OneRaceReward> rewards = new List<OneRaceReward>();
 
-		/// <summary>
-		/// The car that wins for sure; -1 when there is none.
-		/// </summary>
 		public int targetCarID = -1;
 
 		public RaceTemplate()

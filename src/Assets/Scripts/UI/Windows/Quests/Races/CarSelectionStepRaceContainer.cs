@@ -11,10 +11,6 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Windows.Quests.Races
 {
-	/// <summary>
-	/// Race step of an accepted race: the player picks one of the showroom's cars that is not racing
-	/// (the race's target car first), then goes on to the boosts.
-	/// </summary>
 	internal class CarSelectionStepRaceContainer : BaseRaceContainer
 	{
 		#region Fields

@@ -6,9 +6,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Windows.Quests.Races
 {
-	/// <summary>
-	/// Race step while the race runs: one QuestRaceTile per racer, and a button that shows the time left.
-	/// </summary>
 	internal class RaceProgressStepContainer : BaseRaceContainer
 	{
 		[SerializeField]

@@ -7,10 +7,6 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Windows.Quests.Races
 {
-	/// <summary>
-	/// Race step after the finish: the player's place and award (boosts and video modifier applied);
-	/// the button collects it and closes the race.
-	/// </summary>
 	internal class RaceResultStepContainer : BaseRaceContainer
 	{
 		[SerializeField]
