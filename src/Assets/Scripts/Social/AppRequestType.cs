@@ -1,7 +1,7 @@
 namespace Assets.Scripts.Social
 {
-	public enum AppRequestType
-	{
-		Invite
-	}
+    public enum AppRequestType
+    {
+        Invite
+    }
 }

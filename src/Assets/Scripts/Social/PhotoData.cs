@@ -1,8 +1,8 @@
 namespace Assets.Scripts.Social
 {
-	public class PhotoData
-	{
-		public string url;
-		public string message;
-	}
+    public class PhotoData
+    {
+        public string url;
+        public string message;
+    }
 }

@@ -1,8 +1,8 @@
 namespace Assets.Scripts.Social
 {
-	public enum SocialStatus
-	{
-		Ok,
-		Error
-	}
+    public enum SocialStatus
+    {
+        Ok,
+        Error
+    }
 }

@@ -1,8 +1,8 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public enum BoostType
-	{
-		speedUp,
-		revardX2
-	}
+    public enum BoostType
+    {
+        speedUp,
+        revardX2
+    }
 }

@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public enum Comparer
-	{
-	}
+    public enum Comparer
+    {
+    }
 }

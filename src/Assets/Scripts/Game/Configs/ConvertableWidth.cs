@@ -2,8 +2,8 @@ using System;
 
 namespace Assets.Scripts.Game.Configs
 {
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
-	public class ConvertableWidth : Attribute
-	{
-	}
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class ConvertableWidth : Attribute
+    {
+    }
 }

@@ -1,9 +1,9 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public enum CustomResourceType
-	{
-		Engine,
-		Body,
-		Chassis
-	}
+    public enum CustomResourceType
+    {
+        Engine,
+        Body,
+        Chassis
+    }
 }

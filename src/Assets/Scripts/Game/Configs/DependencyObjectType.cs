@@ -1,11 +1,11 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public enum DependencyObjectType
-	{
-		Body,
-		Chassi,
-		Engine,
-		Unit,
-		Manager
-	}
+    public enum DependencyObjectType
+    {
+        Body,
+        Chassi,
+        Engine,
+        Unit,
+        Manager
+    }
 }

@@ -1,67 +1,67 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public enum GradeLockType
-	{
-		Location,
+    public enum GradeLockType
+    {
+        Location,
 
-		PlayerDetailsGrade,
-		PlayerUnitCount,
+        PlayerDetailsGrade,
+        PlayerUnitCount,
 
-		InventorySize,
-		InventoryTear,
+        InventorySize,
+        InventoryTear,
 
-		CarShopSize,
-		CarShopTier,
+        CarShopSize,
+        CarShopTier,
 
-		CarCraftSize,
-		CarCraftTime,
-		CarCraftAvailableTier,
+        CarCraftSize,
+        CarCraftTime,
+        CarCraftAvailableTier,
 
-		PlaceBodySize,
-		PlaceBodyTime,
-		PlaceBodyPrice,
-		PlaceBodyTear,
-		PlaceChassisSize,
-		PlaceChassisTime,
-		PlaceChassisPrice,
-		PlaceChassisTear,
-		PlaceEngineSize,
-		PlaceEngineTime,
-		PlaceEnginePrice,
-		PlaceEngineTear,
+        PlaceBodySize,
+        PlaceBodyTime,
+        PlaceBodyPrice,
+        PlaceBodyTear,
+        PlaceChassisSize,
+        PlaceChassisTime,
+        PlaceChassisPrice,
+        PlaceChassisTear,
+        PlaceEngineSize,
+        PlaceEngineTime,
+        PlaceEnginePrice,
+        PlaceEngineTear,
 
-		UnitProducedResource,
-		UnitBillingTime,
-		UnitSalary,
-		UnitSalaryTime,
+        UnitProducedResource,
+        UnitBillingTime,
+        UnitSalary,
+        UnitSalaryTime,
 
-		ManagerPriceModifier,
-		ManagerSalary,
-		ManagerSalaryTime,
-		ManagerTimeWithoutSalary,
+        ManagerPriceModifier,
+        ManagerSalary,
+        ManagerSalaryTime,
+        ManagerTimeWithoutSalary,
 
-		AutoProduceBoosDetailsCount,
-		AutoProduceBoostCooldownTime,
-		AutoProduceBoostProduceTime,
-		AutoProduceBoostWorkingTime,
+        AutoProduceBoosDetailsCount,
+        AutoProduceBoostCooldownTime,
+        AutoProduceBoostProduceTime,
+        AutoProduceBoostWorkingTime,
 
-		TapBoostCooldownTime,
-		TapBoostIncrement,
-		TapBoostModifier,
-		TapBoostWorkingTime,
+        TapBoostCooldownTime,
+        TapBoostIncrement,
+        TapBoostModifier,
+        TapBoostWorkingTime,
 
-		UnitBoostCooldownTime,
-		UnitBoostIncrement,
-		UnitBoostModifier,
-		UnitBoostWorkingTime,
+        UnitBoostCooldownTime,
+        UnitBoostIncrement,
+        UnitBoostModifier,
+        UnitBoostWorkingTime,
 
-		OnceOnlyBoostCooldownTime,
-		OnceOnlyBoostDetail,
+        OnceOnlyBoostCooldownTime,
+        OnceOnlyBoostDetail,
 
-		PressHoldPowerUpCooldownTime,
-		PressHoldPowerUpDetailsCount,
-		PressHoldPowerUpInterval,
-		PressHoldPowerUpPressHoldTime,
-		PressHoldPowerUpWorkingTime
-	}
+        PressHoldPowerUpCooldownTime,
+        PressHoldPowerUpDetailsCount,
+        PressHoldPowerUpInterval,
+        PressHoldPowerUpPressHoldTime,
+        PressHoldPowerUpWorkingTime
+    }
 }

@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public interface IAffectorObject
-	{
-	}
+    public interface IAffectorObject
+    {
+    }
 }

@@ -1,19 +1,19 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public interface IGradeAffector
-	{
-		new GradeLockType GetType();
+    public interface IGradeAffector
+    {
+        new GradeLockType GetType();
 
-		int GetID();
+        int GetID();
 
-		int GetLevel();
+        int GetLevel();
 
-		int GetValue();
+        int GetValue();
 
-		int GetValueByNextLevel();
+        int GetValueByNextLevel();
 
-		int GetValueByLevel(int level);
+        int GetValueByLevel(int level);
 
-		bool IsLock(int level, GradeLockType type);
-	}
+        bool IsLock(int level, GradeLockType type);
+    }
 }

@@ -3,24 +3,24 @@ using Assets.Scripts.Game.Logic.Quests;
 
 namespace Assets.Scripts.Game.Configs
 {
-	public static class QuestParamBlockerExtensions
-	{
-		public static T GetQuestParam<T>(this List<T> list, QuestType questType) where T : QuestParamBlocker
-		{
-			if (list == null || list.Count == 0)
-			{
-				return null;
-			}
+    public static class QuestParamBlockerExtensions
+    {
+        public static T GetQuestParam<T>(this List<T> list, QuestType questType) where T : QuestParamBlocker
+        {
+            if (list == null || list.Count == 0)
+            {
+                return null;
+            }
 
-			foreach (var param in list)
-			{
-				if (param.Check(questType))
-				{
-					return param;
-				}
-			}
+            foreach (var param in list)
+            {
+                if (param.Check(questType))
+                {
+                    return param;
+                }
+            }
 
-			return list[0];
-		}
-	}
+            return list[0];
+        }
+    }
 }

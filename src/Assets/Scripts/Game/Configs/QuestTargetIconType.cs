@@ -1,13 +1,13 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public enum QuestTargetIconType
-	{
-		ClickResource,
-		ClickResourceWithUnit,
-		CraftBody,
-		CraftChassis,
-		CraftEngine,
-		CraftCar,
-		CraftAnyCar
-	}
+    public enum QuestTargetIconType
+    {
+        ClickResource,
+        ClickResourceWithUnit,
+        CraftBody,
+        CraftChassis,
+        CraftEngine,
+        CraftCar,
+        CraftAnyCar
+    }
 }

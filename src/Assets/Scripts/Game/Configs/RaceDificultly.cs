@@ -1,7 +1,7 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public enum RaceDificultly
-	{
-		Easy
-	}
+    public enum RaceDificultly
+    {
+        Easy
+    }
 }

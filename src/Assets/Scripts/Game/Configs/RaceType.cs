@@ -1,8 +1,8 @@
 namespace Assets.Scripts.Game.Configs
 {
-	public enum RaceType
-	{
-		Sprint,
-		Drag
-	}
+    public enum RaceType
+    {
+        Sprint,
+        Drag
+    }
 }

@@ -1,9 +1,9 @@
 namespace Assets.Scripts.Game.Logic
 {
-	public enum CraftPlaceGradeType
-	{
-		size,
-		tier,
-		speed
-	}
+    public enum CraftPlaceGradeType
+    {
+        size,
+        tier,
+        speed
+    }
 }

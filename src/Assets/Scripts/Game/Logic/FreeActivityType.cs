@@ -1,11 +1,11 @@
 namespace Assets.Scripts.Game.Logic
 {
-	public enum FreeActivityType
-	{
-		PlayerGrade,
-		UnitHire,
-		ManagerHire,
-		ManagerGrade,
-		SkipCraftTimer
-	}
+    public enum FreeActivityType
+    {
+        PlayerGrade,
+        UnitHire,
+        ManagerHire,
+        ManagerGrade,
+        SkipCraftTimer
+    }
 }

@@ -1,9 +1,9 @@
 namespace Assets.Scripts.Game.Logic
 {
-	public interface IAutoProducer
-	{
-		void UpdateByTime(double time);
+    public interface IAutoProducer
+    {
+        void UpdateByTime(double time);
 
-		void AddEvents();
-	}
+        void AddEvents();
+    }
 }

@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Game.Logic
 {
-	public enum SceneType
-	{
-	}
+    public enum SceneType
+    {
+    }
 }

@@ -1,8 +1,8 @@
 namespace Assets.Scripts.Game.PusnNotification
 {
-	public enum PushType
-	{
-		Game,
-		Calendar
-	}
+    public enum PushType
+    {
+        Game,
+        Calendar
+    }
 }

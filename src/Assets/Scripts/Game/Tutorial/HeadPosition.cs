@@ -1,10 +1,10 @@
 namespace Assets.Scripts.Game.Tutorial
 {
-	public enum HeadPosition
-	{
-		NONE,
-		TOP,
-		MIDDLE,
-		BOTTOM
-	}
+    public enum HeadPosition
+    {
+        NONE,
+        TOP,
+        MIDDLE,
+        BOTTOM
+    }
 }

@@ -1,8 +1,8 @@
 namespace Assets.Scripts.Game.Tutorial
 {
-	public enum TutorHoleType
-	{
-		Rect = 0,
-		Circle = 1
-	}
+    public enum TutorHoleType
+    {
+        Rect = 0,
+        Circle = 1
+    }
 }

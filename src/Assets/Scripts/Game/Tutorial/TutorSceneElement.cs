@@ -3,20 +3,20 @@ using UnityEngine;
 
 namespace Assets.Scripts.Game.Tutorial
 {
-	class TutorSceneElement : MonoBehaviour
-	{
-		[SerializeField]
-		public string ID;
-		[SerializeField]
-		public Collider targetCollider;
-		[SerializeField]
-		public Collider simulateCollider;
+    class TutorSceneElement : MonoBehaviour
+    {
+        [SerializeField]
+        public string ID;
+        [SerializeField]
+        public Collider targetCollider;
+        [SerializeField]
+        public Collider simulateCollider;
 
-		void Awake()
-		{
-			if (!string.IsNullOrEmpty(ID)) {
-				GameController.TutorialController.RegisterSceneElement(this, ID);
-			}
-		}
-	}
+        void Awake()
+        {
+            if (!string.IsNullOrEmpty(ID)) {
+                GameController.TutorialController.RegisterSceneElement(this, ID);
+            }
+        }
+    }
 }

@@ -1,13 +1,13 @@
 namespace Assets.Scripts.Game.UserData
 {
-	public interface IUserData
-	{
-		string ToJson();
+    public interface IUserData
+    {
+        string ToJson();
 
-		void FromJson(string data);
+        void FromJson(string data);
 
-		bool NeedSave();
+        bool NeedSave();
 
-		void MarkAsSaved();
-	}
+        void MarkAsSaved();
+    }
 }

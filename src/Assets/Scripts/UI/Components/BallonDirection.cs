@@ -1,8 +1,8 @@
 namespace Assets.Scripts.UI.Components
 {
-	public enum BallonDirection
-	{
-		Middle,
-		Right
-	}
+    public enum BallonDirection
+    {
+        Middle,
+        Right
+    }
 }

@@ -2,13 +2,13 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Components
 {
-	public abstract class IScrollItem : MonoBehaviour
-	{
-		protected RectTransform parentRect;
+    public abstract class IScrollItem : MonoBehaviour
+    {
+        protected RectTransform parentRect;
 
-		public void InitParentRect()
-		{
-			parentRect = transform.parent as RectTransform;
-		}
-	}
+        public void InitParentRect()
+        {
+            parentRect = transform.parent as RectTransform;
+        }
+    }
 }

@@ -1,8 +1,8 @@
 namespace Assets.Scripts.UI.Components
 {
-	public enum SoundType
-	{
-		Music,
-		Sound
-	}
+    public enum SoundType
+    {
+        Music,
+        Sound
+    }
 }

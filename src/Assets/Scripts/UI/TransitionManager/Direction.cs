@@ -1,11 +1,11 @@
 namespace Assets.Scripts.UI.TransitionManager
 {
-	public enum Direction
-	{
-		Center,
-		Left,
-		Right,
-		Top,
-		Bottom
-	}
+    public enum Direction
+    {
+        Center,
+        Left,
+        Right,
+        Top,
+        Bottom
+    }
 }

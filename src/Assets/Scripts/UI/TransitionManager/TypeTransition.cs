@@ -1,12 +1,12 @@
 namespace Assets.Scripts.UI.TransitionManager
 {
-	public enum TypeTransition
-	{
-		None,
-		Fade,
-		Move,
-		Scale,
-		MoveToPoint,
-		Block
-	}
+    public enum TypeTransition
+    {
+        None,
+        Fade,
+        Move,
+        Scale,
+        MoveToPoint,
+        Block
+    }
 }

@@ -1,9 +1,9 @@
 namespace Assets.Scripts.UI.Windows
 {
-	public enum CarCraftBottomOneGradeType
-	{
-		capacity,
-		time,
-		tier
-	}
+    public enum CarCraftBottomOneGradeType
+    {
+        capacity,
+        time,
+        tier
+    }
 }

@@ -1,9 +1,9 @@
 namespace Assets.Scripts.UI.Windows
 {
-	public enum CongratulationWindowType
-	{
-		GradeLocation,
-		HiredUnit,
-		HiredManager
-	}
+    public enum CongratulationWindowType
+    {
+        GradeLocation,
+        HiredUnit,
+        HiredManager
+    }
 }

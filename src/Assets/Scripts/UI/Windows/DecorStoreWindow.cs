@@ -9,114 +9,114 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Windows
 {
-	public class DecorStoreWindow : BaseWindow
-	{
-		#region Serialized fields
+    public class DecorStoreWindow : BaseWindow
+    {
+        #region Serialized fields
 
-		[SerializeField]
-		private Transform itemsContainer;
-		[SerializeField]
-		private Button itemPrefab;
+        [SerializeField]
+        private Transform itemsContainer;
+        [SerializeField]
+        private Button itemPrefab;
 
-		#endregion
+        #endregion
 
-		#region Private fields
+        #region Private fields
 
-		private readonly List<Button> items = new List<Button>();
+        private readonly List<Button> items = new List<Button>();
 
-		#endregion
+        #endregion
 
-		#region Window
+        #region Window
 
-		private void Awake()
-		{
-			windowId = WindowId.DecorStore;
-		}
+        private void Awake()
+        {
+            windowId = WindowId.DecorStore;
+        }
 
-		public override void CreateWindow()
-		{
-			base.CreateWindow();
-			ClearItems();
+        public override void CreateWindow()
+        {
+            base.CreateWindow();
+            ClearItems();
 
-			List<OneDecoreSetting> decorItems = GameController.ConfigManager.DecorSettings.decorItems;
-			for (int i = 0; i < decorItems.Count; i++)
-			{
-				int id = decorItems[i].Id;
-				Button item = Instantiate(itemPrefab.gameObject, itemsContainer).GetComponent<Button>();
-				item.gameObject.SetActive(true);
-				item.onClick.AddListener(() => OnItemClick(id));
+            List<OneDecoreSetting> decorItems = GameController.ConfigManager.DecorSettings.decorItems;
+            for (int i = 0; i < decorItems.Count; i++)
+            {
+                int id = decorItems[i].Id;
+                Button item = Instantiate(itemPrefab.gameObject, itemsContainer).GetComponent<Button>();
+                item.gameObject.SetActive(true);
+                item.onClick.AddListener(() => OnItemClick(id));
 
-				UILocale label = item.GetComponentInChildren<UILocale>(true);
-				if (label != null)
-				{
-					label.SetNewToken(decorItems[i].name);
-					label.SetParams(GetState(decorItems[i]));
-				}
-				items.Add(item);
-			}
-		}
+                UILocale label = item.GetComponentInChildren<UILocale>(true);
+                if (label != null)
+                {
+                    label.SetNewToken(decorItems[i].name);
+                    label.SetParams(GetState(decorItems[i]));
+                }
+                items.Add(item);
+            }
+        }
 
-		public override void Destroy()
-		{
-			ClearItems();
-		}
+        public override void Destroy()
+        {
+            ClearItems();
+        }
 
-		public override void BackButtonProcesseor()
-		{
-			Close();
-		}
+        public override void BackButtonProcesseor()
+        {
+            Close();
+        }
 
-		#endregion
+        #endregion
 
-		#region Private methods
+        #region Private methods
 
-		private void OnItemClick(int id)
-		{
-			DecorController controller = GameController.DecorController;
+        private void OnItemClick(int id)
+        {
+            DecorController controller = GameController.DecorController;
 
-			if (controller.IsDecorPlacedOnScene(id))
-			{
-				controller.DestroyDecorOnPlace(id);
-				return;
-			}
+            if (controller.IsDecorPlacedOnScene(id))
+            {
+                controller.DestroyDecorOnPlace(id);
+                return;
+            }
 
-			if (!controller.IsDecorPurchased(id))
-			{
-				OneDecoreSetting setting = GameController.ConfigManager.DecorSettings.decorItems.Find(d => d.Id == id);
-				UseResource price = new UseResource { type = TypeResources.Money, count = setting.price };
-				if (!GameController.ResourceController.CanUseResource(price))
-				{
-					GameController.utils.ShowMiniBank(price, "DecorStore");
-					return;
-				}
-				GameController.ResourceController.UseResource(price);
-			}
+            if (!controller.IsDecorPurchased(id))
+            {
+                OneDecoreSetting setting = GameController.ConfigManager.DecorSettings.decorItems.Find(d => d.Id == id);
+                UseResource price = new UseResource { type = TypeResources.Money, count = setting.price };
+                if (!GameController.ResourceController.CanUseResource(price))
+                {
+                    GameController.utils.ShowMiniBank(price, "DecorStore");
+                    return;
+                }
+                GameController.ResourceController.UseResource(price);
+            }
 
-			controller.PutDecorOnPlace(id);
-		}
+            controller.PutDecorOnPlace(id);
+        }
 
-		private string GetState(OneDecoreSetting setting)
-		{
-			DecorController controller = GameController.DecorController;
-			if (controller.IsDecorPlacedOnScene(setting.Id))
-			{
-				return "-";
-			}
-			return controller.IsDecorPurchased(setting.Id) ? "+" : setting.price.ToString();
-		}
+        private string GetState(OneDecoreSetting setting)
+        {
+            DecorController controller = GameController.DecorController;
+            if (controller.IsDecorPlacedOnScene(setting.Id))
+            {
+                return "-";
+            }
+            return controller.IsDecorPurchased(setting.Id) ? "+" : setting.price.ToString();
+        }
 
-		private void ClearItems()
-		{
-			for (int i = 0; i < items.Count; i++)
-			{
-				if (items[i] != null)
-				{
-					Destroy(items[i].gameObject);
-				}
-			}
-			items.Clear();
-		}
+        private void ClearItems()
+        {
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i] != null)
+                {
+                    Destroy(items[i].gameObject);
+                }
+            }
+            items.Clear();
+        }
 
-		#endregion
-	}
+        #endregion
+    }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Windows
 {
-	public class EmptySlotPanel : MonoBehaviour
-	{
-	}
+    public class EmptySlotPanel : MonoBehaviour
+    {
+    }
 }

@@ -1,7 +1,7 @@
 namespace Assets.Scripts.Game.Logic.Bank
 {
-	public enum ActionType
-	{
-		DropPrices
-	}
+    public enum ActionType
+    {
+        DropPrices
+    }
 }

@@ -1,9 +1,9 @@
 namespace Assets.Scripts.Game.Logic.Bank
 {
-	public enum BindingType
-	{
-		Calendar,
-		LifeTime,
-		TansactionTime
-	}
+    public enum BindingType
+    {
+        Calendar,
+        LifeTime,
+        TansactionTime
+    }
 }

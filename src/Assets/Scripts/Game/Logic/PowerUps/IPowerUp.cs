@@ -1,27 +1,27 @@
 namespace Assets.Scripts.Game.Logic.PowerUps
 {
-	public interface IPowerUp
-	{
-		void Activate();
+    public interface IPowerUp
+    {
+        void Activate();
 
-		void Update();
+        void Update();
 
-		bool IsAvailable();
+        bool IsAvailable();
 
-		string GetName();
+        string GetName();
 
-		bool IsActive();
+        bool IsActive();
 
-		int TimeToActive();
+        int TimeToActive();
 
-		int TimeToEnd();
+        int TimeToEnd();
 
-		bool CanActivate();
+        bool CanActivate();
 
-		int GetLevel();
+        int GetLevel();
 
-		bool CanGradeUp();
+        bool CanGradeUp();
 
-		void GradeUp();
-	}
+        void GradeUp();
+    }
 }

@@ -1,11 +1,11 @@
 namespace Assets.Scripts.Game.Logic.PowerUps
 {
-	public enum PowerUpType
-	{
-		AutoProduce,
-		TapBoost,
-		UnitBoost,
-		PressHold,
-		OnceOnlyBoost
-	}
+    public enum PowerUpType
+    {
+        AutoProduce,
+        TapBoost,
+        UnitBoost,
+        PressHold,
+        OnceOnlyBoost
+    }
 }

@@ -3,22 +3,22 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Components.LanguageToggle
 {
-	public class LanguageToggle : MonoBehaviour
-	{
-		[SerializeField]
-		private Toggle toggle;
-		[SerializeField]
-		private string language;
+    public class LanguageToggle : MonoBehaviour
+    {
+        [SerializeField]
+        private Toggle toggle;
+        [SerializeField]
+        private string language;
 
-		public string Language
-		{
-			get { return language; }
-		}
+        public string Language
+        {
+            get { return language; }
+        }
 
-		public bool IsOn
-		{
-			get { return toggle.isOn; }
-			set { toggle.isOn = value; }
-		}
-	}
+        public bool IsOn
+        {
+            get { return toggle.isOn; }
+            set { toggle.isOn = value; }
+        }
+    }
 }

@@ -1,7 +1,7 @@
 namespace Assets.Scripts.UI.Components.LeftButtons
 {
-	public enum ButtonTypes
-	{
-		Settings
-	}
+    public enum ButtonTypes
+    {
+        Settings
+    }
 }

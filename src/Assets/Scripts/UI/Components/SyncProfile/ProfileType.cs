@@ -1,8 +1,8 @@
 namespace UI.Components.SyncProfile
 {
-	public enum ProfileType
-	{
-		Local,
-		Cloud
-	}
+    public enum ProfileType
+    {
+        Local,
+        Cloud
+    }
 }
