@@ -1,9 +1,11 @@
 // The network and social part of the UI scene: the Facebook button of the right boss panel, the settings
-// window, the share components and the account sync windows' panels, wired as their prefabs and the scene's
-// inspector bindings would be. The server itself is named by the config (GeneralConfig devServer/prodServer,
-// checkConnectionUrl): the game server stand-in, stubs/GameServer, answers there.
+// window, the share components, the account sync windows' panels and the connection and update lock, wired as
+// their prefabs and the scene's inspector bindings would be. The server itself is named by the config
+// (GeneralConfig devServer/prodServer, checkConnectionUrl): the game server stand-in, stubs/GameServer, answers there.
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Game.Locale;
+using Assets.Scripts.Game.Logic;
 using Assets.Scripts.UI.Components;
 using Assets.Scripts.UI.Components.BossWindow;
 using Assets.Scripts.UI.Components.LeftButtons;
@@ -59,6 +61,16 @@ namespace Host
 				Wire(owner, "shareComponent");
 				Set(Get<ShareComponent>(owner, "shareComponent"), "postId", 1);
 			}
+
+			// the lock over the game (no connection, or an update required): its content, off screen until the game locks,
+			// holds the message and the button, whose click is the dialog's ButtonListener
+			var lockDialog = Deep(Child(root, "LockDialog").AddComponent<LockDialog>(), 1);
+			var content = Get<GameObject>(lockDialog, "content");
+			Get<UILocale>(lockDialog, "messageLabel").transform.SetParent(content.transform, false);
+			var lockButton = Child(content, "Button").AddComponent<Button>();
+			Get<UILocale>(lockDialog, "buttonLabel").transform.SetParent(lockButton.transform, false);
+			lockButton.onClick.AddListener(lockDialog.ButtonListener);
+			content.SetActive(false);
 
 			// the account panels of the sync and confirm windows, with their resource drawers
 			var sync = Object.FindObjectOfType<SyncAccountWindow>();

@@ -57,9 +57,9 @@ namespace Host
 			var window = PlayerWhole(Child(root, "PlayerWindow").AddComponent<PlayerWindow>(), false);
 			Set(window, "windowId", WindowId.PlayerWindow);
 
-			// the top panel: one counter per resource, its "+" opens the bank
+			// the top panel: one counter per resource (the fuel's is its restore counter, below), its "+" opens the bank
 			var top = Child(root, "TopPanel");
-			foreach (var type in new[] { TypeResources.Money, TypeResources.Credits, TypeResources.Details, TypeResources.Energy })
+			foreach (var type in new[] { TypeResources.Money, TypeResources.Credits, TypeResources.Details })
 			{
 				var counter = Child(top, "TopCounter " + type).AddComponent<TopCounter>();
 				Set(counter, "type", type);

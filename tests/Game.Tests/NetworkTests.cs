@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using Assets.Scripts;
+using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
 using Assets.Scripts.Game.UserResources;
 using Assets.Scripts.Network;
@@ -93,6 +94,14 @@ namespace Game.Tests
 
 	public class NetworkTests
 	{
+		// what the player sees of the lock while its content is on screen: the message and the button's label
+		static string LockSeen()
+		{
+			var dialog = LockDialog.Instance;
+			if (!Host.Scenes.Get<GameObject>(dialog, "content").activeInHierarchy) return null;
+			return Host.Scenes.Get<UILocale>(dialog, "messageLabel").CachedText.text + " | " + Host.Scenes.Get<UILocale>(dialog, "buttonLabel").CachedText.text;
+		}
+
 		static MessageBoxWindowData OpenMessage()
 		{
 			var box = Window<MessageBox>();
@@ -147,6 +156,7 @@ namespace Game.Tests
 			using (var run = Online.Boot())
 			{
 				Assert.True(LockDialog.Instance.IsShow);
+				Assert.Equal("No connection to the server. Waiting for the network... | Retry", LockSeen());
 				Assert.False(GameController.ConnectionChecker.IsConnected);
 
 				// no connection: the login answers with the no-internet message and does not start
@@ -156,6 +166,7 @@ namespace Game.Tests
 
 				online.Server.Start();
 				Assert.True(Online.Until(run, () => !LockDialog.Instance.IsShow));
+				Assert.Null(LockSeen());
 				Assert.True(GameController.ConnectionChecker.IsConnected);
 
 				// down again: the watchdog's next check locks again
@@ -189,7 +200,15 @@ namespace Game.Tests
 					// the connection is fine, the update lock stays
 					Assert.True(Online.Until(run, () => GameController.ConnectionChecker.IsConnected));
 					run.Frames(60, 0.1f);
-					Assert.True(LockDialog.Instance.IsShow);
+					Assert.Equal("A new version is out. Please update the game. | Update", LockSeen());
+
+					// its button opens the store
+					var opened = new List<string>();
+					Application.LogCallback log = (text, trace, type) => opened.Add(text);
+					Application.logMessageReceived += log;
+					Host.Scenes.Get<GameObject>(LockDialog.Instance, "content").GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+					Application.logMessageReceived -= log;
+					Assert.Contains("OpenURL: " + GameController.ConfigManager.SocialConfig.GetUniversalAppLink(), opened);
 				}
 			}
 		}

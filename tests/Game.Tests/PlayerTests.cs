@@ -310,7 +310,24 @@ namespace Game.Tests
 				Scenes.Get<BossWindowItem>(WindowManager.Instance.GetWindow(WindowId.LeftBossWindow), "gradeItem").OnPointerClick(null);
 				run.Frames(2);
 				Assert.Equal(WindowId.UpgradeLocation, WindowManager.Instance.GetOpenWindow().WindowId);
-				var grade = Scenes.Get<GradeComponent>(WindowManager.Instance.GetWindow(WindowId.UpgradeLocation), "GradeButton");
+				var window = WindowManager.Instance.GetWindow(WindowId.UpgradeLocation);
+				var grade = Scenes.Get<GradeComponent>(window, "GradeButton");
+				Assert.False(Scenes.Get<Button>(grade, "gradeButton").gameObject.activeSelf);
+
+				// level 2 needs the workers capacity level 2: the row with a money button raises it, short of money the mini bank opens
+				System.Func<PointerClickListener> raise = () => window.GetComponentsInChildren<GradeLocationItem>()
+					.Select(r => Scenes.Get<MoneyButton>(r, "gradeButton")).Single(b => b.gameObject.activeSelf).GetComponentInChildren<PointerClickListener>();
+				GameController.ResourceController.SetResource(TypeResources.Money, 19);
+				raise().OnPointerClick(null);
+				run.Frames(2);
+				Assert.Equal(WindowId.MiniBank, WindowManager.Instance.GetOpenWindow().WindowId);
+				WindowManager.Instance.GetOpenWindow().Close();
+				run.Frames(2);
+				GameController.ResourceController.SetResource(TypeResources.Money, 20);
+				raise().OnPointerClick(null);
+				Assert.Equal(3, player.UnitsCounts.GetValue());
+				Assert.True(Scenes.Get<Button>(grade, "gradeButton").gameObject.activeSelf);
+
 				GameController.ResourceController.SetResource(TypeResources.Money, 99);
 				grade.OnButtonClick();
 				run.Frames(2);
@@ -331,6 +348,7 @@ namespace Game.Tests
 				run.Restart();
 				Assert.Equal(2, GameController.UserData.locationData.gradeLevel);
 				Assert.True(GameController.GradeController.IsUnlockAll(locks));   // the garage is all that grade needs
+				Assert.Equal(new[] { 0, 1, 2 }, GameController.UnitController.GetEmptyWorplaces());   // a worker for each of its workplaces
 			}
 		}
 

@@ -183,7 +183,7 @@ namespace Assets.Scripts.Game.Logic {
 		}
 
 		public OneGradeLock GetLock(int level, GradeLockType type) {
-			if (level >= Config.grades.GetMaxGrade())
+			if (level > Config.grades.GetMaxGrade())
 				return null;
 			List<OneGradeLock> locks = config.grades.GetByGradeLevel(level).locks;
 			if (locks != null) {

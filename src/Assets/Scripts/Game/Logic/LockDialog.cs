@@ -1,6 +1,5 @@
 using Assets.Scripts.Game.Locale;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Scripts.Game.Logic
 {
@@ -43,7 +42,6 @@ namespace Assets.Scripts.Game.Logic
                     var dialog = new GameObject("LockDialog");
                     DontDestroyOnLoad(dialog);
                     _instance = dialog.AddComponent<LockDialog>();
-                    _instance.BuildDefaultView();
                 }
                 return _instance;
             }
@@ -100,20 +98,6 @@ namespace Assets.Scripts.Game.Logic
             if (retryTime <= 0f)
             {
                 Retry();
-            }
-        }
-
-        private void BuildDefaultView()
-        {
-            AddText(messageLabel);
-            AddText(buttonLabel);
-        }
-
-        private static void AddText(UILocale label)
-        {
-            if (label != null && label.GetComponent<Text>() == null)
-            {
-                label.gameObject.AddComponent<Text>();
             }
         }
 

@@ -42,8 +42,6 @@ namespace Assets.Scripts.UI.Components
 		[SerializeField]
 		private List<Text> text;
 
-		private float currentValue;
-
 		public CarCraftTTXType Type
 		{
 			get
@@ -54,7 +52,6 @@ namespace Assets.Scripts.UI.Components
 
 		public void Init(float current, float max, string nameToken)
 		{
-			this.currentValue = current;
 			this.nameLabel.SetNewToken(nameToken);
 			this.FillProgress(current / max);
 			this.valueLabel.SetParams(new object[]

@@ -127,6 +127,7 @@ namespace Assets.Scripts.UI.Components
 
             param.GradeTolevel(needLock.level);
             UpdateState();
+            GameController.GradeController.OnGradeComponentStateChanged();
             gradeClickAction.SafeInvoke();
         }
 
