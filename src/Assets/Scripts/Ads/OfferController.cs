@@ -25,6 +25,7 @@ namespace Assets.Scripts.Ads
         private readonly OffersData data;
         private readonly Dictionary<int, TriggerController> initTriggers = new Dictionary<int, TriggerController>();
         private int buyingOfferId = -1;
+        private bool offersArmed;
 
         #endregion
 
@@ -58,11 +59,6 @@ namespace Assets.Scripts.Ads
             data = GameController.UserData.offersData;
 
             RestoreCurrentOffer();
-            if (config.offers != null)
-            {
-                foreach (OfferConfig offer in config.offers)
-                    ArmOffer(offer);
-            }
             TryStartNextOffer();
 
             GameController.instance.UpdateAction += OnUpdate;
@@ -280,6 +276,16 @@ namespace Assets.Scripts.Ads
 
         private void OnUpdate()
         {
+            if (!offersArmed && game == GameController.instance)
+            {
+                offersArmed = true;
+                if (config.offers != null)
+                {
+                    foreach (OfferConfig offer in config.offers)
+                        ArmOffer(offer);
+                }
+                TryStartNextOffer();
+            }
             if (OfferIsActive && GameController.CurrentUnixTime >= EndTime)
                 EndOfferByTime();
         }
