@@ -78,12 +78,24 @@ namespace Assets.Scripts.Engine.ResourceManager
 
 		public void UnloadBundle(string bundleName)
 		{
+			AssetBundle bundle;
+			if (loadedBundles.TryGetValue(bundleName, out bundle) && bundle != null)
+			{
+				bundle.Unload(false);
+			}
 			loadedBundles.Remove(bundleName);
 		}
 
 		public void UnloadAllBundles()
 		{
 			StopAllCoroutines();
+			foreach (AssetBundle bundle in loadedBundles.Values)
+			{
+				if (bundle != null)
+				{
+					bundle.Unload(false);
+				}
+			}
 			loadedBundles.Clear();
 			loadingBundles.Clear();
 		}
