@@ -22,7 +22,14 @@ namespace Assets.Scripts.Game.Configs
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + param1;
+                hash = hash * 31 + param2;
+                hash = hash * 31 + param3;
+                return hash;
+            }
         }
 
         public bool Equals(CustomParams param)
