@@ -19,6 +19,11 @@ namespace Assets.Scripts.Game.Configs
         public List<RatingUser> GetEnRatingUsers(List<RatingUser> userList, int count)
         {
             List<RatingUser> returnList = new List<RatingUser>();
+            HashSet<string> pictures = new HashSet<string>();
+            foreach (RatingUser u in userList)
+                pictures.Add(u.picture);
+            if (count > pictures.Count)
+                count = pictures.Count;
             while (returnList.Count < count)
             {
                 int ind = UnityEngine.Random.Range(0, userList.Count);
