@@ -98,7 +98,7 @@ namespace Assets.Scripts.Game.Locale
 					long roundNumb = (long) Math.Round(number/length);
 					roundNumb *= ((long) Math.Pow(10, number.ToString().Length - ranks[i].ToString().Length + 1));
 
-					double str = (roundNumb / (float)ranks[i]);
+					double str = (roundNumb / (double)ranks[i]);
 					string shortString = string.Format("{0} {1}", str, names[i]);
 					shortString = shortString.Replace(",", ".");
 					return shortString;
