@@ -338,9 +338,12 @@ namespace Assets.Scripts.Game.Logic
 
 			for (int i = 0; i < go.Length; i++)
 			{
-				GameObject searched = GameObject.Find(go[i].name);
+				CarModelBuilder builderComponent = (CarModelBuilder) go[i];
 
-				CarModelBuilder builderComponent = searched.GetComponent<CarModelBuilder>();
+				GameObject searched = builderComponent.gameObject;
+
+				if (!searched.scene.IsValid())
+					continue;
 
 				builderComponent.UnloadAll();
 
