@@ -120,7 +120,7 @@ namespace Assets.Scripts.Game.Logic.Quests.Quests
             foreach (var data in detailTemplate.data)
             {
                 int count = GameController.Inventory.GetCountDetails(data);
-                int c = data.count - count;
+                int c = Mathf.Max(0, data.count - count);
                 int p = data.GetOneDetailPenalty();
                 pen += Mathf.CeilToInt(p * c);
             }
