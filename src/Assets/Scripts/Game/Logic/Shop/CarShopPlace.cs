@@ -19,6 +19,7 @@ namespace Assets.Scripts.Game.Logic.Shop
         private PodiumRotator rotator;
         private int currentPlace = -1;
         private bool isStartCreatedCar;
+        private int loadingPlace = -1;
 
         public void SetFields(GameObject anchor, Collider collider)
         {
@@ -194,9 +195,10 @@ namespace Assets.Scripts.Game.Logic.Shop
                 this.rotator.StartRotate();
             }
 
-            if (!this.isCreatedCar && car != null && !this.isStartCreatedCar)
+            if (!this.isCreatedCar && car != null && (!this.isStartCreatedCar || this.loadingPlace != this.currentPlace))
             {
                 this.isStartCreatedCar = true;
+                this.loadingPlace = this.currentPlace;
 
                 if (isMovePlatform)
                 {
@@ -219,8 +221,8 @@ namespace Assets.Scripts.Game.Logic.Shop
 
         private void OnCarLoadedCallbackNoMove(GameObject obj, int slotId)
         {
-            this.isStartCreatedCar = false;
-            if (slotId != this.currentPlace)
+            this.isStartCreatedCar = this.isStartCreatedCar && slotId != this.loadingPlace;
+            if (slotId != this.currentPlace || this.isCreatedCar)
             {
                 GameController.CarBuilder.RemoveModel(obj);
                 return;
@@ -236,10 +238,10 @@ namespace Assets.Scripts.Game.Logic.Shop
 
         private void OnCarLoadedCallback(GameObject obj, int slotId)
         {
-            this.isStartCreatedCar = false;
+            this.isStartCreatedCar = this.isStartCreatedCar && slotId != this.loadingPlace;
             GameController.ProxyController.ShowSalonPlatform();
 
-            if (slotId != this.currentPlace)
+            if (slotId != this.currentPlace || this.isCreatedCar)
             {
                 GameController.CarBuilder.RemoveModel(obj);
                 return;
