@@ -31,6 +31,11 @@ namespace Assets.Scripts.Game.Tutorial
             UpdatePointState(null);
         }
 
+        private void OnDestroy()
+        {
+            GameController.TutorialController.OnNewStep -= OnNewStepCallback;
+        }
+
         void OnNewStepCallback(OneTutorialStep step, int sequenceID)
         {
             currentStep = step;
