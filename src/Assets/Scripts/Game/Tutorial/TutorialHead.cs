@@ -37,6 +37,11 @@ namespace Assets.Scripts.Game.Tutorial
             gameObject.SetActive(false);
         }
 
+        private void OnDestroy()
+        {
+            GameController.TutorialController.OnNewStep -= OnNewStepCallback;
+        }
+
         void OnNewStepCallback(OneTutorialStep newStep, int sequenceID)
         {
             step = newStep;
