@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
@@ -141,11 +143,37 @@ namespace Game.Tests
 				Assert.True(Online.Until(run, () => answers.Count == 3));
 				Assert.Equal(new[] { "{\"success\":1}", "{\"success\":2}", "{\"success\":0}" }, answers);
 
+				// an answer that is no JSON object: the caller gets the error, and the requests after it still go
+				var probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				string page = "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				using (var listener = new HttpListener())
+				{
+					listener.Prefixes.Add("http://" + page + "/");
+					listener.Start();
+					listener.BeginGetContext(result =>
+					{
+						var response = listener.EndGetContext(result).Response;
+						var html = Encoding.UTF8.GetBytes("<html></html>");
+						response.OutputStream.Write(html, 0, html.Length);
+						response.Close();
+					}, null);
+					WebConfig.Instance.AddParam("serverHost", page);
+					check("A.3");
+					Assert.True(Online.Until(run, () => answers.Count == 4));
+					Assert.Equal("error invalid response", answers[3]);
+				}
+				WebConfig.Instance.AddParam("serverHost", online.Server.Address);
+				check("A.3");
+				Assert.True(Online.Until(run, () => answers.Count == 5));
+				Assert.Equal("{\"success\":1}", answers[4]);
+
 				// the server down: the caller gets the error
 				online.Server.Stop();
 				check("A.2");
-				Assert.True(Online.Until(run, () => answers.Count == 4));
-				Assert.StartsWith("error ", answers[3]);
+				Assert.True(Online.Until(run, () => answers.Count == 6));
+				Assert.StartsWith("error ", answers[5]);
 			}
 		}
 

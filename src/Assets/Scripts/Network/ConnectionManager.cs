@@ -133,6 +133,12 @@ namespace  Assets.Scripts.Network
                 Debug.Log("response text ==> " + responseText);
             }
             Dictionary<string, object> json = Facebook.MiniJSON.Json.Deserialize(responseText) as Dictionary<string, object>;
+            if (json == null)
+            {
+                request.ApplyErrorAction("invalid response");
+                CheckRequestsQueque();
+                return;
+            }
             foreach (KeyValuePair<string, object> entry in json)
             {
                 switch (entry.Key)
