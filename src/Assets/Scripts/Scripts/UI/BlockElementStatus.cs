@@ -19,6 +19,11 @@ namespace Assets.Scripts.Game.Tutorial
 			GameController.TutorialController.OnNewStep += OnNewStepCallback;
 		}
 
+		void OnDestroy()
+		{
+			GameController.TutorialController.OnNewStep -= OnNewStepCallback;
+		}
+
 		void OnNewStepCallback(OneTutorialStep obj, int sequenceID)
 		{
 			if (obj == null) {
