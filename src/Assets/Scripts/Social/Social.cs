@@ -59,7 +59,7 @@ namespace Assets.Scripts.Social
         }
 
         public string AccessToken() {
-            Debug.Log("access token ==> " + Connector.AccessToken());
+            Debug.Log("access token requested");
             return Connector.AccessToken();
         }
         public void GetAppFriends(Action<string[]> onSuccess, Action<string> onError = null)
