@@ -69,6 +69,9 @@ public class VKSocial : ISocial {
         {
             if (errorInviteAction!=null)
                 errorInviteAction("error invote");
+            successAppRequest = null;
+            uidRequest = null;
+            return;
         }
         if (successAppRequest != null && uidRequest != null)
         {
