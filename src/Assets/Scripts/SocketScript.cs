@@ -16,7 +16,11 @@ public class SocketScript : MonoBehaviour {
     [SerializeField] private string url = "127.0.0.1";
 
     private void Awake () {
-        Connect(url);
+        try {
+            Connect(url);
+        } catch (SocketException e) {
+            Debug.LogWarning(e.Message);
+        }
 
         Application.logMessageReceived += OnLogMessageReceived;
         instance = this;
@@ -62,6 +66,7 @@ public class SocketScript : MonoBehaviour {
     }
 
     private void OnDestroy () {
+        Application.logMessageReceived -= OnLogMessageReceived;
         if (s != null) {
             sw.WriteLine ("@");
             s.Close ();
