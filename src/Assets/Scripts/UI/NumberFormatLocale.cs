@@ -56,7 +56,7 @@ namespace Assets.Scripts.UI
                 {
                     long fix = (long)Math.Round(number / Math.Pow(10, (number.ToString().Length - ranks[i].ToString().Length + 1)));
                     fix *= (long)Math.Pow(10, (number.ToString().Length - ranks[i].ToString().Length + 1));
-                    double result = (float)(fix) / (float)ranks[i];
+                    double result = (double)(fix) / (double)ranks[i];
                     string resultStr = string.Format("{0} {1}", result, names[i]);
                     resultStr = resultStr.Replace(",", ".");
                     return resultStr;
