@@ -154,9 +154,9 @@ namespace Assets.Scripts.UI.Windows
                     }
                     var item = this.pool.GetObject();
                     item.transform.SetParent(this.itemsContainer);
-                    item.transform.SetSiblingIndex(i + 1);
+                    item.transform.SetSiblingIndex(this.renderers.Count + 1);
                     item.gameObject.SetActive(true);
-                    item.Init(items[i], i, applyedElements, this.ClickDetailItem);
+                    item.Init(items[i], this.renderers.Count, applyedElements, this.ClickDetailItem);
                     this.renderers.Add(item);
                 }
             }
@@ -213,6 +213,7 @@ namespace Assets.Scripts.UI.Windows
                     {
                         GameController.CustomizationPlace.ResetCustomizationElement(element, this.carConfig);
                         this.applyedElements.RemoveAt(i);
+                        this.ApplyChanges();
                         return;
                     }
                 }
