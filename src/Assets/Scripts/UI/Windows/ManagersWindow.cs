@@ -21,6 +21,11 @@ namespace Assets.Scripts.UI.Windows
             ManagerController.OnCurrentManagerStateChanged += OnManagersChangedCallback;
         }
 
+        private void OnDestroy()
+        {
+            ManagerController.OnCurrentManagerStateChanged -= OnManagersChangedCallback;
+        }
+
         private void OnManagersChangedCallback()
         {
             RefreshData();
