@@ -34,6 +34,7 @@ namespace Assets.Scripts.UI.Windows
         {
             UpdateBankCollection();
             _data = pg as MiniBankData;
+            energyResource = null;
 
             GAHelper.Instance.DesignEvent(new[] { "MiniBankOpen",  _data.place});
             FillPlates();
@@ -71,7 +72,8 @@ namespace Assets.Scripts.UI.Windows
 
             if (_data.resource.type == TypeResources.Energy)
             {
-                energyResource = new UseResource(_data.resource);
+                if (energyResource == null)
+                    energyResource = new UseResource(_data.resource);
                 _closeButton.SetActive(false);
                 _closeEnergyButton.gameObject.SetActive(true);
                 gearsPlaces[0].Init(new SoftPlateData()
@@ -114,7 +116,7 @@ namespace Assets.Scripts.UI.Windows
         {
             if (gameObject.activeSelf && typeResources == TypeResources.Energy && _data.resource.type == TypeResources.Energy)
             {
-                var diff = energyResource.count - GameController.ResourceController.GetResource(TypeResources.Energy);
+                var diff = _data.resource.count - GameController.ResourceController.GetResource(TypeResources.Energy);
                 energyResource.count = diff;
                 FillPlates();
             }
