@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Logic {
 				return true;
 			} else {
 				if (isBought) {
-					OvercapInventoryCount += balance * (-1);
+					OvercapInventoryCount = balance * (-1);
 					AddItemToList(data.items, id, count, type);
 					GameController.QuestController.CheckQuest(QuestTrigger.CraftDetail);
 					return true;
