@@ -95,7 +95,7 @@ namespace Assets.Scripts.Game.Logic.Quests.Quests
                 int count = GameController.Inventory.GetReadyForSellCarsCount(t);
                 count += GameController.CarCraftController.GetReadyForSellCarsCount(t);
 
-                int remainCars = t.count - count;
+                int remainCars = UnityEngine.Mathf.Max(0, t.count - count);
                 int penaltyForCar = t.GetOneCarPenalty();
 
                 sum += UnityEngine.Mathf.CeilToInt(penaltyForCar*remainCars);
