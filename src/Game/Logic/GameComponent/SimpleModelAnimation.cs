@@ -43,6 +43,11 @@ namespace Assets.Scripts.Game.Components
                 currentStartTime = 0;
                 delayStartTime = Random.Range(delayMin, delayMax);
             }
+            else
+            {
+                isPlayingOne = true;
+                _animator.SetFloat(paramName, 1);
+            }
         }
 
         private void Update()
