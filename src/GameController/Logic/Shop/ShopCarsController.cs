@@ -75,6 +75,7 @@ namespace Assets.Scripts.Game.Logic.Shop
         {
             this.data = GameController.UserData.carShop;
             this.GarageCapacity.UpdateLevel(this.data.currentCapacityGrade);
+            this.tier.UpdateLevel(this.data.currentTierGrade);
         }
 
         private void CheckNotificationAfterUILoad()
@@ -348,7 +349,7 @@ namespace Assets.Scripts.Game.Logic.Shop
 
         public int GetFirstSaleSlotID()
         {
-            int min = 0;
+            int min = int.MaxValue;
             foreach (OneReadyCar car in GameController.UserData.inventoryData.cars)
             {
                 if (car.ID >= 0 && car.isInRace == false)
@@ -357,7 +358,7 @@ namespace Assets.Scripts.Game.Logic.Shop
                 }
             }
 
-            return min;
+            return min == int.MaxValue ? 0 : min;
         }
 
         public int GetNextSlot(int oldSlot)
