@@ -58,6 +58,7 @@ namespace Assets.Scripts.Game.Logic
             FillGradeDependencies();
 
             GameController.InputController.OnTapOnObject += TapOnObject;
+            GameController.LocationController.OnLoadLocation += OnLoadLocationView;
 
             FindPlayerView();
 
