@@ -264,7 +264,7 @@ namespace Assets.Scripts.UI.WindowManager
 
             if (!isOpenAfterInit)
             {
-                for (int i = 0; i < openAfterInit.Count; ++i)
+                for (int i = 0, count = openAfterInit.Count; i < count; ++i)
                 {
                     Open(openAfterInit[i]);
                 }
