@@ -235,6 +235,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AfterBuyingATierFromTheListAShortCraftPriceOpensTheMiniBankForTheDetail()
+		{
+			using (var run = NoTutorial())
+			{
+				// the player buys tier 2 with his last money, then taps the tier again
+				GameController.ResourceController.SetResource(TypeResources.Money, 20);
+				Tap(Constants.Tags.ENGINE_CRAFT_PLACE);
+				run.Frames(3);
+				Window<CraftWindow>(WindowId.CraftWindow).OpenSelectTierWindow();
+				run.Frames(3);
+				var tier = Window<SelectTierWindow>(WindowId.SelectTierWindow).GetComponentsInChildren<TierWindowItem>(true)[1];
+				tier.ClickItem();
+				Assert.Equal(0, Res(TypeResources.Money));
+				Assert.Equal(2, GameController.CraftPlaceController.GetPlace(CustomResourceType.Engine).Data.tierGradeLevel);
+				tier.ClickItem();
+				run.Frames(3);
+				Assert.IsType<MiniBank>(Top);
+				Assert.Equal("DetailSelectTier", ((Assets.Scripts.UI.Windows.WindowData.MiniBankData)Top.WindowData).place);
+			}
+		}
+
+		[Fact]
 		public void TheStorageListsTheDetailsSellsThemShowsItsFillAndBuysSizeAndTier()
 		{
 			using (var run = NoTutorial())

@@ -67,6 +67,7 @@ namespace Assets.Scripts.UI.Components
             this.tierLevel = tierLevel;
             openParamWindow = false;
             gradeTier = false;
+            grade = null;
             unlockTierLabel.SetParams(new object[] { tierLevel });
             lockTierLabel.SetParams(new object[] { tierLevel });
             this.model = model;
