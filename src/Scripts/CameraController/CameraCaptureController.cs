@@ -80,6 +80,7 @@ namespace Assets.Scripts.Game
 				binaryData.Invoke(screenShot.EncodeToPNG());
 			}
 
+			Destroy(screenShot);
 			captureCamera.gameObject.SetActive (false);
 			Debug.LogError ("disable capture camera");
 			FlexScreen.Instance.Hide();
