@@ -255,9 +255,9 @@ namespace Assets.Scripts.Game.UserData {
                 int removeCount = busyCrafts - maxCarCraftData;
                 List<OneCarCraftData> newData = new List<OneCarCraftData>(removeCount);
                 while (newData.Count < removeCount) {
-                    int min = 0;
-                    for (int i = 1; i < craftData.Count; i++) {
-                        if (craftData[i].targetCraftTime < craftData[min].targetCraftTime) {
+                    int min = craftData.FindIndex(d => d.carID != -1);
+                    for (int i = min + 1; i < craftData.Count; i++) {
+                        if (craftData[i].carID != -1 && craftData[i].targetCraftTime < craftData[min].targetCraftTime) {
                             min = i;
                         }
                     }
