@@ -20,6 +20,7 @@ namespace Assets.Scripts.Game.CameraController
         {
             startPosition = transform.position;
             startRotation = transform.rotation;
+            doTweenPath = GetComponent<DOTweenPath>();
 
             GameController.ViewPathController.RegisterViewPoint(type, this);
         }
