@@ -191,6 +191,38 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SwitchingCraftSlotsWhileACarLoadsStillBuildsTheChosenSlotsCar()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				Give(TypeResources.Details, 20);
+				CraftInWindows(run);
+				var parameters = OpenParams(run);
+				foreach (var slider in parameters.GetComponentsInChildren<Slider>(true)) slider.value = 1f;
+				parameters.CraftButtonListener();
+				CloseAll(run);
+				var slots = GameController.UserData.carCraftData.craftData;
+				Assert.Equal(new[] { 1, 2 }, slots.Select(s => s.carID));
+				foreach (var slot in slots) slot.targetCraftTime = GameController.CurrentUnixTime - 1;
+				run.Frames(3);
+				run.Restart();
+				ToPlace(run, ViewPathType.ToCrafting2);
+
+				// the player turns the right HUD to slot 1, whose car is not loaded yet, and back to slot 0 before it is; each turn ends with the podium's hide
+				var hud = Window<CarCraftRightHUD>(WindowId.CarCraftRightHUD);
+				hud.OnSelectedPlace(1);
+				GameController.ProxyController.ChangeCraftModel();
+				hud.OnSelectedPlace(0);
+				GameController.ProxyController.ChangeCraftModel();
+				run.Frames(5);
+				var model = Host.Scenes.Get<GameObject>(Object.FindObjectOfType<CarCraftPlace>(), "carModel");
+				Assert.True(model != null && model.activeSelf, "no car stands on the craft podium");
+				Assert.Equal("t1carbody1", model.GetComponent<Assets.Scripts.Game.CarCustomization.CarComponent>().bundle);
+			}
+		}
+
+		[Fact]
 		public void CraftingWithoutTheDetailsOpensTheMiniBankAndLeavesTheSlotFree()
 		{
 			using (var run = new GameRun())
@@ -507,6 +539,30 @@ namespace Game.Tests
 				Assert.Equal(1, car.applyedElemets.Single().id);
 				Assert.Equal(1, car.purchasedElements.Single().id);
 				Assert.Equal(60, car.GetPrice(false).count);
+			}
+		}
+
+		[Fact]
+		public void SwitchingShowroomPlacesWhileACarLoadsStillShowsTheChosenPlacesCar()
+		{
+			using (var run = new GameRun())
+			{
+				run.SkipTutorial();
+				GameController.ShopCarsController.AddCarsFromPackage(1);
+				GameController.ShopCarsController.AddCarsFromPackage(2);
+				ToPlace(run, ViewPathType.Shop1);
+				var place = Object.FindObjectOfType<Assets.Scripts.Game.Logic.Shop.CarShopPlace>();
+				Assert.NotNull(place.CurrentModel);
+
+				// the player picks place 1, whose car's body is not loaded yet, and back to place 0 before it is; each pick ends with the podium's hide
+				var hud = Window<ShopOneCarHud>(WindowId.ShopOneCar);
+				hud.IDPressed(1);
+				GameController.ProxyController.ChangeSalonModel();
+				hud.IDPressed(0);
+				GameController.ProxyController.ChangeSalonModel();
+				run.Frames(5);
+				Assert.NotNull(place.CurrentModel);
+				Assert.Equal("t1carbody1", place.CurrentModel.GetComponent<Assets.Scripts.Game.CarCustomization.CarComponent>().bundle);
 			}
 		}
 

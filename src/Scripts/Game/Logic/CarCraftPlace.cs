@@ -33,6 +33,7 @@ namespace Assets.Scripts.Game.Logic
         private bool createdModel = false;
 
         private bool isStartCreatedModel = false;
+        private int loadingSlot = -1;
 
 
         private PodiumRotator rotator;
@@ -320,10 +321,11 @@ namespace Assets.Scripts.Game.Logic
             }
 
 
-            if (isStartCreatedModel)
+            if (isStartCreatedModel && loadingSlot == slotID)
                 return;
 
             isStartCreatedModel = true;
+            loadingSlot = slotID;
 
             if (isMovePlatform)
                 GameController.CarBuilder.BuildCar(currentCar, data.craftData[slotID].applyedElemets, slotID, OnCarLoadedCallback);
@@ -349,9 +351,10 @@ namespace Assets.Scripts.Game.Logic
 
         private void OnCarLoadedCallback(GameObject obj, int slotId)
         {
-            if (slotId != slotID)
+            if (slotId != slotID || createdModel)
             {
                 GameController.CarBuilder.RemoveModel(obj);
+                isStartCreatedModel = isStartCreatedModel && slotId != loadingSlot;
                 return;
             }
 
@@ -365,9 +368,10 @@ namespace Assets.Scripts.Game.Logic
 
         private void OnCarLoadedCallbackNoMovePlatform(GameObject obj, int slotId)
         {
-            if (slotId != slotID)
+            if (slotId != slotID || createdModel)
             {
                 GameController.CarBuilder.RemoveModel(obj);
+                isStartCreatedModel = isStartCreatedModel && slotId != loadingSlot;
                 return;
             }
 
