@@ -198,7 +198,7 @@ namespace Assets.Scripts.Game.Logic
 
                 if (locks == null)
                 {
-                    return false;
+                    continue;
                 }
 
                 for (int j = 0; j < locks.Count; j++)
