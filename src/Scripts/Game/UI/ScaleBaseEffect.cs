@@ -24,7 +24,7 @@ namespace Assets.Scripts {
         float scale = Mathf.Lerp(1f, maxScale, val);
         transform.localScale = new Vector3(scale, scale, 1f);
       } else if(currentEffectTime < effectTime) {
-        float val = 1f - currentEffectTime / (effectTime / 2f);
+        float val = 2f - currentEffectTime / (effectTime / 2f);
         float scale = Mathf.Lerp(1f, maxScale, val);
         transform.localScale = new Vector3(scale, scale, 1f);
       } else {
