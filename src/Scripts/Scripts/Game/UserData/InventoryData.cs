@@ -169,8 +169,8 @@ namespace Assets.Scripts.Game.UserData
 
         public bool isCanAddCar(int count)
         {
-            int freeSlot = 0;
             int shopCarSlots = GameController.ShopCarsController.GetPlacesCount();
+            int freeSlot = shopCarSlots;
 
             for (int i = 0; i < shopCarSlots; i++)
             {
