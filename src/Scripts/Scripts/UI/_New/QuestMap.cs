@@ -48,7 +48,11 @@ namespace Assets.Scripts.UI.Components
             Locale.Instance.OnChangeLocale += UpdateCityNameLocale;
             GameController.LocationController.OnGradeLocation += UpgradePinsPositions;
             
-            pinPositions = pinPositionsTier1;
+            var gradeLevel = GameController.UserData.locationData.gradeLevel;
+            pinPositions = gradeLevel == 2 ? pinPositionsTier2
+                : gradeLevel == 3 ? pinPositionsTier3
+                : gradeLevel == 4 ? pinPositionsTier4
+                : pinPositionsTier1;
 
             InitPinGameObjects();
             UpdatePinPool();
@@ -60,6 +64,7 @@ namespace Assets.Scripts.UI.Components
             Locale.Instance.OnChangeLocale -= UpdateCityNameLocale;
             GameController.QuestController.OnUpdateStateQuest -= UpdatePinPool;
             GameController.LocationController.OnGradeLocation -= UpgradePinsPositions;
+            GameController.InputController.OnClickUIItems -= CloseBallon;
         }
 
         public void UpdateCityNameLocale()
