@@ -376,6 +376,24 @@ namespace Game.Tests
 	
 
 		[Fact]
+		public void TheTargetTileCountsDownTheCarsLeftWhenTheQuestIsAccepted()
+		{
+			// the player opens the car quest for two cars with one in the showroom and accepts it
+			using (var run = StartTrees(c => c.tree.cars[0].targetsAny[0].count = 2))
+			{
+				var cars = Quest(301);
+				MainScreen(run);
+				OpenFromMap(run, cars);
+				var tile = Window.GetComponentInChildren<QuestTile>();
+				Assert.Equal("2", Text(tile, "leftAmount"));
+				Press(run, QuestButtonType.Blue);                 // accept: the showroom's car is delivered
+				run.Frames(3);
+				Assert.Equal(1, cars.GetTemplateDataCurrentAmount(0));
+				Assert.Equal("1", Text(tile, "leftAmount"));
+			}
+		}
+
+		[Fact]
 		public void DiscardingPaysForTheMissingCarsOrOpensTheMiniBank()
 		{
 			using (var run = StartTrees(c => c.tree.cars[0].targetsAny[0].count = 2))

@@ -81,6 +81,7 @@ namespace Assets.Scripts.UI.Components
             {
                 currentAmount = currentQuest.GetTemplateDataCurrentAmount(index);
                 currentProgress = Mathf.Clamp01((float) currentAmount / targetAmount);
+                leftAmount.SetParams(new object[] {Mathf.Max(targetAmount - currentAmount, 0)});
                 increaseProgress = true;
             }
 
