@@ -42,6 +42,7 @@ namespace Assets.Scripts.UI.Quest
         {
             GameController.ViewPathController.OnTransitionStart -= OnPathCameraStart;
             GameController.ViewPathController.OnTransitionEnd -= OnPathCameraEnd;
+            GameController.QuestController.OnUpdateStateQuest -= OnUpdateStatusQuest;
         }
 
         private void OnUpdateStatusQuest()
