@@ -293,6 +293,7 @@ namespace Assets.Scripts.UI.Components.Bank
 		{
 			GameController.VideoController.OnCompleteVideo -= OnCompleteVideo;
 			GameController.VideoController.OnSkippedVideo -= OnSkippedVideo;
+			videoButton.GetComponent<Button>().interactable = true;
 		}
 
 		private void OnCompleteVideo()
