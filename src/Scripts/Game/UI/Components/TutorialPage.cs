@@ -57,6 +57,11 @@ public class TutorialPage : MonoBehaviour
         GameController.TutorialController.OnNewStep += OnNewStepCallback;
     }
 
+    void OnDestroy()
+    {
+        GameController.TutorialController.OnNewStep -= OnNewStepCallback;
+    }
+
 
 
     void OnNewStepCallback(OneTutorialStep step, int sequenceID)
