@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Detail crafting at the craft machines, skipping, the storage and the craft-place upgrades (issue 7).
+	// Detail crafting at the craft machines, skipping, the storage and the craft-place upgrades.
 	public class CraftingTests
 	{
 		#region Player's actions
