@@ -248,6 +248,16 @@ namespace Game.Tests
 				Assert.True(run.Until(() => Host.Scenes.Get<Assets.Scripts.Game.AutotestTEST.AutoTest>(autotest, "autoTest").elements.Count == 0, 200));
 				Assert.True(GameController.UnitController.IsUnitHired(1));
 				Assert.Equal("", Host.Scenes.Get<string>(autotest, "error"));
+
+				// a HireUnit step that names the taken workplace: the new unit's model replaces the old one, taps included
+				var workplace = GameObject.Find("UnitWorkplace 0").GetComponent<UnitWorkplace>();
+				int taps = Host.Scenes.Get<List<Collider>>(workplace, "tapAreaColliders").Count;
+				var first = UnitModel();
+				new Assets.Scripts.Game.AutotestTEST.HireUnit().TEST(new Assets.Scripts.Game.AutotestTEST.OneAutoTestElement { floatParams = { 3, 0 } }, autotest);
+				run.Frames(5);
+				Assert.NotEqual(first, UnitModel());
+				Assert.False(first.activeInHierarchy);
+				Assert.Equal(taps, Host.Scenes.Get<List<Collider>>(workplace, "tapAreaColliders").Count);
 			}
 		}
 

@@ -104,7 +104,10 @@ namespace Assets.Scripts.Game.Logic
                         unitAnimation = null;
                     }
 
+                    var unitCollider = unitModel.GetComponent<Engine.ColliderContainer>();
+                    if (unitCollider != null) tapAreaColliders.RemoveAll(unitCollider.Colliders.Contains);
                     ObjectPool.Destroy(unitModel);
+                    unitModel = null;
                 }
                 isBusy = false;
             }
@@ -119,6 +122,13 @@ namespace Assets.Scripts.Game.Logic
             }
 
             var unitPrefab = GameController.ResourceManager.GetSyncResources<GameObject>(Unit.UnitParam.GetPrefabName(), Unit.UnitParam.GetPrefabName());
+            if (unitModel != null)
+            {
+                if (unitAnimation != null) unitAnimation.StopAnimation();
+                var oldCollider = unitModel.GetComponent<Engine.ColliderContainer>();
+                if (oldCollider != null) tapAreaColliders.RemoveAll(oldCollider.Colliders.Contains);
+                ObjectPool.Destroy(unitModel);
+            }
             unitModel = ObjectPool.Instantiate(unitPrefab, modelAnchor.transform.position, modelAnchor.transform.rotation, false);
             var unitCollider = unitModel.GetComponent<Engine.ColliderContainer>();
             unitAnimation = unitModel.GetComponent<SimpleModelAnimation>();
