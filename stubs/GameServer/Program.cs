@@ -30,7 +30,7 @@ namespace GameServer
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
 			AppDomain.CurrentDomain.ProcessExit += (sender, e) => stop.Set();
 			server.Start();
-			Console.WriteLine("GameServer listening on http://" + server.Address + "/");
+			Console.WriteLine("GameServer listening on https:// and http://" + server.Address + "/");
 			stop.Wait();
 			server.Stop();
 			return 0;

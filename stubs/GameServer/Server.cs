@@ -1,5 +1,6 @@
 // Stand-in for the game's server, written for this project: an HttpListener on 127.0.0.1 answering what the
-// game sends (Assets.Scripts.Network: ConnectionManager posts {common params, sign, params} as JSON to
+// game sends, behind a front on the named port that opens TLS (HTTPS) with the 127.0.0.1 certificate beside this
+// file (localhost.crt, localhost.key; the engine stand-in trusts it) and passes plain HTTP as it is (Assets.Scripts.Network: ConnectionManager posts {common params, sign, params} as JSON to
 // /<controller>/<action>; VersionController and ConnectionChecker get /status.json). Every post is checked
 // against its MD5 sign, made the way GenerateSign makes it. Accounts and profiles are kept in memory.
 // Answers: {"data": {...}} or {"error": {"text": "..."}}, as ConnectionManager.CompleteResponse reads them.
@@ -8,8 +9,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -37,6 +40,10 @@ namespace GameServer
 		readonly HashSet<string> paidOrders = new HashSet<string>();
 		readonly List<string> requests = new List<string>();
 		HttpListener listener;
+		TcpListener front;
+
+		// the certificate of 127.0.0.1 the front opens TLS with
+		public static readonly X509Certificate2 Certificate = X509Certificate2.CreateFromPem(Pem("localhost.crt"), Pem("localhost.key"));
 
 		public int Port { get; private set; }
 		// what the game's config names: host and port (GeneralConfig devServer/prodServer, checkConnectionUrl)
@@ -55,11 +62,16 @@ namespace GameServer
 
 		public Server Start()
 		{
+			int inner = FreePort();
 			listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+			listener.Prefixes.Add("http://127.0.0.1:" + inner + "/");
 			listener.Start();
+			front = new TcpListener(IPAddress.Loopback, Port);
+			front.Start();
 			var current = listener;
+			var currentFront = front;
 			Task.Run(() => Serve(current));
+			Task.Run(() => Front(currentFront, inner));
 			return this;
 		}
 
@@ -68,6 +80,7 @@ namespace GameServer
 			if (listener == null) return;
 			var current = listener;
 			listener = null;
+			front.Stop();
 			try { current.Close(); } catch (ObjectDisposedException) { }
 		}
 
@@ -96,6 +109,42 @@ namespace GameServer
 				catch (Exception) { return; }
 				try { Answer(context); }
 				catch (Exception e) { Console.Error.WriteLine("[GameServer] " + e); }
+			}
+		}
+
+		// each connection to the named port: a TLS handshake (its first byte 0x16) is opened, then both kinds go on
+		// to the listener
+		async Task Front(TcpListener current, int inner)
+		{
+			while (true)
+			{
+				TcpClient client;
+				try { client = await current.AcceptTcpClientAsync().ConfigureAwait(false); }
+				catch (Exception) { return; }
+				var relay = Relay(client, inner);
+			}
+		}
+
+		static async Task Relay(TcpClient client, int inner)
+		{
+			using (client)
+			using (var upstream = new TcpClient())
+			{
+				try
+				{
+					Stream stream = client.GetStream();
+					var first = new byte[1];
+					if (await client.Client.ReceiveAsync(first, SocketFlags.Peek).ConfigureAwait(false) == 1 && first[0] == 0x16)
+					{
+						var secure = new SslStream(stream);
+						await secure.AuthenticateAsServerAsync(Certificate).ConfigureAwait(false);
+						stream = secure;
+					}
+					await upstream.ConnectAsync(IPAddress.Loopback, inner).ConfigureAwait(false);
+					var up = upstream.GetStream();
+					await Task.WhenAny(stream.CopyToAsync(up), up.CopyToAsync(stream)).ConfigureAwait(false);
+				}
+				catch (Exception) { }
 			}
 		}
 
@@ -260,6 +309,11 @@ namespace GameServer
 		static string Data(JObject data) { return new JObject { { "data", data } }.ToString(Formatting.None); }
 		static string Error(string text) { return new JObject { { "error", new JObject { { "text", text } } } }.ToString(Formatting.None); }
 		static string NewToken() { return Guid.NewGuid().ToString("N"); }
+
+		static string Pem(string name)
+		{
+			using (var reader = new StreamReader(typeof(Server).Assembly.GetManifestResourceStream(name))) return reader.ReadToEnd();
+		}
 
 		static int FreePort()
 		{

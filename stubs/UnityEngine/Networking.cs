@@ -2,7 +2,10 @@
 // for this project: real HTTP through HttpClient, finishing in the background and seen by the player loop.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -25,7 +28,8 @@ namespace UnityEngine.Networking
 
 	public class UnityWebRequest : IDisposable
 	{
-		static readonly HttpClient client = new HttpClient();
+		static readonly HttpClient client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = Trusted });
+		static X509Certificate2 localServer;
 		readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		UnityWebRequestAsyncOperation operation;
@@ -77,6 +81,23 @@ namespace UnityEngine.Networking
 		}
 
 		public void Dispose() { cancel.Cancel(); }
+
+		// the device's trust: the system's roots, and the game server stand-in's certificate (GameServer/localhost.crt)
+		// as a root installed on it; the host name is checked as ever
+		static bool Trusted(HttpRequestMessage message, X509Certificate2 certificate, X509Chain chain, SslPolicyErrors errors)
+		{
+			if (errors != SslPolicyErrors.RemoteCertificateChainErrors) return errors == SslPolicyErrors.None;
+			if (localServer == null)
+				using (var reader = new StreamReader(typeof(UnityWebRequest).Assembly.GetManifestResourceStream("localhost.crt")))
+					localServer = X509Certificate2.CreateFromPem(reader.ReadToEnd());
+			using (var own = new X509Chain())
+			{
+				own.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+				own.ChainPolicy.CustomTrustStore.Add(localServer);
+				own.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+				return own.Build(certificate);
+			}
+		}
 	}
 }
 

@@ -4,10 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Assets.Scripts;
 using Assets.Scripts.Game.Locale;
 using Assets.Scripts.Game.Logic;
@@ -143,27 +145,27 @@ namespace Game.Tests
 				Assert.True(Online.Until(run, () => answers.Count == 3));
 				Assert.Equal(new[] { "{\"success\":1}", "{\"success\":2}", "{\"success\":0}" }, answers);
 
-				// an answer that is no JSON object: the caller gets the error, and the requests after it still go
-				var probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				string page = "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				using (var listener = new HttpListener())
+				// an answer that is no JSON object: the caller gets the error, and the requests after it still go; the
+				// page takes only TLS, as the requests carry tokens
+				var page = new TcpListener(IPAddress.Loopback, 0);
+				page.Start();
+				Task.Run(() =>
 				{
-					listener.Prefixes.Add("http://" + page + "/");
-					listener.Start();
-					listener.BeginGetContext(result =>
+					using (var client = page.AcceptTcpClient())
+					using (var secure = new SslStream(client.GetStream()))
 					{
-						var response = listener.EndGetContext(result).Response;
-						var html = Encoding.UTF8.GetBytes("<html></html>");
-						response.OutputStream.Write(html, 0, html.Length);
-						response.Close();
-					}, null);
-					WebConfig.Instance.AddParam("serverHost", page);
-					check("A.3");
-					Assert.True(Online.Until(run, () => answers.Count == 4));
-					Assert.Equal("error invalid response", answers[3]);
-				}
+						secure.AuthenticateAsServer(Server.Certificate);
+						secure.ReadByte();
+						var html = Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 13\r\nConnection: close\r\n\r\n<html></html>");
+						secure.Write(html, 0, html.Length);
+						try { secure.CopyTo(Stream.Null); } catch (IOException) { }
+					}
+				});
+				WebConfig.Instance.AddParam("serverHost", "127.0.0.1:" + ((IPEndPoint)page.LocalEndpoint).Port);
+				check("A.3");
+				Assert.True(Online.Until(run, () => answers.Count == 4));
+				Assert.Equal("error invalid response", answers[3]);
+				page.Stop();
 				WebConfig.Instance.AddParam("serverHost", online.Server.Address);
 				check("A.3");
 				Assert.True(Online.Until(run, () => answers.Count == 5));

@@ -29,7 +29,7 @@ namespace  Assets.Scripts.Network
 
         public void InitConnections()
         {
-            WebConfig.Instance.AddParam("proto", "http");
+            WebConfig.Instance.AddParam("proto", "https");
 
             string server = GameController.ConfigManager.GeneralSettings.prodServer;
            if (Debug.isDebugBuild || GameController.ConfigManager.GeneralSettings.isDevRelease) {
