@@ -1,7 +1,8 @@
 // Stand-in for the game's server, written for this project: an HttpListener on 127.0.0.1 answering what the
-// game sends, behind a front on the named port that opens TLS (HTTPS) with the 127.0.0.1 certificate beside this
-// file (localhost.crt, localhost.key; the engine stand-in trusts it) and passes plain HTTP as it is (Assets.Scripts.Network: ConnectionManager posts {common params, sign, params} as JSON to
-// /<controller>/<action>; VersionController and ConnectionChecker get /status.json). Every post is checked
+// game sends (Assets.Scripts.Network: ConnectionManager posts {common params, sign, params} as JSON to
+// /<controller>/<action>; VersionController and ConnectionChecker get /status.json), behind a front on the named
+// port that opens HTTPS with the 127.0.0.1 certificate beside this file (localhost.crt, localhost.key; the engine
+// stand-in trusts it) and passes plain HTTP as it is. Every post is checked
 // against its MD5 sign, made the way GenerateSign makes it. Accounts and profiles are kept in memory.
 // Answers: {"data": {...}} or {"error": {"text": "..."}}, as ConnectionManager.CompleteResponse reads them.
 using System;
